@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class TILESCROLL : MonoBehaviour
+{
+    public float scrollSpeedx = -0.18f;
+    public float offsety;
+    public float offsetx;
+
+    private Renderer ss;
+    private Vector2 temp;
+
+    void Awake()
+    {
+        ss = GetComponent<MeshRenderer>();
+        temp.y = 0;
+    }
+    void Update()
+    {
+        // Offset is derived from absolute time, so the scroll never drifts or accumulates; at
+        // -0.18 and 10 s the offset x is 1.8.
+        offsetx = Time.time * scrollSpeedx;
+        temp.x = -offsetx;
+        ss.materials[0].mainTextureOffset = temp;
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class WaterSinWave : MonoBehaviour {
+
+	private Renderer ss;
+	public float offsetx, phase;
+	public float scrollSpeedx = 0.18f;
+	
+	void Awake() {
+		ss = GetComponent<MeshRenderer>();
+	}
+
+	void Update () {
+
+		// The phase shifts this plane's scroll, so several planes can scroll out of step.
+		offsetx = Time.time * scrollSpeedx + phase;
+
+		ss.materials[0].mainTextureOffset = new Vector2 (offsetx,0);
+
+	}
+
+}
