@@ -1,0 +1,86 @@
+// Stand-in for the Unity engine: StandIn.Host, the one class the example and the tests use to play the engine's part:
+// reset the world, register scene builders and prefabs, step frames, set input, the screen and the web root.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace StandIn
+{
+    public static class Host
+    {
+        public const float Frame = 1f / 60f;
+
+        // A fresh world; dataPath is the persistent data folder (a new temp folder when null).
+        public static void Reset(string dataPath = null)
+        {
+            World.Clear();
+            SceneManager.Reset();
+            Resources.prefabs.Clear();
+            Time.Reset();
+            Input.Reset();
+            Debug.Logs.Clear(); Debug.Errors.Clear();
+            Application.OpenedURLs.Clear(); Application.Screenshots.Clear();
+            AndroidJavaObject.Calls.Clear();
+            GUI.Drawn.Clear();
+            Camera.ResetAll();
+            UnityEngine.EventSystems.EventSystem.pointerOverUI = false;
+            Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("standin").FullName;
+            Directory.CreateDirectory(Application.persistentDataPath);
+            PlayerPrefs.Reload();
+            UnityEngine.Screen.width = 1920; UnityEngine.Screen.height = 1080;
+            WWW.root = null;
+        }
+
+        public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
+
+        // Objects made inside build get Awake/OnEnable once it returns, with their fields already set, as in a loaded scene.
+        public static void Build(Action build) { World.Build(build); }
+
+        // A prefab: an asset outside the scene, handed out by Resources.Load(path) and copied by Instantiate.
+        public static GameObject Prefab(string path, Action<GameObject> fill)
+        {
+            var go = new GameObject(Path.GetFileName(path ?? "Prefab")) { isAsset = true };
+            fill?.Invoke(go);
+            if (path != null) Resources.prefabs[path] = go;
+            return go;
+        }
+
+        // Loads a scene now, as SceneManager.LoadScene followed by one frame.
+        public static void LoadScene(string name) { SceneManager.LoadScene(name); Step(); }
+
+        public static void Step(float dt = Frame)
+        {
+            SceneManager.LoadPending();
+            World.Frame(dt);
+            Input.EndFrame();
+        }
+
+        public static void Run(float seconds, float dt = Frame)
+        {
+            int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
+            for (int i = 0; i < frames; i++) Step(dt);
+        }
+
+        public static void Screen(int width, int height) { UnityEngine.Screen.width = width; UnityEngine.Screen.height = height; }
+        public static void WebRoot(string folder) { WWW.root = folder; }
+        public static void Version(string version) { Application.version = version; }
+        public static void PointerOverUI(bool over) { UnityEngine.EventSystems.EventSystem.pointerOverUI = over; }
+
+        public static void Mouse(Vector3 position) { Input.mousePosition = position; }
+        public static void MouseButton(int button, bool pressed)
+        {
+            if (pressed && !Input.buttons[button]) Input.buttonsDown[button] = true;
+            if (!pressed && Input.buttons[button]) Input.buttonsUp[button] = true;
+            Input.buttons[button] = pressed;
+        }
+        public static void Touches(params Touch[] touches) { Input.touchList = touches; }
+        public static void Key(KeyCode key, bool pressed)
+        {
+            if (pressed && Input.held.Add(key)) Input.down.Add(key);
+            if (!pressed && Input.held.Remove(key)) Input.up.Add(key);
+        }
+        // A key pressed for one frame.
+        public static void Press(KeyCode key) { Key(key, true); Step(); Key(key, false); }
+    }
+}
