@@ -1,0 +1,39 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad service; every placement is ready and an ad shown finishes at once.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+        public string gamerSid { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        // Placements shown, in order, for tests to read.
+        public static readonly List<string> Shown = new List<string>();
+
+        public static bool isInitialized { get; private set; }
+        public static bool isSupported { get { return true; } }
+        public static void Initialize(string gameId) { isInitialized = true; }
+        public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
+
+        public static bool IsReady() { return true; }
+        public static bool IsReady(string placementId) { return true; }
+
+        public static void Show() { Show(null, null); }
+        public static void Show(string placementId) { Show(placementId, null); }
+        public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            Shown.Add(placementId);
+            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+        }
+
+        public static void StandInReset() { Shown.Clear(); isInitialized = false; }
+    }
+}
