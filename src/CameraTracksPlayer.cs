@@ -347,8 +347,8 @@ public class CameraTracksPlayer : MonoBehaviour
             int tempint = 0;
             if (DesiPlayerPrefs.Instance.es2data.TagExists(tempo))
             {
-                tempint = DesiPlayerPrefs.Instance.es2data.Load<int>(tempo);
-                DesiPlayerPrefs.Instance.es2data.Add(tempo, tempint + 1);
+                tempint = DesiPlayerPrefs.Instance.es2data.Load<int>(tempo) + 1;
+                DesiPlayerPrefs.Instance.es2data.Add(tempo, tempint);
             }
             else
             {

@@ -34,18 +34,22 @@ public class KeyScript : MonoBehaviour
                 if (gameObject.name == "keyparent1")
                 {
                     SUML4DOORS.KeysInTopCanvas[0].SetActive(true);
+                    SUML4DOORS.key1door1 = true;
                 }
                 else if (gameObject.name == "keyparent2")
                 {
                     SUML4DOORS.KeysInTopCanvas[1].SetActive(true);
+                    SUML4DOORS.key2door2 = true;
                 }
                 else if (gameObject.name == "keyparent3")
                 {
                     SUML4DOORS.KeysInTopCanvas[2].SetActive(true);
+                    SUML4DOORS.key3door3 = true;
                 }
                 else if (gameObject.name == "keyparent4")
                 {
                     SUML4DOORS.KeysInTopCanvas[3].SetActive(true);
+                    SUML4DOORS.key4door4 = true;
                 }
             }
             Destroy(gameObject);
@@ -80,15 +84,19 @@ public class KeyScript : MonoBehaviour
         if(gameObject.name == "keyparent1") {
             SUML4DOORS.KeysInTopCanvas[0].SetActive(true);
             SUML4DOORS.CanvasMsgLockedAnim1.Play("keyfound");
+            SUML4DOORS.key1door1 = true;
         } else if(gameObject.name == "keyparent2") {
             SUML4DOORS.KeysInTopCanvas[1].SetActive(true);
             SUML4DOORS.CanvasMsgLockedAnim2.Play("keyfound");
+            SUML4DOORS.key2door2 = true;
         } else if(gameObject.name == "keyparent3") {
             SUML4DOORS.KeysInTopCanvas[2].SetActive(true);
             SUML4DOORS.CanvasMsgLockedAnim3.Play("keyfound");
+            SUML4DOORS.key3door3 = true;
         } else if(gameObject.name == "keyparent4") {
             SUML4DOORS.KeysInTopCanvas[3].SetActive(true);
             SUML4DOORS.CanvasMsgLockedAnim4.Play("keyfound");
+            SUML4DOORS.key4door4 = true;
         }
     }
 }

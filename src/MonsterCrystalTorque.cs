@@ -21,7 +21,7 @@ public class MonsterCrystalTorque : MonoBehaviour
         }
         else
         {
-            RigidBody2D.AddForce(Vector2.right * rand, ForceMode2D.Impulse);
+            RigidBody2D.AddForce(Vector2.right * -rand, ForceMode2D.Impulse);
         }
         RigidBody2D.AddTorque(8f);
 

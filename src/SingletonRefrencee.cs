@@ -138,8 +138,8 @@ public class SingletonRefrencee
                 TreantMovement temp = Monsters[x].transform.GetChild(0).GetComponent<TreantMovement>();
                 if (temp != null)
                 {
-                    // Treants with Taltevan set keep their current health.
-                    if (temp.Taltevan == null)
+                    // Treants with a Squirkle (bosses) keep their current health.
+                    if (temp.Squirkle == null)
                     {
                         temp.health = temp.originalHealth;
                         temp.barIsOn = false;
@@ -151,7 +151,7 @@ public class SingletonRefrencee
 
                 if (temp != null)
                 {
-                    if (temp.Taltevan == null)
+                    if (temp.Squirkle == null)
                     {
                         temp.health = temp.originalHealth;
                         temp.barIsOn = false;

@@ -55,6 +55,8 @@ public class TreantMovement : MonoBehaviour
 
     void Start()
     {
+        // The monster kind (Ghost, Magma, Spider, FOX...) is read from its object name.
+        nameMonster = name;
         
 
         if(Squirkle != null)

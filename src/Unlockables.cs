@@ -755,7 +755,7 @@ public class Unlockables : MonoBehaviour {
 			PlayerPrefs.SetInt ("TotalActions", PlayerPrefs.GetInt ("TotalActions") + 1);
 
 			// The upload runs only after the local save has been written.
-			DesiPlayerPrefs.Instance.UploadCloudSaves ();
+			StartCoroutine (DesiPlayerPrefs.Instance.UploadCloudSaves ());
 		} else {
 			if (!DesiPlayerPrefs.Instance.es2data.TagExists ("SFX")) {
 				DesiPlayerPrefs.Instance.UnifiedAudioSource.PlayOneShot (SingletonRefrencee.Instance.OnCollEnterEvents.ERRORSFX, 1);

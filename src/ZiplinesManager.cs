@@ -12,6 +12,7 @@ public class ZiplinesManager : MonoBehaviour {
 	void Start ()
     {
         ZiplineAnim = GetComponent<Animation>();
+        StartCoroutine(Checker());
     }
 
     /// <summary>

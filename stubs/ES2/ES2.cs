@@ -13,60 +13,78 @@ using System.Text.Json.Nodes;
 // an identifier without a tag uses the empty tag "".
 public static class ES2
 {
+    // Task continuations may call in from other threads.
+    internal static readonly object Gate = new object();
+
     public static void Save<T>(T data, string identifier)
     {
-        var id = ES2Identifier.Parse(identifier);
-        var read = ES2File.Read(id.Path);
-        var values = read == null ? new Dictionary<string, object>() : new Dictionary<string, object>(read);
-        values[id.Tag] = data;
-        ES2File.Write(id.Path, values);
+        lock (Gate)
+        {
+            var id = ES2Identifier.Parse(identifier);
+            var read = ES2File.Read(id.Path);
+            var values = read == null ? new Dictionary<string, object>() : new Dictionary<string, object>(read);
+            values[id.Tag] = data;
+            ES2File.Write(id.Path, values);
+        }
     }
 
     // Throws FileNotFoundException for a missing file and KeyNotFoundException for a missing tag.
     public static T Load<T>(string identifier)
     {
-        var id = ES2Identifier.Parse(identifier);
-        var values = ES2File.Read(id.Path);
-        if (values == null) throw new FileNotFoundException("ES2: file does not exist: " + id.Path, id.Path);
-        object value;
-        if (!values.TryGetValue(id.Tag, out value)) throw new KeyNotFoundException("ES2: tag '" + id.Tag + "' not found in " + id.Path);
-        return ES2Convert.To<T>(value);
+        lock (Gate)
+        {
+            var id = ES2Identifier.Parse(identifier);
+            var values = ES2File.Read(id.Path);
+            if (values == null) throw new FileNotFoundException("ES2: file does not exist: " + id.Path, id.Path);
+            object value;
+            if (!values.TryGetValue(id.Tag, out value)) throw new KeyNotFoundException("ES2: tag '" + id.Tag + "' not found in " + id.Path);
+            return ES2Convert.To<T>(value);
+        }
     }
 
     // Every tag of a file. A file that does not exist yet gives an empty ES2Data (nothing saved so far).
     public static ES2Data LoadAll(string identifier)
     {
-        var id = ES2Identifier.Parse(identifier);
-        var data = new ES2Data();
-        var values = ES2File.Read(id.Path);
-        if (values != null)
-            foreach (var pair in values) data.loadedData[pair.Key] = pair.Value;
-        return data;
+        lock (Gate)
+        {
+            var id = ES2Identifier.Parse(identifier);
+            var data = new ES2Data();
+            var values = ES2File.Read(id.Path);
+            if (values != null)
+                foreach (var pair in values) data.loadedData[pair.Key] = pair.Value;
+            return data;
+        }
     }
 
     // With a tag: whether the file exists and holds that tag. Without: whether the file exists.
     public static bool Exists(string identifier)
     {
-        var id = ES2Identifier.Parse(identifier);
-        if (!id.HasTag) return File.Exists(id.Path);
-        var values = ES2File.Read(id.Path);
-        return values != null && values.ContainsKey(id.Tag);
+        lock (Gate)
+        {
+            var id = ES2Identifier.Parse(identifier);
+            if (!id.HasTag) return File.Exists(id.Path);
+            var values = ES2File.Read(id.Path);
+            return values != null && values.ContainsKey(id.Tag);
+        }
     }
 
     // With a tag: removes that tag from the file. Without: deletes the whole file. Missing ones are ignored.
     public static void Delete(string identifier)
     {
-        var id = ES2Identifier.Parse(identifier);
-        if (!id.HasTag)
+        lock (Gate)
         {
-            if (File.Exists(id.Path)) File.Delete(id.Path);
-            return;
+            var id = ES2Identifier.Parse(identifier);
+            if (!id.HasTag)
+            {
+                if (File.Exists(id.Path)) File.Delete(id.Path);
+                return;
+            }
+            var read = ES2File.Read(id.Path);
+            if (read == null || !read.ContainsKey(id.Tag)) return;
+            var values = new Dictionary<string, object>(read);
+            values.Remove(id.Tag);
+            ES2File.Write(id.Path, values);
         }
-        var read = ES2File.Read(id.Path);
-        if (read == null || !read.ContainsKey(id.Tag)) return;
-        var values = new Dictionary<string, object>(read);
-        values.Remove(id.Tag);
-        ES2File.Write(id.Path, values);
     }
 }
 

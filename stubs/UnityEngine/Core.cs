@@ -154,8 +154,11 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;
-            foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
-                if (!mb.destroyed && World.Invoke(mb, methodName, value)) found = true;
+            World.OnMainThread(() =>
+            {
+                foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
+                    if (!mb.destroyed && World.Invoke(mb, methodName, value)) found = true;
+            });
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

@@ -30,6 +30,14 @@ namespace StandIn
             PlayerPrefs.Reload();
             UnityEngine.Screen.width = 1920; UnityEngine.Screen.height = 1080;
             WWW.root = null;
+            // The services' stand-ins start afresh too.
+            Firebase.Auth.FirebaseAuth.StandInReset(); Firebase.Database.FirebaseDatabase.StandInReset();
+            Firebase.Analytics.FirebaseAnalytics.StandInReset(); Firebase.Invites.FirebaseInvites.StandInReset();
+            GooglePlayGames.PlayGamesPlatform.StandInReset(); UnityEngine.Advertisements.Advertisement.StandInReset();
+            GoogleMobileAds.Api.RewardBasedVideoAd.StandInReset(); UnityEngine.Purchasing.StandInStore.StandInReset();
+            Prime31.FacebookManager.StandInReset(); Prime31.FacebookAndroid.StandInReset();
+            Prime31.TwitterManager.StandInReset(); Prime31.TwitterAndroid.StandInReset();
+            Prime31.EtceteraAndroidManager.StandInReset(); UltimateJoystick.ResetAxes();
         }
 
         public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
@@ -51,10 +59,16 @@ namespace StandIn
 
         public static void Step(float dt = Frame)
         {
-            SceneManager.LoadPending();
-            World.Frame(dt);
-            Input.EndFrame();
+            World.OnMainThread(() =>
+            {
+                SceneManager.LoadPending();
+                World.Frame(dt);
+                Input.EndFrame();
+            });
         }
+
+        // Runs a call as the engine would during a frame (a click, a callback), so the tasks it chains continue at once.
+        public static void Do(Action action) { World.OnMainThread(action); }
 
         public static void Run(float seconds, float dt = Frame)
         {

@@ -46,7 +46,10 @@ namespace UnityEngine.EventSystems
         // What the input module does for a pointer event on this object.
         public void Raise(EventTriggerType type)
         {
-            foreach (Entry e in triggers.Where(t => t.eventID == type).ToArray()) e.callback.Invoke(new BaseEventData(EventSystem.current));
+            World.OnMainThread(() =>
+            {
+                foreach (Entry e in triggers.Where(t => t.eventID == type).ToArray()) e.callback.Invoke(new BaseEventData(EventSystem.current));
+            });
         }
     }
 }
@@ -89,7 +92,7 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
         // What a click on the button does.
-        public void Click() { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
+        public void Click() { if (isActiveAndEnabled && interactable) World.OnMainThread(onClick.Invoke); }
     }
 
     public class ScrollRect : UIBehaviour

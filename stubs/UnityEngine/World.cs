@@ -5,6 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -251,6 +253,22 @@ namespace UnityEngine
                 if (result is IEnumerator routine) mb.StartCoroutine(routine);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
+        // The engine's main thread: task continuations that scripts chain (ContinueWith) run here at once,
+        // in order, instead of on the thread pool.
+        sealed class MainThread : TaskScheduler
+        {
+            protected override void QueueTask(Task task) { TryExecuteTask(task); }
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return TryExecuteTask(task); }
+            protected override IEnumerable<Task> GetScheduledTasks() { return Enumerable.Empty<Task>(); }
+        }
+        static readonly MainThread mainThread = new MainThread();
+
+        internal static void OnMainThread(Action action)
+        {
+            if (TaskScheduler.Current == mainThread) { action(); return; }
+            Task.Factory.StartNew(action, CancellationToken.None, TaskCreationOptions.None, mainThread).GetAwaiter().GetResult();
         }
 
         internal static void Frame(float dt)

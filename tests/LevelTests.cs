@@ -1,0 +1,724 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Spine.Unity;
+using StandIn;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+// A level as a scene holds it: the player (OnCollEnterEvents, motor, PlayerController2D, DragShot,
+// the auto-attack circle), the camera (CameraTracksPlayer, Unlockables) and their HUD, started
+// after the persistent objects of the start scene.
+public class LevelTests
+{
+    public LevelTests()
+    {
+        Host.Reset();
+        UltimateJoystick.ResetAxes();
+        StandInStore.StandInReset();
+        Prime31.EtceteraAndroidManager.StandInReset();
+    }
+
+    class Level
+    {
+        public GameObject Player;
+        public OnCollEnterEvents Events;
+        public PlatformerMotor2D Motor;
+        public PlayerController2D Controller;
+        public DragShot Shot;
+        public SkeletonAnimation Skeleton;
+        public AutoAttackTriggerEnter AttackCircle;
+        public Camera Cam;
+        public CameraTracksPlayer Tracker;
+        public Unlockables Tree;
+
+        public Vector3 Screen(float x, float y) { return Cam.WorldToScreenPoint(new Vector3(x, y, 0)); }
+    }
+
+    // Starts the game's persistent objects, then loads the level `scene` with the saved control
+    // scheme; `profile` edits the profile's items first and `extra` adds the test's own objects to
+    // the level.
+    static Level StartLevel(string scene = "L1", int controls = 1, Action<Dictionary<string, string>> profile = null, Action extra = null)
+    {
+        Host.Build(() =>
+        {
+            var manager = new GameObject("DesiPlayerPrefs");
+            manager.AddComponent<AudioSource>();
+            manager.AddComponent<DesiPlayerPrefs>();
+            manager.AddComponent<LanguageManager>();
+            manager.AddComponent<Purchaser>();
+            var fading = new GameObject("Fading").AddComponent<Fading>();
+            fading.Anim = fading.gameObject.AddComponent<Animation>();
+        });
+        foreach (string prod in new[] { "PROD37", "PROD38", "PROD39", "PROD40" })
+        {
+            DesiPlayerPrefs.Instance.Prices[prod] = "150";
+        }
+        DesiPlayerPrefs.Instance.es2data.Add("CONTROLS", controls);
+        profile?.Invoke(DesiPlayerPrefs.Instance.P1Items);
+        Host.Prefab("Prefabs/Controls/Ultimate UI Canvas", go =>
+        {
+            go.AddComponent<CanvasGroup>();
+            go.AddComponent<ControlsFadeIn>();
+        });
+        Host.Prefab("Prefabs/Controls/Physical Buttons", go =>
+        {
+            go.AddComponent<CanvasGroup>();
+            go.AddComponent<ControlsFadeIn>();
+            foreach (string name in new[] { "R", "L", "Jump" })
+            {
+                Child(name, go).AddComponent<EventTrigger>();
+                go.transform.Find(name).gameObject.AddComponent<AddEventTriggerToPhysicalControls>();
+            }
+        });
+        Level level = null;
+        Host.RegisterScene(scene, () =>
+        {
+            level = BuildLevel();
+            extra?.Invoke();
+        });
+        Host.LoadScene(scene);
+        return level;
+    }
+
+    static Level BuildLevel()
+    {
+        var l = new Level();
+        l.Player = new GameObject("Player") { layer = 9 };
+        l.Events = l.Player.AddComponent<OnCollEnterEvents>();
+        l.Motor = l.Player.AddComponent<PlatformerMotor2D>();
+        l.Controller = l.Player.AddComponent<PlayerController2D>();
+        l.Shot = l.Player.AddComponent<DragShot>();
+        l.Player.AddComponent<BoxCollider2D>();
+        GameObject visual = Child("Visual", l.Player);
+        l.Skeleton = visual.AddComponent<SkeletonAnimation>();
+        l.Events.VisualChild = visual;
+        l.Motor.visualChildAnimation = l.Skeleton;
+        l.Controller.visualChild = visual;
+        var container = new GameObject("SkeletonContainer");
+        container.AddComponent<Animation>().clip = new AnimationClip { name = "TeleportIn", length = 0.25f };
+        l.Controller.SkeletonContainer = container;
+        l.Controller.Arrow = new GameObject("Arrow");
+        Child("ArrowHead", l.Controller.Arrow).AddComponent<Animator>();
+        // The attack circle ignores raycasts, so taps go through it.
+        GameObject circle = Child("AttackCircle", l.Player);
+        circle.layer = 2;
+        circle.AddComponent<CircleCollider2D>().radius = 10;
+        l.AttackCircle = circle.AddComponent<AutoAttackTriggerEnter>();
+
+        var rig = new GameObject("CameraRig");
+        rig.AddComponent<Animator>();
+        GameObject camera = Child("Main Camera", rig);
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 1, -10);
+        l.Cam = camera.AddComponent<Camera>();
+        l.Cam.orthographic = false;
+        l.Cam.fieldOfView = 36;
+        l.Tracker = camera.AddComponent<CameraTracksPlayer>();
+        l.Tree = camera.AddComponent<Unlockables>();
+
+        var dil = new GameObject("Dil");
+        dil.AddComponent<Animator>();
+        l.Events.Dil = l.Tracker.Dil = dil;
+        l.Events.LevelNameGO = Inactive("LevelName");
+        l.Events.HandPointer = Inactive("HandPointer");
+        l.Events.SkillTreeCanvasAnim = Inactive("SkillTreeCanvas").AddComponent<Animator>();
+        l.Events.GestureGuide = Inactive("GestureGuide");
+        l.Events.GestureGuide.AddComponent<CanvasGroup>();
+        l.Events.GestureGuide.AddComponent<Animator>();
+        l.Events.barSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(null, new Rect(), Vector2.zero)).ToArray();
+        l.Tracker.TimerRadial = Inactive("TimerRadial");
+        l.Tracker.TimerRadial.AddComponent<Animation>();
+        l.Tracker.DoSauCoinsGaloreLevel = Inactive("DoSauCoins").AddComponent<Animation>();
+        Child("200COINS (2)", l.Tracker.DoSauCoinsGaloreLevel.gameObject).AddComponent<TextMeshProUGUI>();
+        l.Tracker.PAUSEMENU = Inactive("PauseMenu");
+        l.Tracker.PAUSEMENU.AddComponent<Animator>();
+        l.Tracker.GetMorePowerUps = Inactive("GetMorePowerUps").AddComponent<Animator>();
+        l.Tracker.PurchaseEvlelorCoinsAnim = Inactive("PurchaseCoins").AddComponent<Animator>();
+        l.Tracker.CannotContactServerAnim = Inactive("CannotContactServer").AddComponent<Animator>();
+        l.Tracker.SkillTree = Inactive("SkillTree");
+        l.Tracker.TOOCLOSESmudge = Inactive("TooClose");
+        l.Tracker.RevitalizeGO = Inactive("Revitalize");
+        l.Tracker.AutoAttackChingaari = Inactive("AutoAttackSparks");
+        l.Tree.SkillInfoUIAnim = Inactive("SkillInfo").AddComponent<Animation>();
+        l.Tree.SkillInfoUIAnim.gameObject.AddComponent<Image>();
+        l.Tree.MasterText = new GameObject("MasterText").AddComponent<TextMeshProUGUI>();
+        l.Tree.MasterText.gameObject.AddComponent<Button>();
+        l.Tree.R2 = Node("R2");
+        l.Tree.R3 = Node("R3");
+        l.Tree.R2Skill = new GameObject("R2Skill").AddComponent<Image>().gameObject;
+        l.Tree.R3Skill = new GameObject("R3Skill").AddComponent<Image>().gameObject;
+        Wire(l.Events);
+        Wire(l.Controller);
+        Wire(l.Shot);
+        Wire(l.Tracker);
+        Wire(l.Tree);
+        return l;
+    }
+
+    // Gives each Inspector reference still empty (an object, an engine component or an array of
+    // them) an object of its own, as the scene's editor wiring would.
+    static void Wire(Component behaviour)
+    {
+        foreach (FieldInfo f in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            bool engineType = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly;
+            if (!engineType || f.GetValue(behaviour) != null || f.IsDefined(typeof(HideInInspector)))
+            {
+                continue;
+            }
+            if (f.FieldType.IsArray)
+            {
+                Array array = Array.CreateInstance(type, 4);
+                for (int i = 0; i < 4; i++)
+                {
+                    array.SetValue(Make(f.Name + i, type), i);
+                }
+                f.SetValue(behaviour, array);
+            }
+            else
+            {
+                f.SetValue(behaviour, Make(f.Name, type));
+            }
+        }
+    }
+
+    static object Make(string name, Type type)
+    {
+        var go = new GameObject(name);
+        return type == typeof(GameObject) ? go : go.AddComponent(type);
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    // A skill-tree node: a sprite with the unlocked mark as its second child.
+    static GameObject Node(string name)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<SpriteRenderer>();
+        Child("Locked", go);
+        Child("Unlocked", go).SetActive(false);
+        return go;
+    }
+
+    static GameObject Body(string name, string tag, Vector3 position, int layer = 0)
+    {
+        var go = new GameObject(name) { tag = tag, layer = layer };
+        go.transform.position = position;
+        go.AddComponent<BoxCollider2D>();
+        return go;
+    }
+
+    static Touch Finger(Vector3 screen, TouchPhase phase, int id = 0)
+    {
+        return new Touch { position = screen, phase = phase, fingerId = id };
+    }
+
+    // A tap as the touch input gives it: down for a frame, up for a frame, then no touch.
+    static void Tap(Vector3 screen)
+    {
+        Host.Mouse(screen);
+        Host.Touches(Finger(screen, TouchPhase.Began));
+        Host.Step();
+        Host.Touches(Finger(screen, TouchPhase.Ended));
+        Host.Step();
+        Host.Touches();
+        Host.Step();
+    }
+
+    static string SavedItems()
+    {
+        return ES2.Load<string>("01021995.aob?tag=P1Items");
+    }
+
+    [Fact]
+    public void Level_start_fills_the_singleton_and_its_resets_restore_monsters_seesaws_and_death_colliders()
+    {
+        GameObject monster = null, seesaw = null, death = null;
+        Level l = StartLevel(extra: () =>
+        {
+            monster = Body("Monster", "Monster", new Vector3(5, 0, 0));
+            Child("Body", monster);
+            seesaw = Body("SeeSaw", "SEESAW", new Vector3(8, 0, 0));
+            death = Body("Pit", "Death", new Vector3(12, -3, 0), 13);
+        });
+
+        SingletonRefrencee s = SingletonRefrencee.Instance;
+        Assert.Same(l.Player, s.Player);
+        Assert.Same(l.Cam, s.Camera);
+        Assert.Same(l.Events, s.OnCollEnterEvents);
+        Assert.Same(l.Motor, s.PlatformerMotor2D);
+        Assert.Same(l.Controller, s.PlayerController2D);
+        Assert.Same(l.Tracker, s.CameraTracksPlayer);
+        Assert.Same(l.Skeleton, s.SkeletonAnimation);
+        Assert.Same(l.AttackCircle, s.AutoAttackTriggerEnter);
+        Assert.Equal("L1", s.SceneName);
+        Assert.Equal((1, 1, 1, 0), (s.AttackVal, s.JumpVal, s.DefenceVal, s.RechargeVal));
+        Assert.True(s.LevelNameGO.activeSelf);
+        Assert.Equal(3f, l.Events.EvlelorEnergy);
+        Assert.Equal(0.1f, l.Events.EnergyDissipateRate, 4);
+        Assert.Equal(0, l.Motor.numOfAirJumps);
+        Assert.Equal(0, death.layer);
+
+        monster.transform.position = new Vector3(20, 4, 0);
+        seesaw.transform.rotation = Quaternion.Euler(0, 0, 30);
+        s.ActivateDeathColliders();
+        Assert.Equal(13, death.layer);
+        s.MonsterPositionReset();
+        s.SeeSawRotationReset();
+        Assert.Equal(new Vector3(5, 0, 0), monster.transform.position);
+        Assert.Equal(0f, seesaw.transform.eulerAngles.z, 3);
+        s.DeactivateDeathColliders();
+        Assert.Equal(0, death.layer);
+    }
+
+    [Fact]
+    public void Touch_halves_joystick_axes_and_physical_buttons_steer_the_player_and_jump()
+    {
+        Level l = StartLevel();
+        Host.Step();
+        Vector3 left = new Vector3(400, 300), right = new Vector3(1500, 300);
+
+        // Scheme 1: a finger sliding left on the left half runs left; the right half jumps.
+        Host.Touches(Finger(left, TouchPhase.Began));
+        Host.Step();
+        Host.Touches(Finger(left - new Vector3(100, 0), TouchPhase.Moved));
+        Host.Step();
+        Host.Touches(Finger(left - new Vector3(100, 0), TouchPhase.Stationary));
+        Host.Run(0.5f);
+        Assert.True(l.Player.transform.position.x < -3);
+        Host.Touches(Finger(left - new Vector3(100, 0), TouchPhase.Ended));
+        Host.Step();
+        Assert.Equal(0f, l.Motor.normalizedXMovement);
+        Host.Touches();
+        Host.Step();
+        Host.Touches(Finger(right, TouchPhase.Began, 1));
+        Host.Step();
+        Host.Touches();
+        Host.Run(0.1f);
+        Assert.True(l.Motor.IsInAir());
+        Assert.True(l.Player.transform.position.y > 0.5f);
+        Host.Run(1);
+
+        // Scheme 2: the joystick's axes.
+        l.Controller.ControlsSwitcher(2);
+        float x = l.Player.transform.position.x;
+        UltimateJoystick.SetAxes("LR", 1, 0);
+        Host.Run(0.5f);
+        Assert.True(l.Player.transform.position.x > x + 3);
+        UltimateJoystick.SetAxes("LR", 0, 0);
+        UltimateJoystick.SetAxes("Jump", 0, 1);
+        Host.Run(0.1f);
+        Assert.True(l.Motor.IsInAir());
+        UltimateJoystick.ResetAxes();
+        Host.Run(1);
+
+        // Scheme 3: the physical buttons under the HUD canvas.
+        l.Controller.ControlsSwitcher(3);
+        Host.Step();
+        Transform buttons = l.Controller.Canvas.transform.GetChild(0);
+        x = l.Player.transform.position.x;
+        buttons.Find("L").GetComponent<EventTrigger>().Raise(EventTriggerType.PointerDown);
+        Host.Run(0.5f);
+        Assert.True(l.Player.transform.position.x < x - 3);
+        buttons.Find("L").GetComponent<EventTrigger>().Raise(EventTriggerType.PointerUp);
+        Host.Step();
+        Assert.Equal(0f, l.Motor.normalizedXMovement);
+        buttons.Find("Jump").GetComponent<EventTrigger>().Raise(EventTriggerType.PointerDown);
+        Host.Run(0.1f);
+        Assert.True(l.Motor.IsInAir());
+    }
+
+    [Fact]
+    public void Taps_spin_planks_and_fences_and_clear_twigs_with_energy()
+    {
+        GameObject plank = null, fence = null, twigs = null;
+        Level l = StartLevel("L2", extra: () =>
+        {
+            plank = Body("Plank", "PLANK", new Vector3(3, 2, 0));
+            plank.AddComponent<Rigidbody2D>();
+            PlankRotationFix fix = plank.AddComponent<PlankRotationFix>();
+            fix.TapGuide = Child("TapGuide", plank);
+            fix.enabled = false;
+            fence = Body("Fence", "FENCE", new Vector3(-3, 2, 0));
+            fence.AddComponent<Rigidbody2D>();
+            twigs = Body("Twigs", "TWIGS", new Vector3(0, 3, 0));
+            twigs.AddComponent<Animation>();
+            Child("Twig1", twigs);
+            Child("Twig2", twigs);
+        });
+        Host.Run(2);
+
+        Tap(l.Screen(3, 2));
+        Assert.True(plank.GetComponent<PlankRotationFix>().enabled);
+        Assert.True(plank.GetComponent<Rigidbody2D>().angularVelocity < 0);
+        Tap(l.Screen(-3, 2));
+        Assert.True(fence.GetComponent<Rigidbody2D>().angularVelocity < 0);
+        Tap(l.Screen(3, 2));
+        Assert.False(plank.GetComponent<PlankRotationFix>().TapGuide.activeSelf);
+        Assert.Contains(l.Events.WoodenSFX, DesiPlayerPrefs.Instance.UnifiedAudioSource.OneShots);
+
+        // Without energy the twigs stay and the low-energy feedback plays.
+        l.Events.EvlelorEnergy = 0;
+        Tap(l.Screen(0, 3));
+        Assert.Equal(2, twigs.transform.childCount);
+        Assert.Contains("EnergyLow", l.Events.EnergyLowAnim.Played);
+
+        // With energy one tap cuts the twigs, the next clears the pile and records it.
+        l.Events.EvlelorEnergy = 3;
+        Tap(l.Screen(0, 3));
+        Assert.Equal(0, twigs.transform.childCount);
+        Assert.True(l.Events.EvlelorEnergy < 3);
+        Tap(l.Screen(0, 3));
+        Assert.True(twigs == null);
+        Assert.True(DesiPlayerPrefs.Instance.es2data.TagExists("L2TWG0"));
+    }
+
+    [Fact]
+    public void Teleport_fades_the_controls_moves_the_player_to_the_tap_and_disengages()
+    {
+        Level l = StartLevel(controls: 2);
+        Host.Run(3);
+        ControlsFadeIn fade = SingletonRefrencee.Instance.ControlsFadeIn;
+        CanvasGroup controls = SingletonRefrencee.Instance.CanvasGroupJoy;
+
+        l.Tracker.PowerUpTeleport();
+        Host.Run(0.5f);
+        Assert.True(l.Controller.teleportEngagedBool);
+        Assert.Equal(0f, controls.alpha);
+        Assert.False(controls.interactable);
+        Assert.False(fade.enabled);
+
+        Tap(l.Screen(4, 2));
+        Host.Run(2);
+        Assert.Equal(4f, l.Player.transform.position.x, 1);
+        Assert.False(l.Controller.teleportingInProgress);
+
+        l.Tracker.StartCoroutine(l.Tracker.TeleportDisengage());
+        Host.Run(0.6f);
+        Assert.False(l.Controller.teleportEngagedBool);
+        Assert.Equal(1f, controls.alpha);
+        Assert.True(controls.interactable);
+        Assert.False(l.Tracker.TimerRadial.activeSelf);
+    }
+
+    [Fact]
+    public void DragShot_launches_the_player_along_the_drag_with_energy_and_shows_low_energy_without()
+    {
+        Level l = StartLevel();
+        Host.Run(2);
+
+        // Pulling (1, 2) down-left of the player shoots it up-right at 5 * (1, 2), x scaled by 0.8.
+        Host.Mouse(l.Screen(0, 0));
+        l.Player.SendMessage("OnMouseDown");
+        Assert.True(SingletonRefrencee.Instance.Paused);
+        Host.Mouse(l.Screen(-1, -2));
+        l.Player.SendMessage("OnMouseDrag");
+        l.Player.SendMessage("OnMouseUp");
+        Assert.Equal(2.6f, l.Events.EvlelorEnergy, 2);
+        Assert.Equal(4f, l.Motor._velocity.x, 1);
+        Assert.Equal(10f, l.Motor._velocity.y, 1);
+        Host.Run(0.2f);
+        Assert.True(l.Player.transform.position.x > 0.5f);
+        Assert.True(l.Player.transform.position.y > 1);
+        Host.Run(2);
+
+        l.Events.EvlelorEnergy = 0;
+        Vector3 start = l.Player.transform.position;
+        Host.Mouse(l.Screen(start.x, start.y));
+        l.Player.SendMessage("OnMouseDown");
+        Host.Mouse(l.Screen(start.x - 1, start.y - 2));
+        l.Player.SendMessage("OnMouseDrag");
+        l.Player.SendMessage("OnMouseUp");
+        Host.Run(0.3f);
+        Assert.Contains("EnergyLow", l.Events.EnergyLowAnim.Played);
+        Assert.Equal(start.x, l.Player.transform.position.x, 2);
+    }
+
+    [Fact]
+    public void Camera_follows_the_player_within_the_level_bounds()
+    {
+        Level l = StartLevel();
+        l.Player.transform.position = new Vector3(10, 0, 0);
+        Host.Run(4);
+        Assert.Equal(10f, l.Cam.transform.position.x, 1);
+
+        // L1 ends on the left at -21.03: the camera stops there.
+        l.Player.transform.position = new Vector3(-40, 0, 0);
+        Host.Run(4);
+        Assert.Equal(-21.03f, l.Cam.transform.position.x, 1);
+    }
+
+    [Fact]
+    public void Pause_stops_time_after_the_menu_shows_resume_restores_it_and_help_opens_the_mail()
+    {
+        Level l = StartLevel();
+        Host.Run(1);
+
+        l.Tracker.Pause();
+        Host.Run(0.3f);
+        Assert.True(l.Tracker.PAUSEMENU.activeSelf);
+        Assert.True(SingletonRefrencee.Instance.Paused);
+        Assert.Equal(1f, Time.timeScale);
+        Host.Run(0.1f);
+        Assert.Equal(0f, Time.timeScale);
+
+        l.Tracker.Resume();
+        Assert.Equal(1.04f, Time.timeScale);
+        Assert.False(SingletonRefrencee.Instance.Paused);
+        Host.Run(1);
+        Assert.False(l.Tracker.PAUSEMENU.activeSelf);
+
+        // The alert is answered with its "send e-mail" button.
+        l.Tracker.Help();
+        l.Tracker.Help();
+        Assert.Equal(2, Application.OpenedURLs.Count(u => u.StartsWith("mailto:")));
+    }
+
+    [Fact]
+    public void Each_power_up_spends_one_and_does_its_effect()
+    {
+        Level l = StartLevel(profile: items =>
+        {
+            foreach (string p in new[] { "POWER1", "POWER2", "POWER3", "POWER4" })
+            {
+                items[p] = "3";
+            }
+        });
+        Host.Run(2);
+        Dictionary<string, string> items = DesiPlayerPrefs.Instance.P1Items;
+        ES2Data data = DesiPlayerPrefs.Instance.es2data;
+
+        // Checkpoints: the second placement takes slot 2; one too close to another is refused.
+        l.Tracker.POWERINPUT(1);
+        Host.Run(0.5f);
+        l.Player.transform.position = new Vector3(5, 0, 0);
+        Host.Run(0.5f);
+        l.Tracker.POWERINPUT(1);
+        Host.Run(0.5f);
+        Assert.Equal("1", items["POWER1"]);
+        Assert.Equal(2, data.Load<int>("NoOCCpL1"));
+        Assert.Equal(0f, data.Load<float>("L1CUS1cpx"));
+        Assert.Equal(5f, data.Load<float>("L1CUS2cpx"));
+        Assert.Equal(2, l.Events.PositionOfAllCheckpoints.Count);
+        l.Tracker.POWERINPUT(1);
+        Assert.Equal("1", items["POWER1"]);
+        Assert.True(l.Tracker.TOOCLOSESmudge.activeSelf);
+
+        // Revitalize refills energy and health.
+        l.Events.EvlelorEnergy = 1;
+        l.Events.EvlelorHealth = 1;
+        l.Tracker.POWERINPUT(2);
+        Host.Run(1.5f);
+        Assert.Equal("2", items["POWER2"]);
+        Assert.Equal(3, l.Events.EvlelorHealth);
+        Assert.True(l.Events.EvlelorEnergy >= 3);
+        Assert.True(l.Tracker.RevitalizeGO.activeSelf);
+
+        // Teleport engages teleport mode.
+        l.Tracker.POWERINPUT(3);
+        Host.Step();
+        Assert.Equal("2", items["POWER3"]);
+        Assert.True(l.Controller.teleportEngagedBool);
+
+        // Auto-attack widens the attack circle and attaches the sparks to the player.
+        l.Tracker.POWERINPUT(4);
+        Assert.Equal("2", items["POWER4"]);
+        Assert.Equal(14f, l.AttackCircle.GetComponent<CircleCollider2D>().radius);
+        Assert.Same(l.Player.transform, l.Tracker.AutoAttackChingaari.transform.parent);
+        Assert.True(l.Tracker.AutoAttackChingaari.activeSelf);
+    }
+
+    [Fact]
+    public void Without_power_ups_the_tray_shows_and_BuyPowerUps_pays_with_coins_or_opens_the_coin_store()
+    {
+        Level l = StartLevel();
+        Host.Run(1);
+        Dictionary<string, string> items = DesiPlayerPrefs.Instance.P1Items;
+
+        l.Tracker.POWERINPUT(2);
+        Assert.True(l.Tracker.GetMorePowerUps.gameObject.activeSelf);
+        Assert.Equal("0", items["POWER2"]);
+
+        // 200 coins buy a 150-coin pack of five.
+        l.Tracker.BuyPowerUps("PROD38");
+        Host.Run(0.5f);
+        Assert.Equal("5", items["POWER2"]);
+        Assert.Equal("50", items["EvlelorCoins"]);
+        Assert.Contains("EvlelorCoins:50", SavedItems());
+        Assert.Contains("POWER2:5", SavedItems());
+
+        // 50 coins do not: the real-money coin store opens with the store's prices.
+        l.Tracker.BuyPowerUps("PROD39");
+        Assert.Equal("0", items["POWER3"]);
+        Assert.True(l.Tracker.PurchaseEvlelorCoinsAnim.gameObject.activeSelf);
+        Assert.Contains("ShowBuyPOWERUPS", l.Tracker.PurchaseEvlelorCoinsAnim.Played);
+        Assert.Equal("-", l.Tracker.PricesFetchCoins[0].text);
+    }
+
+    [Fact]
+    public void Coin_packs_go_through_the_store_and_credit_coins_only_when_paid()
+    {
+        Level l = StartLevel();
+        Host.Run(1);
+        Dictionary<string, string> items = DesiPlayerPrefs.Instance.P1Items;
+
+        l.Tracker.CoinPurchaserLevels(1);
+        Assert.Equal("200", items["EvlelorCoins"]);
+        Assert.True(l.Tracker.CannotContactServerAnim.gameObject.activeSelf);
+
+        StandInStore.SetPaid(true);
+        l.Tracker.CoinPurchaserLevels(2);
+        Assert.Equal("2700", items["EvlelorCoins"]);
+        Assert.Contains("EvlelorCoins:2700", SavedItems());
+        Assert.Equal("2700", l.Tracker.CoinsText1.text);
+        Assert.Equal(new[] { Purchaser.EvlelorCoins1000, Purchaser.EvlelorCoins2500 }, StandInStore.Attempts);
+    }
+
+    [Fact]
+    public void Skill_tree_collider_starts_the_guide_and_Dil_opens_and_closes_the_tree()
+    {
+        GameObject zone = null;
+        Level l = StartLevel(extra: () =>
+        {
+            zone = Body("SkillTreeZone", "SKILLTREECOLLIDER", new Vector3(6, 0, 0));
+            zone.AddComponent<SkillTreeCollider>();
+        });
+        Host.Run(1);
+        GameObject guide = l.Events.SkillTreeCanvasAnim.gameObject;
+
+        // Closed to anything but the player's layer 9.
+        l.Tracker.DilClick();
+        Assert.False(l.Tracker.treeShow);
+        zone.SendMessage("OnTriggerEnter2D", Body("Crate", "Untagged", new Vector3(6, 0, 0)).GetComponent<BoxCollider2D>());
+        Assert.False(guide.activeSelf);
+        zone.SendMessage("OnTriggerEnter2D", l.Player.GetComponent<BoxCollider2D>());
+        Assert.True(guide.activeSelf);
+
+        l.Tracker.DilClick();
+        Assert.True(l.Tracker.treeShow);
+        Assert.True(SingletonRefrencee.Instance.Paused);
+        Assert.True(l.Tracker.SkillTree.activeSelf);
+        Assert.Contains("SkillTreeOpen", l.Tracker.DilAnim.Triggers);
+        Assert.Contains("2", l.Events.SkillTreeCanvasAnim.Triggers);
+        Host.Run(0.5f);
+
+        // The guide lets the tree close once it has reached its step 6.
+        l.Events.SkillTreeCanvasAnim.Play("6");
+        l.Tracker.DilClick();
+        Assert.True(l.Events.TreeGuideDone);
+        Assert.False(SingletonRefrencee.Instance.Paused);
+        Host.Run(1.5f);
+        Assert.False(l.Tracker.treeShow);
+        Assert.False(l.Tracker.SkillTree.activeSelf);
+        Assert.True(guide == null);
+    }
+
+    [Fact]
+    public void SkillClick_shows_a_skill_and_MasterSkill_buys_it_with_points_after_the_previous_level()
+    {
+        Level l = StartLevel(profile: items => items["SkillPoints"] = "250");
+        Host.Run(1);
+        string Text(string key) => LanguageManager.Instance.LMan.getString(key);
+
+        l.Tree.SkillClick("TwoJump");
+        Assert.True(l.Tree.SkillTreeWindowOpen);
+        Assert.Equal(Text("R2H"), l.Tree.HeadingText.text);
+        Assert.Equal(Text("SKILLMASTER"), l.Tree.MasterText.text);
+        Assert.Contains("SkillInfoUI", l.Tree.SkillInfoUIAnim.Played);
+
+        // Three jumps need two first.
+        l.Tree.SkillClick("ThreeJump");
+        l.Tree.MasterSkill();
+        Assert.Equal(1, SingletonRefrencee.Instance.JumpVal);
+        Assert.Equal(Text("MASTERPREV"), l.Tree.REQNOTMET.text);
+        Assert.Contains("SkillInfoUI", l.Tree.SkillLessSkillAnim.Played);
+
+        l.Tree.SkillClick("TwoJump");
+        l.Tree.MasterSkill();
+        l.Tree.SkillClick("ThreeJump");
+        l.Tree.MasterSkill();
+        Assert.Equal(3, SingletonRefrencee.Instance.JumpVal);
+        Assert.Equal(2, l.Motor.numOfAirJumps);
+        Assert.Equal(30, l.Events.SkillPoints);
+        Assert.Equal(Text("SKILLMASTERED"), l.Tree.MasterText.text);
+        Assert.True(l.Tree.R3.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Contains("JumpVal:3", SavedItems());
+        Assert.Contains("SkillPoints:30", SavedItems());
+        Assert.True(ES2.Exists("P1.aob?tag=QGTree"));
+
+        // 30 points do not buy a 200-point skill.
+        l.Tree.SkillClick("TwoDamage");
+        l.Tree.MasterSkill();
+        Assert.Equal(1, SingletonRefrencee.Instance.AttackVal);
+        Assert.Contains("SkillInfoUI", l.Tree.SkillLessPointsAnim.Played);
+    }
+
+    [Fact]
+    public void Attack_and_auto_attack_hit_the_first_monster_in_the_circle_and_without_energy_the_player_only_flinches()
+    {
+        BeeDamage first = null, second = null;
+        Level l = StartLevel(extra: () =>
+        {
+            first = Bee("Bee1", new Vector3(3, 1, 0));
+            second = Bee("Bee2", new Vector3(-3, 1, 0));
+        });
+        Host.Run(1);
+        l.AttackCircle.SendMessage("OnTriggerEnter2D", first.GetComponent<CircleCollider2D>());
+        l.AttackCircle.SendMessage("OnTriggerEnter2D", second.GetComponent<CircleCollider2D>());
+
+        // The attack button: the first monster loses 1 + AttackVal.
+        l.Tracker.DilClicker();
+        Assert.Equal(12, first.health);
+        Assert.Equal(14, second.health);
+        Assert.Equal(2.9f, l.Events.EvlelorEnergy, 2);
+        Assert.Equal("Jump landing", l.Skeleton.state.GetCurrent(0).Animation.Name);
+
+        // Auto-attack strikes at once and every 0.5 s until stopped.
+        l.Tracker.PowerUpAutoAttack();
+        Host.Run(0.6f);
+        l.AttackCircle.AutoAttackStopper();
+        Assert.Equal(8, first.health);
+        Assert.Equal(14, second.health);
+
+        l.Events.EvlelorEnergy = 0;
+        l.Tracker.DilClicker();
+        Assert.Equal(8, first.health);
+        Assert.Contains("EnergyLow", l.Events.EnergyLowAnim.Played);
+        Assert.Equal("Jump landing", l.Skeleton.state.GetCurrent(0).Animation.Name);
+    }
+
+    static BeeDamage Bee(string name, Vector3 position)
+    {
+        GameObject go = Body(name, "Untagged", position, 10);
+        go.AddComponent<CircleCollider2D>();
+        go.AddComponent<Animator>();
+        BeeDamage bee = go.AddComponent<BeeDamage>();
+        bee.EnemyHealthBar = Child("HealthBar", go);
+        bee.EnemyHealthBar.AddComponent<SpriteRenderer>();
+        bee.EnemyHealthBar.AddComponent<Animation>();
+        bee.deathCloud = Child("DeathCloud", go);
+        bee.barSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(null, new Rect(), Vector2.zero)).ToArray();
+        bee.TextAboveTxt = Child("Text", go).AddComponent<TextMeshPro>();
+        bee.TextAboveTxt.gameObject.AddComponent<Animation>();
+        return bee;
+    }
+}
