@@ -1,4 +1,7 @@
+using System.Linq;
+using Spine.Unity;
 using StandIn;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,7 +13,8 @@ public static class Scenes
     {
         Host.RegisterScene("StartLoader", StartLoader);
         Host.RegisterScene("EMPTY", () => { });
-        Host.RegisterScene("SeasonSelect", () => { });
+        Host.RegisterScene("SeasonSelect", SeasonSelect);
+        Host.RegisterScene("FinishScreen", FinishScreen);
     }
 
     // The game's first scene: the persistent manager with its sound source, the language manager,
@@ -33,6 +37,226 @@ public static class Scenes
         var go = new GameObject(name);
         go.transform.SetParent(parent);
         return go;
+    }
+
+    public static T Child<T>(Transform parent, string name) where T : Component
+    {
+        return Child(parent, name).AddComponent<T>();
+    }
+
+    static GameObject Off(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    static Sprite[] Sprites(string prefix, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => Resources.Load<Sprite>(prefix + i)).ToArray();
+    }
+
+    // The home screen: the camera carries HomeScreenFuel, the pet's HomeScreenEvlelorTouch, the pinch zoom
+    // and the screenshot sharing; around it the intro, the level map, the shop, the pet and the popups
+    // that their Awake and Start use.
+    public static void SeasonSelect()
+    {
+        var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        cam.gameObject.AddComponent<AudioSource>();
+        var home = cam.gameObject.AddComponent<HomeScreenFuel>();
+        var pet = cam.gameObject.AddComponent<HomeScreenEvlelorTouch>();
+        cam.gameObject.AddComponent<PinchZoom>().enabled = false;
+        cam.gameObject.AddComponent<ScreenshotShare>();
+        home.Camera = cam;
+
+        // The intro, the tutorial and what the home screen shows after it.
+        home.INTROAnim = new GameObject("INTRO").AddComponent<Animator>();
+        home.INTROEvlelorHSAnimation = Child<SkeletonAnimation>(home.INTROAnim.transform, "Evlelor");
+        home.AudioSourceIntro = new GameObject("introsounddesign").AddComponent<AudioSource>();
+        home.SKIPGO = Off(new GameObject("SKIP"));
+        var tut = new GameObject("TUT").transform;
+        home.TutPopUp = Child<Animation>(tut, "TutPopUp");
+        Child<Animation>(tut, "smudge");
+        home.ArrowTUT = new GameObject("ArrowTUT").transform;
+        home.Home = new GameObject("Home");
+        home.Home.AddComponent<Animation>();
+        home.LoaderFamilyFirstEnable = Off(new GameObject("LoaderFamily"));
+        home.HSMain = Off(new GameObject("HSMain"));
+        home.Clouds = Off(new GameObject("Clouds"));
+        home.ButterflyHS = Off(new GameObject("Butterfly"));
+        home.ButterflyHS.AddComponent<Animation>();
+        home.ButterflyMovement = home.ButterflyHS.AddComponent<ButterflyMovement>();
+        home.ButterflyMovement.delay = true;
+        home.JungleAmbience = new GameObject("JungleAmbience").AddComponent<AudioSource>();
+        home.HSCanvasRaycaster = new GameObject("HSCanvas").AddComponent<GraphicRaycaster>();
+        home.BGZoomOut = new GameObject("BG").AddComponent<Animation>();
+        home.LogoAnim = new GameObject("Logo").AddComponent<Animation>();
+        home.SignInWindowAnim = Off(new GameObject("SignInWindow")).AddComponent<Animation>();
+        home.Hello = Off(new GameObject("Hello")).AddComponent<Animation>();
+        home.Yummy = Off(new GameObject("Yummy")).AddComponent<Animation>();
+        home.EvlelorHungry = Off(new GameObject("EvlelorHungry")).AddComponent<Animation>();
+        home.FruitsPanelAnim = new GameObject("FruitsPanel").AddComponent<Animation>();
+        home.GemBringer = Child(new GameObject("GemBar").transform, "GemBringer").transform;
+        home.EvlelorResidue = new[] { Off(new GameObject("Residue1")), Off(new GameObject("Residue2")), Off(new GameObject("Residue3")) };
+
+        // Coins and gems as shown, and the coin popup.
+        home.CoinsText1 = new GameObject("Coins1").AddComponent<TextMeshProUGUI>();
+        home.CoinsText2 = new GameObject("Coins2").AddComponent<TextMeshProUGUI>();
+        home.GemsQuanityTxtUGUI = new GameObject("Gems").AddComponent<TextMeshProUGUI>();
+        home.dosauCOINS = Off(new GameObject("dosauCOINS"));
+        home.dosauCOINS.AddComponent<Animation>();
+        home.DoSauCoinsText = Child<TextMeshPro>(home.dosauCOINS.transform, "Text");
+        home.doSauCoinsBG = Child<SpriteRenderer>(home.dosauCOINS.transform, "BG");
+        home.StoreNoti = Child<TextMeshProUGUI>(new GameObject("StoreNotiBadge").transform, "StoreNoti");
+
+        // The level map: level 1's panel is in the scene, levels 2 to 9 are made from the prefab.
+        var scrollSnap = new GameObject("ScrollSnap");
+        home.ScrollSnap = scrollSnap;
+        home._container = new GameObject("Content", typeof(RectTransform)).transform;
+        home._container.SetParent(scrollSnap.transform);
+        scrollSnap.AddComponent<ScrollRect>().content = (RectTransform)home._container;
+        scrollSnap.AddComponent<ScrollSnapRect>();
+        Transform level1 = LevelPanel(Child(home._container, "1").transform);
+        home.LevelCircleGraphic = new GameObject[9];
+        home.LevelCircleGraphic[0] = level1.Find("ButtonGraphic1").gameObject;
+        Transform rings = level1.Find("GameObject");
+        home.L1LOCK1 = rings.Find("ring1/lock2").gameObject;
+        home.L1LOCK2 = rings.Find("ring1 (1)/lock2").gameObject;
+        home.L1LOCK3 = rings.Find("ring1 (2)/lock2").gameObject;
+        home.PROGRESS1 = rings.Find("ring1/PROGRESS").gameObject;
+        home.PREOGRESS2 = rings.Find("ring1 (1)/PROGRESS").gameObject;
+        home.HIGHSCORE1 = rings.Find("ring1 (2)/HIGHSCORE1").gameObject;
+        home.HIGHSCORE2 = rings.Find("ring1 (2)/HIGHSCORE2").gameObject;
+        home.HIGHSCORE3 = rings.Find("ring1 (2)/HIGHSCORE3").gameObject;
+        home.PEGASUSCELEBL1 = Child(level1, "PegasusCeleb");
+        home.LevelPrefabDynamic = Host.Prefab(null, go => LevelPanel(go.transform));
+        home.ChapterImages = Sprites("chapter", 19);
+        home.lvlImages = Sprites("level", 8);
+        home.CrownSprites = Sprites("crown", 3);
+        home.GoldenCircles = Sprites("circle", 3);
+        home.ColorObjects = Enumerable.Range(0, 10).Select(i => Off(new GameObject("Color" + i))).ToArray();
+        home.Paths = Enumerable.Range(0, 10).Select(i => new GameObject("Path" + i).AddComponent<SpriteRenderer>()).ToArray();
+        home.LocksFruitsSidebar = Enumerable.Range(1, 6).Select(i => new GameObject("FruitLock" + i)).ToArray();
+        home.WHITELOCK = new Color32(255, 255, 255, 255);
+        home.YELLOWLOCK = new Color32(255, 204, 0, 255);
+        home.RUBYQUANTIYFRUITSSidebar = Enumerable.Range(1, 6).Select(i => new GameObject("FruitGems" + i)).ToArray();
+
+        // The pet, its mouth and the fruit that the shop drops.
+        pet.EvlelorHS = new GameObject("EvlelorHS");
+        pet.EvlelorHSAnimation = pet.EvlelorHS.AddComponent<SkeletonAnimation>();
+        pet.HSFruitsEnter = Child<HSFruitsEnter>(pet.EvlelorHS.transform, "Mouth");
+        pet.HSFruitsEnter.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        pet.EatingFaceFixMat = new Material();
+        pet.EatingFaceGreenTexture = Resources.Load<Texture>("EatingFaceGreen");
+        pet.grassclickables = new BoxCollider2D[5];
+        pet.Hai_1 = Resources.Load<AudioClip>("Hai_1");
+        pet.Hai_2 = Resources.Load<AudioClip>("Hai_2");
+        pet.Chew_SFX = Resources.Load<AudioClip>("Chew");
+        pet.Evlelor_Singular = Resources.Load<AudioClip>("Evlelor_Singular");
+        pet.Pear = Off(Child(new GameObject("Fruits").transform, "Pear"));
+        Child<SpriteRenderer>(pet.Pear.transform, "Sprite");
+        Child(pet.Pear.transform, "Shadow");
+        pet.Pear.AddComponent<BoxCollider2D>();
+        pet.Pear.AddComponent<FruitDropAnim>().enabled = false;
+        var drag = pet.Pear.AddComponent<DragAndDropFruits>();
+        drag.HSFruitsEnter = pet.HSFruitsEnter;
+        drag.Camera = cam;
+
+        // The shop: the coin-priced items are clones of one tile, each with its name, price label
+        // (tagged PRICES), purchased mark and discount banner.
+        var shop = new GameObject("Shop").transform;
+        pet.Container1 = Child(shop, "Premium");
+        pet.ContainerCoins = Child(shop, "Coins");
+        pet.ContainerPowerUps = Child(shop, "PowerUps");
+        pet.Container2Obj1 = Child(Child(shop, "Items").transform, "Item");
+        pet.Container3 = Child(shop, "Fruits");
+        pet.Container4 = Child(shop, "Flags");
+        Transform tile = pet.Container2Obj1.transform;
+        Child<Button>(tile, "CLICKER");
+        Child<SpriteRenderer>(tile, "image");
+        Child<TextMeshPro>(tile, "PNAME1");
+        Child<TextMeshPro>(tile, "PROD1").gameObject.tag = "PRICES";
+        Child<SpriteRenderer>(tile, "purchased").enabled = false;
+        Child<TextMeshPro>(Child(tile, "banner").transform, "Text");
+        pet.PROD = Sprites("prod", 36);
+        pet.YouHaveArr = new TextMeshPro[0];
+
+        // What the remote shop config brings: the custom ad and the update prompt.
+        var customAd = Off(new GameObject("CustomAd"));
+        customAd.AddComponent<Animation>();
+        pet.ADCUSTOM = Child<Image>(Child(customAd.transform, "Frame").transform, "Image");
+        pet.UpdateAvailable = Off(new GameObject("UpdateAvailable")).AddComponent<Animation>();
+        var texts = Child(pet.UpdateAvailable.transform, "GameObject").transform;
+        foreach (string name in new[] { "UPDATE", "UPDATEINFO", "YES", "NO" }) Child<TextMeshProUGUI>(texts, name);
+
+        // The side and bottom bars.
+        new GameObject("SideBar").AddComponent<PolygonCollider2D>().gameObject.AddComponent<SlideSideBars>();
+        new GameObject("BottomBars").AddComponent<SlideBottomBars>();
+    }
+
+    // A level panel as the level map prefab holds it: the level button and circle, the three rings
+    // (main chapter, side chapter, mini quest) with lock, stars and labels, the Pegasus crown and the name.
+    static Transform LevelPanel(Transform page)
+    {
+        Transform panel = Child(page, "Panel").transform;
+        panel.gameObject.AddComponent<Animator>();
+        panel.gameObject.AddComponent<ScrollSnapImageAnimFix>().enabled = false;
+        Child<Button>(panel, "lvl").gameObject.AddComponent<SpriteRenderer>();
+        Child<SpriteRenderer>(panel, "ButtonGraphic1");
+        Child<SpriteRenderer>(Child(panel, "Pegasus").transform, "Crown");
+        Child<TextMeshPro>(Child(panel, "LEVELNAME").transform, "TEXT");
+        Transform rings = Child(panel, "GameObject").transform;
+        Child<TextMeshPro>(Child(rings, "LEVELNAMEINSET").transform, "TEXT");
+        string[] buttons = { "BUTTON1", "BUTTON2", "BUTTON3" };
+        string[] names = { "ring1", "ring1 (1)", "ring1 (2)" };
+        for (int r = 0; r < 3; r++)
+        {
+            Transform ring = Child(rings, names[r]).transform;
+            Child<Button>(ring, buttons[r]);
+            Child<SpriteRenderer>(ring, "lvlgraphic");
+            Child<SpriteRenderer>(ring, "lock2");
+            Child<TextMeshPro>(ring, r < 2 ? "CHAP" : "MINIQUEST");
+            Child<TextMeshPro>(ring, r < 2 ? "PROGRESS" : "HIGHSCORE1");
+            Transform stars = Child(ring, "STARSYSTEM").transform;
+            Child<SpriteRenderer>(stars, "starbg");
+            for (int i = 1; i <= 3; i++)
+            {
+                Transform star = Child<SpriteRenderer>(stars, "star" + i).transform;
+                Child<SpriteRenderer>(star, "glow");
+                Child<SpriteRenderer>(star, "shine");
+            }
+        }
+        Transform mini = rings.Find("ring1 (2)");
+        Child<TextMeshPro>(mini, "HIGHSCORE2");
+        Child<TextMeshPro>(mini, "HIGHSCORE3");
+        return panel;
+    }
+
+    // The finish screen: the result rows that FinishScreen counts up, the medal's star animation with
+    // its sounds, the high-score ribbon, and the Home, Replay and share buttons.
+    public static void FinishScreen()
+    {
+        var finish = new GameObject("FinishScreen").AddComponent<FinishScreen>();
+        finish.gameObject.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/Tick");
+        Transform canvas = Child(finish.transform, "Canvas").transform;
+        finish.MagicStar = Child<TextMeshProUGUI>(canvas, "MagicStar");
+        finish.Gems = Child<TextMeshProUGUI>(canvas, "Gems");
+        finish.Fatality = Child<TextMeshProUGUI>(canvas, "Fatality");
+        finish.Monster = Child<TextMeshProUGUI>(canvas, "Monster");
+        finish.Time = Child<TextMeshProUGUI>(canvas, "Time");
+        finish.SkillPoints = Child<TextMeshProUGUI>(canvas, "SkillPoints");
+        finish.EvlelorCoins = Child<TextMeshProUGUI>(canvas, "EvlelorCoins");
+        finish.ChapterName = Child<TextMeshProUGUI>(canvas, "ChapterName");
+        finish.ADVCOMPLETED = Child<TextMeshProUGUI>(canvas, "ADVCOMPLETED");
+        finish.StarSystem = Child<Animation>(canvas, "StarSystem");
+        finish.Star1 = Child<AudioSource>(finish.StarSystem.transform, "Star1");
+        finish.Star2 = Child<AudioSource>(finish.StarSystem.transform, "Star2");
+        finish.Star3 = Child<AudioSource>(finish.StarSystem.transform, "Star3");
+        foreach (AudioSource star in new[] { finish.Star1, finish.Star2, finish.Star3 }) star.clip = Resources.Load<AudioClip>("Sounds/Star");
+        finish.Ribbon = Off(Child(canvas, "Ribbon")).AddComponent<Animation>();
+        Child<Button>(canvas, "Home").onClick.AddListener(finish.Home);
+        Child<Button>(canvas, "Replay").onClick.AddListener(finish.Replay);
+        Child<Button>(canvas, "Facebook").onClick.AddListener(finish.FacebookShare);
+        Child<Button>(canvas, "Twitter").onClick.AddListener(finish.TwitterShare);
     }
 
     // Starts the game from StartLoader and runs until the start has handed over to the next scene.

@@ -3,7 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
+using Firebase.Auth;
+using Firebase.Database;
 using GoogleMobileAds.Api;
+using Prime31;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -31,6 +35,20 @@ public class DesiPlayerPrefs : MonoBehaviour
     [HideInInspector] public AudioSource UnifiedAudioSource;
     [HideInInspector] public DateTime HungerNotificationAt;
     public string InterstitialAdUnitId = "interstitial";
+    [HideInInspector] public HomeScreenFuel HomeScreenFuel;
+    [HideInInspector] public HomeScreenEvlelorTouch HomeScreenEvlelorTouch;
+    public FirebaseAuth auth;
+    public FirebaseUser user;
+    public RewardBasedVideoAd rewardBasedVideo;
+    public string RewardedAdUnitId = "rewarded";
+    [HideInInspector] public float eatduration;
+    [HideInInspector] public float tempcountereat;
+    [HideInInspector] public bool hungerzero;
+    [HideInInspector] public bool introEND;
+    [HideInInspector] public int adbool;
+    // The reward the rewarded video being shown gives: "Gems" or "Coins".
+    string rewardKind;
+    bool cloudSaveFound;
 
     InterstitialAd interstitial;
 
@@ -44,6 +62,12 @@ public class DesiPlayerPrefs : MonoBehaviour
         Instance = this;
         DontDestroyOnLoad(gameObject);
         UnifiedAudioSource = GetComponent<AudioSource>();
+        auth = FirebaseAuth.DefaultInstance;
+        user = auth.CurrentUser;
+        rewardBasedVideo = RewardBasedVideoAd.Instance;
+        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+        rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), RewardedAdUnitId);
 
         // A first run creates the default profile and its game data; later runs load them.
         FirstTime = !ES2.Exists("01021995.aob");
@@ -107,6 +131,8 @@ public class DesiPlayerPrefs : MonoBehaviour
 
     public void SaveES2Data()
     {
+        // The tags the game removed from es2data (a setting switched back on) leave the file too.
+        foreach (string tag in ES2.LoadAll(DataFile).loadedData.Keys.Where(t => !es2data.TagExists(t))) ES2.Delete(DataFile + "?tag=" + tag);
         Save(es2data, DataFile);
     }
 
@@ -117,17 +143,194 @@ public class DesiPlayerPrefs : MonoBehaviour
         Save(es2dataProfiles, "01021995.aob");
     }
 
-    /// <summary>
-    /// Uploads the saved profile to the cloud; for now it only waits a frame (the cloud upload comes
-    /// with the home screen).
-    /// </summary>
-    public IEnumerator UploadCloudSaves()
+    // The signed-in user's save on the game's server.
+    DatabaseReference UserSave()
     {
-        yield return null;
+        return FirebaseDatabase.DefaultInstance.GetReference("USERS").Child(user.UserId);
     }
 
     /// <summary>
-    /// Starts the cloud upload of the saved profile.
+    /// Saves the profiles and uploads them with the active profile's game data to the game's
+    /// server, as the signed-in user's save (USERS/<user id>: PROFILES, DATA). Nothing without a
+    /// signed-in user.
+    /// </summary>
+    public IEnumerator UploadCloudSaves()
+    {
+        if (user == null)
+        {
+            yield break;
+        }
+        SaveES2ProfilesData();
+        Task write = UserSave().SetValueAsync(new Dictionary<string, object> { { "PROFILES", es2dataProfiles.loadedData }, { "DATA", es2data.loadedData } });
+        yield return new WaitUntil(() => write.IsCompleted);
+        LogTaskCompletion(write, "UploadCloudSaves");
+    }
+
+    /// <summary>
+    /// Brings the signed-in user's save down from the game's server: it replaces the profiles and
+    /// the active profile's game data, on disk too, and the home screen reloads with it.
+    /// </summary>
+    public void DownloadCloudSavesShared()
+    {
+        StartCoroutine(DownloadCloudSaves());
+    }
+
+    // cloudSaveFound tells whether the server held a save that replaced the local one.
+    IEnumerator DownloadCloudSaves()
+    {
+        cloudSaveFound = false;
+        if (user == null)
+        {
+            yield break;
+        }
+        Task<DataSnapshot> read = UserSave().GetValueAsync();
+        yield return new WaitUntil(() => read.IsCompleted);
+        if (!LogTaskCompletion(read, "DownloadCloudSaves") || !read.Result.HasChild("PROFILES"))
+        {
+            yield break;
+        }
+        es2dataProfiles = Restore(read.Result.Child("PROFILES"), "01021995.aob");
+        es2data = Restore(read.Result.Child("DATA"), DataFile);
+        P1Items = ToDictionary(es2dataProfiles.Load<string>("P1Items"));
+        P1Wearables = ToDictionary(es2dataProfiles.Load<string>("P1Wearables"));
+        EvlelorHungerTimer = es2dataProfiles.Load<int>("P1EvlelorHungerTimer");
+        cloudSaveFound = true;
+        if (HomeScreenFuel != null)
+        {
+            StartCoroutine(LanguageManager.Instance.ReloadSceneCoro2());
+        }
+    }
+
+    // The server keeps whole numbers as long and others as double; the game's are int and float.
+    static ES2Data Restore(DataSnapshot saved, string file)
+    {
+        ES2Data data = new ES2Data();
+        foreach (DataSnapshot tag in saved.Children)
+        {
+            object value = tag.Value;
+            if (value is long l) value = (int)l;
+            if (value is double d) value = (float)d;
+            data.Add(tag.Key, value);
+        }
+        ES2.Delete(file);
+        Save(data, file);
+        return data;
+    }
+
+    /// <summary>
+    /// True when the task completed; a canceled or failed one is logged.
+    /// </summary>
+    public bool LogTaskCompletion(Task task, string operation)
+    {
+        if (task.IsCanceled)
+        {
+            Debug.Log(operation + " canceled.");
+            return false;
+        }
+        if (task.IsFaulted)
+        {
+            Debug.LogError(operation + " encountered an error: " + task.Exception);
+            return false;
+        }
+        return task.IsCompleted;
+    }
+
+    /// <summary>
+    /// Finishes a sign-in: the account's email becomes the profile's and the game remembers it is
+    /// signed in. On the home screen the user's cloud save is then checked: one found replaces
+    /// the local save (the home screen reloads with it); else the local save is uploaded and, when
+    /// the home screen waits at its sign-in panel (the pet hidden), it goes on from there.
+    /// </summary>
+    public void AuthStateChangedDesiLoggedIn(string email)
+    {
+        user = auth.CurrentUser;
+        es2dataProfiles.Add("email", email);
+        SaveES2ProfilesData();
+        PlayerPrefs.SetInt("LoggedIn", 1);
+        if (HomeScreenFuel != null)
+        {
+            StartCoroutine(LoggedInHome(email));
+        }
+    }
+
+    IEnumerator LoggedInHome(string email)
+    {
+        HomeScreenFuel home = HomeScreenFuel;
+        home.DisplayEmail.text = email;
+        home.FullScreenLoaderPhase2();
+        yield return home.delay0point9s;
+        yield return StartCoroutine(DownloadCloudSaves());
+        if (cloudSaveFound)
+        {
+            yield break;
+        }
+        UploadData();
+        home.FullScreenLoaderPhase3();
+        GameObject pet = home.HomeScreenEvlelorTouch.EvlelorHS;
+        if (!pet.activeSelf)
+        {
+            home.SignInWindowAnim.Play("LevelSelectPopUpCancel");
+            pet.SetActive(true);
+            home.StartCoroutine(home.CheckedCloudSaveNormalFlowContinue(FirstTime ? 2 : 1));
+        }
+    }
+
+    /// <summary>
+    /// Shows the rewarded video; once watched, the reward of that kind is credited on the home
+    /// screen: "Gems" 20 gems, "Coins" 10 coins (what the Unity Ads video gives).
+    /// </summary>
+    public void RewardedAdShow(string kind)
+    {
+        rewardKind = kind;
+        rewardBasedVideo.Show();
+    }
+
+    void HandleRewardBasedVideoRewarded(object sender, Reward args)
+    {
+        if (rewardKind == "Gems")
+        {
+            HomeScreenFuel.GemsBuyMoreCancel();
+            HomeScreenFuel.StartCoroutine(HomeScreenFuel.dosauGEMSGALORE(20));
+        }
+        else if (rewardKind == "Coins")
+        {
+            HomeScreenFuel.StartCoroutine(HomeScreenFuel.dosauCOINSGALORESec(10, -1251f));
+        }
+        rewardKind = null;
+    }
+
+    // The next video loads as soon as one is closed.
+    void HandleRewardBasedVideoClosed(object sender, EventArgs args)
+    {
+        rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), RewardedAdUnitId);
+    }
+
+    /// <summary>
+    /// A moment after the pet appears, a hungry pet (its hunger timer run out) says so: the hungry
+    /// bubble replaces the greeting.
+    /// </summary>
+    public IEnumerator HungrySpeechBubble2()
+    {
+        yield return new WaitForSeconds(2f);
+        if (EvlelorHungerTimer <= 0 && HomeScreenFuel != null)
+        {
+            hungerzero = true;
+            HomeScreenFuel.Hello.gameObject.SetActive(false);
+            HomeScreenFuel.EvlelorHungry.gameObject.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// Saves the profiles a frame after a profile switch has reordered them.
+    /// </summary>
+    public IEnumerator SwicthProfileSave()
+    {
+        yield return null;
+        SaveES2ProfilesData();
+    }
+
+    /// <summary>
+    /// Starts the cloud upload of the saved profiles and game data.
     /// </summary>
     public void UploadData()
     {
@@ -196,6 +399,97 @@ public class DesiPlayerPrefs : MonoBehaviour
         }
         interstitial = new InterstitialAd(InterstitialAdUnitId);
         interstitial.LoadAd(new AdRequest.Builder().Build());
+    }
+
+    /// <summary>
+    /// Shares the finish screen's result as a link card on Facebook or a post on Twitter (logging in
+    /// first when needed); a successful share adds 5 coins, counted up on the finish screen.
+    /// </summary>
+    public void FacebookShare()
+    {
+        FacebookManager.shareDialogFailedEvent -= FacebookShareFailed;
+        FacebookManager.shareDialogSucceededEvent -= FacebookShareSucceeded;
+        FacebookManager.shareDialogFailedEvent += FacebookShareFailed;
+        FacebookManager.shareDialogSucceededEvent += FacebookShareSucceeded;
+        FacebookShareContent content = new FacebookShareContent();
+        content.contentURL = ShareLink;
+        content.title = "#" + LanguageManager.Instance.LMan.getString("AOB");
+        content.imageURL = "https://game.example/en/mob_banner.jpg";
+        content.description = ShareResult();
+        FacebookAndroid.showFacebookShareDialog(content);
+    }
+
+    void FacebookShareFailed(P31Error error)
+    {
+        FacebookManager.shareDialogFailedEvent -= FacebookShareFailed;
+        FacebookManager.shareDialogSucceededEvent -= FacebookShareSucceeded;
+    }
+
+    // An empty, null or "{}" post id means nothing was shared.
+    void FacebookShareSucceeded(string postId)
+    {
+        FacebookShareFailed(null);
+        if (!string.IsNullOrEmpty(postId) && postId != "{}")
+        {
+            ShareReward();
+        }
+    }
+
+    public void TwitterShare()
+    {
+        TwitterManager.loginSucceededEvent -= TwitterShareLoggedIn;
+        TwitterManager.loginFailedEvent -= TwitterShareFailed;
+        TwitterManager.requestDidFinishEvent -= TwitterShareFinished;
+        TwitterManager.requestDidFailEvent -= TwitterShareFailed;
+        if (!TwitterAndroid.isLoggedIn())
+        {
+            TwitterManager.loginSucceededEvent += TwitterShareLoggedIn;
+            TwitterManager.loginFailedEvent += TwitterShareFailed;
+            TwitterAndroid.showLoginDialog();
+            return;
+        }
+        TwitterManager.requestDidFinishEvent += TwitterShareFinished;
+        TwitterManager.requestDidFailEvent += TwitterShareFailed;
+        TwitterAndroid.postStatusUpdate(ShareResult() + " " + ShareLink + " #" + LanguageManager.Instance.LMan.getString("AOB"), null);
+    }
+
+    void TwitterShareLoggedIn(string username)
+    {
+        TwitterShare();
+    }
+
+    void TwitterShareFailed(string error)
+    {
+        TwitterManager.loginSucceededEvent -= TwitterShareLoggedIn;
+        TwitterManager.loginFailedEvent -= TwitterShareFailed;
+        TwitterManager.requestDidFinishEvent -= TwitterShareFinished;
+        TwitterManager.requestDidFailEvent -= TwitterShareFailed;
+    }
+
+    void TwitterShareFinished(object result)
+    {
+        TwitterShareFailed(null);
+        if (result != null)
+        {
+            ShareReward();
+        }
+    }
+
+    const string ShareLink = "https://goo.gl/kaQRvp";
+
+    static string ShareResult()
+    {
+        FinishScreen finish = FindObjectOfType<FinishScreen>();
+        return finish.ChapterName.text + ": " + finish.MagicStar.text + ", " + finish.Time.text;
+    }
+
+    void ShareReward()
+    {
+        FinishScreen finish = FindObjectOfType<FinishScreen>();
+        if (finish != null)
+        {
+            finish.StartCoroutine(finish.CountToEvlelorCoinsShare(5));
+        }
     }
 
     public void ShowInterstitial()

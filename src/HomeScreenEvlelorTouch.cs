@@ -231,7 +231,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
                 float xPOS = float.Parse(fruit.Split('/')[0].Split(';')[1]);
                 float yPOS = float.Parse(fruit.Split('/')[1].Split(',')[0]);
                 float zROT = float.Parse(fruit.Split(',')[1]);
-                string frarr = fruitname + ";F" + i;
+                string frarr = "F" + i + ";" + fruitname;
                 int set = DropFruit(fruitname, "F" + i, xPOS, yPOS, zROT, false);
                 if (set == -1)
                 {

@@ -108,8 +108,8 @@ public partial class HomeScreenFuel : MonoBehaviour
 			parent.Find("PROD13").Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
 		}
 
-		// Only value "4" is handled. Any other Scarf value shows nothing.
-		if (DesiPlayerPrefs.Instance.P1Wearables["Scarf"] == "4")
+		// Scarf holds "1" when worn (HomeScreenEvlelorTouch.Scarf); any other value shows nothing.
+		if (DesiPlayerPrefs.Instance.P1Wearables["Scarf"] == "1")
 		{
 			HomeScreenEvlelorTouch.EvlelorHSAnimation.Skeleton.SetAttachment("Scarf", "Scarf");
 			parent.Find("PROD14").Find("wearing").GetComponent<SpriteRenderer>().enabled = true;

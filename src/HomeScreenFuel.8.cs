@@ -6,7 +6,6 @@ using Prime31;
 using Firebase.Auth;
 using System;
 using Firebase;
-using BeautifulTransitions.Scripts.Transitions.Components;
 using GoogleMobileAds.Api;
 using GoogleMobileAds.Common;
 using UnityEngine.Purchasing;

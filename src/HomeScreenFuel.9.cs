@@ -15,7 +15,6 @@ using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.U2D;
 using Firebase;
 using System.Threading.Tasks;
 
