@@ -36,6 +36,54 @@ static class Program
             .Select(p => p.name + " " + p.GetComponent<TextMeshPro>().text + Banner(p));
         Console.WriteLine("shop prices: " + string.Join(", ", prices));
         Console.WriteLine($"update prompt: {pet.UpdateAvailable.gameObject.activeSelf}; custom ad: {pet.ADCUSTOM.sprite != null}; sign-in panel: {home.SignInWindowAnim.gameObject.activeSelf}");
+
+        // Level 1 from the level map: the map loads it through Fading and EMPTY.
+        Fading.Instance.SceneName = "L1";
+        SceneManager.LoadScene("EMPTY");
+        Host.Run(1.5f);
+        var level = SingletonRefrencee.Instance;
+        Console.WriteLine($"t={Time.time:F2}s scene {SceneManager.GetActiveScene().name}: player {level.Player.transform.position}, camera {level.Camera.transform.position}");
+        // Steer: a finger slides right on the left half of the screen, then a tap on the right half jumps.
+        var left = new Vector3(Screen.width * 0.2f, 300);
+        Host.Touches(new Touch { position = left, phase = TouchPhase.Began });
+        Host.Step();
+        Host.Touches(new Touch { position = left + new Vector3(100, 0), phase = TouchPhase.Moved });
+        Host.Step();
+        Host.Touches(new Touch { position = left + new Vector3(100, 0), phase = TouchPhase.Stationary });
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Run(0.2f);
+            Console.WriteLine($"t={Time.time:F2}s player {level.Player.transform.position}, camera {level.Camera.transform.position}");
+        }
+        Host.Touches(new Touch { position = left + new Vector3(100, 0), phase = TouchPhase.Ended });
+        Host.Step();
+        Host.Touches();
+        Host.Step();
+        Host.Touches(new Touch { position = new Vector3(Screen.width * 0.8f, 300), fingerId = 1, phase = TouchPhase.Began });
+        Host.Step();
+        Host.Touches();
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Run(0.15f);
+            Console.WriteLine($"t={Time.time:F2}s jump: player {level.Player.transform.position}, camera {level.Camera.transform.position}");
+        }
+
+        // Level 1's fruit mini level, loaded as the level map does: a one-minute round, the fruits eaten,
+        // then the finish screen counts up the results.
+        Fading.Instance.SceneName = "MINIL1";
+        SceneManager.LoadScene("EMPTY");
+        Host.Run(0.5f);
+        UnityEngine.Object.FindObjectOfType<MiniCountDown>().StartwithDelay(1);
+        Host.Run(3f);
+        var round = SingletonRefrencee.Instance;
+        round.Apples = 300; round.Oranges = 200; round.Persemones = 100; round.Watermelons = 80; round.Blackberries = 50; round.Gaiamelons = 20;
+        round.TotalFruitsCollected = 750;
+        Host.Run(62f);
+        var finish = UnityEngine.Object.FindObjectOfType<FinishScreen>();
+        Host.Run(8f);
+        var rows = new[] { finish.MagicStar, finish.Gems, finish.Fatality, finish.Monster, finish.Time, finish.SkillPoints, finish.EvlelorCoins };
+        Console.WriteLine($"t={Time.time:F2}s finish screen, {finish.ChapterName.text}: " + string.Join(", ", rows.Select(r => r.text)));
+        Console.WriteLine($"medal {finish.StarSystem.Played.Last()}; high-score ribbon {finish.Ribbon.gameObject.activeSelf}; coins {prefs.P1Items["EvlelorCoins"]}, skill points {prefs.P1Items["SkillPoints"]}");
         foreach (string error in Debug.Errors) Console.WriteLine("error: " + error);
     }
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 // The scenes the program shows, built in code as the editor would have saved them: each builder makes the
 // objects and wires their fields; Host runs their Awake/OnEnable once the builder returns.
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
@@ -15,16 +15,20 @@ public static class Scenes
         Host.RegisterScene("EMPTY", () => { });
         Host.RegisterScene("SeasonSelect", SeasonSelect);
         Host.RegisterScene("FinishScreen", FinishScreen);
+        Host.RegisterScene("MINIL1", MiniLevel);
+        Host.RegisterScene("L1", Level);
+        ControlPrefabs();
     }
 
-    // The game's first scene: the persistent manager with its sound source, the language manager,
-    // and Fading with its overlay images and animation.
+    // The game's first scene: the persistent manager with its sound source and the coin store, the
+    // language manager, and Fading with its overlay images and animation.
     public static void StartLoader()
     {
         var manager = new GameObject("DesiPlayerPrefs");
         manager.AddComponent<AudioSource>();
         manager.AddComponent<DesiPlayerPrefs>();
         manager.AddComponent<LanguageManager>();
+        manager.AddComponent<Purchaser>();
         var fading = new GameObject("Fading").AddComponent<Fading>();
         fading.Anim = Child(fading.transform, "Anim").AddComponent<Animation>();
         fading.LoadingRenderer = Child(fading.Anim.transform, "Loading").AddComponent<Image>();
@@ -188,9 +192,84 @@ public static class Scenes
         var texts = Child(pet.UpdateAvailable.transform, "GameObject").transform;
         foreach (string name in new[] { "UPDATE", "UPDATEINFO", "YES", "NO" }) Child<TextMeshProUGUI>(texts, name);
 
+        // The profiles window (its row template, the create and rename pages), the sign-in fields, the
+        // code's popup, the loader, the signed-in name and email, and the cloud sync badge.
+        home.ProfileHS = new GameObject("ProfileHS").AddComponent<TextMeshProUGUI>();
+        home.PopUpProfilesWindow = new GameObject("ProfilesWindow").AddComponent<Animation>();
+        home.CloseButton = Child(home.PopUpProfilesWindow.transform, "Close");
+        home.ProfilesSlideAnim = Child<Animation>(home.PopUpProfilesWindow.transform, "Pages");
+        home.listProfilesScrollRecttCont = (RectTransform)new GameObject("Rows", typeof(RectTransform)).transform;
+        home.listProfilesScrollRecttCont.SetParent(Child<CanvasGroup>(home.ProfilesSlideAnim.transform, "List").transform);
+        Transform row = (home.ProfileListTemplate = Child(home.listProfilesScrollRecttCont, "Row")).transform;
+        foreach (string part in new[] { "delete", "edit" }) Child<Button>(Child(row, part).transform, "Button");
+        foreach (string part in new[] { "profile", "current" }) Child<Button>(row, part);
+        Child<TextMeshProUGUI>(row, "profilename").gameObject.AddComponent<Button>();
+        home.ProCreatedAnim2 = Off(new GameObject("ProfileCreated")).AddComponent<Animation>();
+        home.EditSuccessAnim = Off(new GameObject("EditSuccessful")).AddComponent<Animation>();
+        home.CreatedProfileName2 = Child<TextMeshProUGUI>(home.ProCreatedAnim2.transform, "Name");
+        home.CreatedProfileName3 = Child<TextMeshProUGUI>(home.EditSuccessAnim.transform, "Name");
+        home.AlreadyExistsCreate = new GameObject("AlreadyExistsCreate").AddComponent<TextMeshProUGUI>();
+        home.AlreadyExistsEdit = new GameObject("AlreadyExistsEdit").AddComponent<TextMeshProUGUI>();
+        home.DoneBTN = new GameObject("Done").AddComponent<TextMeshProUGUI>();
+        home.CreatedGO = Off(new GameObject("Created")); home.EditDoneGO = Off(new GameObject("EditDone"));
+        home.GO = new GameObject("Create"); home.GO1 = Off(new GameObject("Limit"));
+        TMP_InputField field(string name) => new GameObject(name, typeof(Animation)).AddComponent<TMP_InputField>();
+        home.ENTERTEXT2 = field("ENTERTEXT2"); home.ENTERTEXT3 = field("ENTERTEXT3");
+        home.ENTERNAMECREATE = field("ENTERNAMECREATE"); home.ENTEREMAILCREATE = field("ENTEREMAILCREATE");
+        home.ENTERPASSWORDCREATE = field("ENTERPASSWORDCREATE"); home.FOURDIGITCODE = field("FOURDIGITCODE");
+        home.ENTEREMAILCREATE2 = field("ENTEREMAILCREATE2"); home.ENTERPASSWORDCREATE2 = field("ENTERPASSWORDCREATE2");
+        home.VerificationnPopUp = Off(new GameObject("VerifyPopUp")).AddComponent<Animation>();
+        home.Mail = Child<TextMeshProUGUI>(home.VerificationnPopUp.transform, "Mail");
+        home.VerificationDone = Child<Animation>(home.VerificationnPopUp.transform, "Done");
+        home.ImageLoading2 = Off(new GameObject("ImageLoading2", typeof(Animation)));
+        home.DisplayName = new GameObject("DisplayName").AddComponent<TextMeshProUGUI>();
+        home.DisplayEmail = new GameObject("DisplayEmail").AddComponent<TextMeshProUGUI>();
+        home.CloudSync = Off(new GameObject("CloudSync")).AddComponent<Animation>();
+
+        ShopAndInventory(home, pet);
+
         // The side and bottom bars.
         new GameObject("SideBar").AddComponent<PolygonCollider2D>().gameObject.AddComponent<SlideSideBars>();
         new GameObject("BottomBars").AddComponent<SlideBottomBars>();
+
+        // The popups: the home popup's messages and the level map's prompts, each shown by turning it on.
+        home.PopUpHSAnim = new GameObject("PopUpHS").AddComponent<Animation>();
+        home.PopupContent = Child(home.PopUpHSAnim.transform, "Content").transform;
+        GameObject msg(Transform parent, string name) => Off(Child(parent, name));
+        home.NOACCTEXT = msg(home.PopupContent, "NOACCTEXT"); home.EMAILREQ = msg(home.PopupContent, "EMAILREQ");
+        home.WRONGPASSOWRDTXT = msg(home.PopupContent, "WRONGPASSOWRD"); home.SUREDELETE = msg(home.PopupContent, "SUREDELETE");
+        home.SURESWITCH = msg(home.PopupContent, "SURESWITCH"); home.ALREADY = msg(home.PopupContent, "ALREADY");
+        home.PLEASESIGNIN = msg(home.PopupContent, "PLEASESIGNIN"); home.ALREADYEXISTS = msg(home.PopupContent, "ALREADYEXISTS");
+        home.CANNOTCONTACT = msg(home.PopupContent, "CANNOTCONTACT"); home.SIGNOUTTXT = msg(home.PopupContent, "SIGNOUT");
+        home.MainPopUpAnim = new GameObject("PopUps").AddComponent<Animation>();
+        home.PopUps2 = Child(home.MainPopUpAnim.transform, "PopUps2").transform;
+        home.LPremiumConfirm = msg(home.PopUps2, "LPremiumConfirm"); home.PopUpConfirmLevel = msg(home.PopUps2, "PopUpConfirmLevel");
+        home.FruitsLevelBeginPrompt = msg(home.PopUps2, "FruitsLevelBegin"); home.PrevLevelFirst = msg(home.PopUps2, "PrevLevelFirst");
+        home.NotEnoughCoins = msg(home.PopUps2, "NotEnoughCoins"); home.CouponPrompt = msg(home.PopUps2, "CouponPrompt");
+        home.FruitsLocked = msg(home.PopUps2, "FruitsLocked"); home.InviteFriendsToUnlock = msg(home.PopUps2, "InviteFriendsToUnlock");
+        home.ItemAlreadyPurchasedPopUp = msg(home.PopUps2, "ItemAlreadyPurchased"); home.WatchAdPrompt = msg(home.PopUps2, "WatchAdPrompt");
+        home.WishContinue = msg(home.PopUps2, "WishContinue"); home.ShopConfirm = msg(home.PopUps2, "ShopConfirm");
+        home.LevelNamesFruitsUnlock = Child<TextMeshProUGUI>(home.FruitsLocked.transform, "LevelName");
+        home.LvlClick = Resources.Load<AudioClip>("LvlClick");
+        home.Wind = Resources.Load<AudioClip>("Wind");
+        home.ERRORSFX = Resources.Load<AudioClip>("Error");
+
+        // The level map's zoom, the pages beside the home (settings, Play Games, store) and the
+        // screenshot's share popup with its share buttons (two each: Facebook, Twitter, generic, invite).
+        home.ParentMapFX = new GameObject("MapFX").AddComponent<Animator>();
+        home.PitchShiftedAudios = new GameObject("PitchShiftedAudios").AddComponent<AudioSource>();
+        home.BGZoomOut.gameObject.AddComponent<AudioSource>();
+        home.SettingsMenu = Off(new GameObject("SettingsMenu"));
+        home.SettingsMenu.AddComponent<GraphicRaycaster>();
+        home.GPGMenu = Off(new GameObject("GPGMenu"));
+        home.CANVASMAINGPG = Child<Animation>(home.GPGMenu.transform, "CanvasMain").gameObject;
+        home.CANVASLeader = Child<Animation>(home.GPGMenu.transform, "CanvasLeader").gameObject;
+        home.EvlelorStore = Off(new GameObject("EvlelorStore"));
+        home.CamClickSound = Resources.Load<AudioClip>("CamClick");
+        home.CameraShareBTN = new GameObject("CameraShare").AddComponent<Button>();
+        home.ShareScreenshotAnim = Off(new GameObject("ShareScreenshot")).AddComponent<Animation>();
+        home.SSSIMAGE = Child<Image>(home.ShareScreenshotAnim.transform, "Screenshot");
+        home.Sharables = Enumerable.Range(0, 8).Select(i => Child(home.ShareScreenshotAnim.transform, "Share" + i)).ToArray();
     }
 
     // A level panel as the level map prefab holds it: the level button and circle, the three rings
@@ -229,6 +308,22 @@ public static class Scenes
         Child<TextMeshPro>(mini, "HIGHSCORE2");
         Child<TextMeshPro>(mini, "HIGHSCORE3");
         return panel;
+    }
+
+    // A fruit mini level: a level's player and camera, and the mini-game's countdown with its popups.
+    public static void MiniLevel()
+    {
+        Level();
+        var mini = new GameObject("MiniCountDown").AddComponent<MiniCountDown>();
+        mini.TotalFruitText = Child<TextMeshProUGUI>(mini.transform, "TotalFruit");
+        mini.CountDownTxt = Child<TextMeshProUGUI>(mini.transform, "CountDown");
+        mini.EatSpriteRenderer = Child<Image>(mini.transform, "Eat");
+        mini.TimesUpSpriteRenderer = Child<Image>(mini.transform, "TimesUp");
+        mini.threeTwoOneGo = Child<Animation>(mini.transform, "321Go").gameObject;
+        mini.GameObjectAnim = Child<Animation>(mini.transform, "GameObject");
+        mini.POPUPLEVELPROMPT = Off(Child<Animation>(mini.transform, "PopUpLevelPrompt").gameObject);
+        mini.TimesUP = Resources.Load<AudioClip>("TimesUP");
+        mini.GO321 = Resources.Load<AudioClip>("GO321");
     }
 
     // The finish screen: the result rows that FinishScreen counts up, the medal's star animation with

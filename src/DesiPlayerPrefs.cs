@@ -320,6 +320,43 @@ public class DesiPlayerPrefs : MonoBehaviour
         }
     }
 
+    // Time toward the hunger countdown's next second.
+    float hungerSecond;
+
+    /// <summary>
+    /// The hunger timer runs down a second at a time (kept in the profile as it goes). Where the
+    /// pet is, the fruit it is eating loses as much health and takes a bite every eatduration
+    /// seconds; when the timer runs out the last bite ends the fruit and the pet says it is hungry.
+    /// </summary>
+    void Update()
+    {
+        if (EvlelorHungerTimer <= 0)
+        {
+            return;
+        }
+        hungerSecond += Time.unscaledDeltaTime;
+        if (hungerSecond < 1f)
+        {
+            return;
+        }
+        hungerSecond -= 1f;
+        EvlelorHungerTimer--;
+        es2dataProfiles.Add("P1EvlelorHungerTimer", EvlelorHungerTimer);
+        if (HomeScreenEvlelorTouch != null && HomeScreenEvlelorTouch.FruitsHealth.Count > 0)
+        {
+            HomeScreenEvlelorTouch.FruitsHealth[0]--;
+            tempcountereat++;
+            if (tempcountereat >= eatduration || EvlelorHungerTimer <= 0)
+            {
+                HomeScreenEvlelorTouch.EatFruitsSpriteReduce();
+            }
+        }
+        if (EvlelorHungerTimer <= 0)
+        {
+            StartCoroutine(HungrySpeechBubble2());
+        }
+    }
+
     /// <summary>
     /// Saves the profiles a frame after a profile switch has reordered them.
     /// </summary>

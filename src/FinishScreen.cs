@@ -505,7 +505,8 @@ public class FinishScreen : MonoBehaviour
         // The level is reset between the two waits, before its scene loads again.
         DesiPlayerPrefs.Instance.ResetLevel(DesiPlayerPrefs.Instance.ReturningLevel);
         yield return new WaitForSeconds(0.1f);
-        SceneManager.LoadScene(DesiPlayerPrefs.Instance.ReturningLevel);
+        Fading.Instance.SceneName = DesiPlayerPrefs.Instance.ReturningLevel;
+        SceneManager.LoadScene("EMPTY");
     }
     /// <summary>
     /// Continues the coin count from the number already shown after '+' in the label. The profile

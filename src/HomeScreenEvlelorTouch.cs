@@ -1575,6 +1575,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
         {
             EvlelorHSAnimation.Skeleton.SetAttachment("Bow_Tie", null);
             DesiPlayerPrefs.Instance.P1Wearables["Neck"] = "0";
+            return;
         }
         else if (i == 1)
         {

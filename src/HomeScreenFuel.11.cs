@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Firebase.Database;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 public partial class HomeScreenFuel : MonoBehaviour
 {
@@ -11,7 +12,8 @@ public partial class HomeScreenFuel : MonoBehaviour
     const string ConnectionCheckURL = "https://shop-config.example/aobshopconfig.txt";
 
     /// <summary>
-    /// Joins the parts that live on other objects, builds the level map and starts the intro.
+    /// Joins the parts that live on other objects, builds the level map and the inventory of owned
+    /// items (which dresses the pet in the saved outfit) and starts the intro.
     /// </summary>
     void Start()
     {
@@ -22,6 +24,7 @@ public partial class HomeScreenFuel : MonoBehaviour
         SlideBottomBars = FindObjectOfType<SlideBottomBars>();
         LoaderFamily = LoaderFamilyFirstEnable;
         InitSeasonSelect(false);
+        InventorySetter(false);
         StartCoroutine(Branding());
     }
 
@@ -77,6 +80,15 @@ public partial class HomeScreenFuel : MonoBehaviour
     public void ShowAd()
     {
         DesiPlayerPrefs.Instance.ShowInterstitial();
+    }
+
+    /// <summary>
+    /// The gems panel's rewarded video. Its result goes to HandleShowResultGems, which credits the
+    /// gems or, when Unity Ads fails, tries the other rewarded video.
+    /// </summary>
+    public void ShowRewardedAdforGems()
+    {
+        Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = HandleShowResultGems });
     }
 
     /// <summary>

@@ -322,8 +322,6 @@ public partial class HomeScreenFuel : MonoBehaviour
 		}
 		else if (PRODUCTCODE == "PROD11")
 		{
-			// This branch clears PROD15 but, unlike its siblings, leaves the PROD16 marker and the
-			// HP wand as they are.
 			HomeScreenEvlelorTouch.BowTie (2);
 			DesiPlayerPrefs.Instance.P1Wearables ["Pack"] = "0";
 
@@ -341,6 +339,11 @@ public partial class HomeScreenFuel : MonoBehaviour
 			}
 			toTurnOff = parent.Find("PROD15");
 			if (toTurnOff) {
+				toTurnOff.Find("wearing").GetComponent<SpriteRenderer>().enabled = false;
+			}
+			toTurnOff = parent.Find("PROD16");
+			if (toTurnOff) {
+				HomeScreenEvlelorTouch.HPWand.SetActive (false);
 				toTurnOff.Find("wearing").GetComponent<SpriteRenderer>().enabled = false;
 			}
 		}

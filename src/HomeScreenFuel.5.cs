@@ -198,6 +198,8 @@ public partial class HomeScreenFuel : MonoBehaviour
 			DesiPlayerPrefs.Instance.es2dataProfiles.Add("P" + (i - 1), DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i));
 			DesiPlayerPrefs.Instance.es2dataProfiles.Add("P" + (i - 1) + "Items", DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i + "Items"));
 			DesiPlayerPrefs.Instance.es2dataProfiles.Add("P" + (i - 1) + "Wearables", DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i + "Wearables"));
+			DesiPlayerPrefs.Instance.es2dataProfiles.Add("P" + (i - 1) + "EvlelorHungerTimer", DesiPlayerPrefs.Instance.es2dataProfiles.Load<int>("P" + i + "EvlelorHungerTimer"));
+			File.Move(Application.persistentDataPath + "/P" + i + ".aob", Application.persistentDataPath + "/P" + (i - 1) + ".aob", true);
 		}
 
 		// After the shift, the last slot is a duplicate, so it is dropped.
@@ -205,7 +207,8 @@ public partial class HomeScreenFuel : MonoBehaviour
 		DesiPlayerPrefs.Instance.es2dataProfiles.Add("NumProfiles", Mathf.Max(0, DesiPlayerPrefs.Instance.es2dataProfiles.Load<int>("NumProfiles") - 1));
 		DesiPlayerPrefs.Instance.SaveES2ProfilesData();
 
-		// The file removed is the one for the last slot number, not for the deleted id.
+		// The game data files moved down with their profiles, so only a deleted last profile's
+		// file is left to remove.
 		ES2.Delete("P" + numprofiles + ".aob");
 
 		BuildProfilesList();

@@ -718,6 +718,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     public void SignUpWithFacebook()
     {
         FullScreenLoaderShow();
+        FacebookLogOut();
         // With a valid session the Facebook login is skipped and the profile is fetched directly.
         if (!FacebookAndroid.isSessionValid())
         {
@@ -732,6 +733,8 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         Prime31.FacebookManager.sessionOpenedEvent -= sessionOpenedEvent;
         Prime31.FacebookManager.loginFailedEvent -= loginFailedEvent;
+        Prime31.FacebookManager.sessionOpenedEvent += sessionOpenedEvent;
+        Prime31.FacebookManager.loginFailedEvent += loginFailedEvent;
     }
 
     private IEnumerator FurtherGPGAuth()

@@ -172,6 +172,8 @@ public partial class HomeScreenFuel : MonoBehaviour
         dict.Add( "skip_status", "true" );
         dict.Add( "include_email", "true" );
 
+        TwitterManager.requestDidFinishEvent -= requestDidFinishEvent;
+        TwitterManager.requestDidFinishEvent += requestDidFinishEvent;
         TwitterAndroid.performRequest( "GET", "1.1/account/verify_credentials.json", dict );
     }
 
@@ -182,9 +184,10 @@ public partial class HomeScreenFuel : MonoBehaviour
     /// <summary>
     /// Reply to the verify_credentials request; the Firebase sign-in continues from there.
     /// </summary>
-    public void requestDidFinishEvent(string result)
+    public void requestDidFinishEvent(object result)
         {       
-            StartCoroutine(ContinueTwitterLogin(result));
+            TwitterManager.requestDidFinishEvent -= requestDidFinishEvent;
+            StartCoroutine(ContinueTwitterLogin(result as string));
             
         }
        

@@ -45,13 +45,15 @@ public class SettingsMenu : MonoBehaviour
 
     void Start()
     {
-        // With no saved "CONTROLS" tag the scheme defaults to 1.
+        // With no saved "CONTROLS" tag the scheme defaults to 1, written to the save data as the
+        // player does, so the click handlers below can read it.
         if (DesiPlayerPrefs.Instance.es2data.TagExists("CONTROLS"))
         {
             CONTROLTYPE = DesiPlayerPrefs.Instance.es2data.Load<int>("CONTROLS");
         }
         else
         {
+            DesiPlayerPrefs.Instance.es2data.Add("CONTROLS", 1);
             CONTROLTYPE = 1;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Spine.Unity;
 using StandIn;
 using TMPro;
@@ -45,177 +44,33 @@ public class LevelTests
     // the level.
     static Level StartLevel(string scene = "L1", int controls = 1, Action<Dictionary<string, string>> profile = null, Action extra = null)
     {
-        Host.Build(() =>
-        {
-            var manager = new GameObject("DesiPlayerPrefs");
-            manager.AddComponent<AudioSource>();
-            manager.AddComponent<DesiPlayerPrefs>();
-            manager.AddComponent<LanguageManager>();
-            manager.AddComponent<Purchaser>();
-            var fading = new GameObject("Fading").AddComponent<Fading>();
-            fading.Anim = fading.gameObject.AddComponent<Animation>();
-        });
+        Host.Build(Scenes.StartLoader);
         foreach (string prod in new[] { "PROD37", "PROD38", "PROD39", "PROD40" })
         {
             DesiPlayerPrefs.Instance.Prices[prod] = "150";
         }
         DesiPlayerPrefs.Instance.es2data.Add("CONTROLS", controls);
         profile?.Invoke(DesiPlayerPrefs.Instance.P1Items);
-        Host.Prefab("Prefabs/Controls/Ultimate UI Canvas", go =>
-        {
-            go.AddComponent<CanvasGroup>();
-            go.AddComponent<ControlsFadeIn>();
-        });
-        Host.Prefab("Prefabs/Controls/Physical Buttons", go =>
-        {
-            go.AddComponent<CanvasGroup>();
-            go.AddComponent<ControlsFadeIn>();
-            foreach (string name in new[] { "R", "L", "Jump" })
-            {
-                Child(name, go).AddComponent<EventTrigger>();
-                go.transform.Find(name).gameObject.AddComponent<AddEventTriggerToPhysicalControls>();
-            }
-        });
-        Level level = null;
+        Scenes.ControlPrefabs();
         Host.RegisterScene(scene, () =>
         {
-            level = BuildLevel();
+            Scenes.Level();
             extra?.Invoke();
         });
         Host.LoadScene(scene);
-        return level;
-    }
-
-    static Level BuildLevel()
-    {
-        var l = new Level();
-        l.Player = new GameObject("Player") { layer = 9 };
-        l.Events = l.Player.AddComponent<OnCollEnterEvents>();
-        l.Motor = l.Player.AddComponent<PlatformerMotor2D>();
-        l.Controller = l.Player.AddComponent<PlayerController2D>();
-        l.Shot = l.Player.AddComponent<DragShot>();
-        l.Player.AddComponent<BoxCollider2D>();
-        GameObject visual = Child("Visual", l.Player);
-        l.Skeleton = visual.AddComponent<SkeletonAnimation>();
-        l.Events.VisualChild = visual;
-        l.Motor.visualChildAnimation = l.Skeleton;
-        l.Controller.visualChild = visual;
-        var container = new GameObject("SkeletonContainer");
-        container.AddComponent<Animation>().clip = new AnimationClip { name = "TeleportIn", length = 0.25f };
-        l.Controller.SkeletonContainer = container;
-        l.Controller.Arrow = new GameObject("Arrow");
-        Child("ArrowHead", l.Controller.Arrow).AddComponent<Animator>();
-        // The attack circle ignores raycasts, so taps go through it.
-        GameObject circle = Child("AttackCircle", l.Player);
-        circle.layer = 2;
-        circle.AddComponent<CircleCollider2D>().radius = 10;
-        l.AttackCircle = circle.AddComponent<AutoAttackTriggerEnter>();
-
-        var rig = new GameObject("CameraRig");
-        rig.AddComponent<Animator>();
-        GameObject camera = Child("Main Camera", rig);
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 1, -10);
-        l.Cam = camera.AddComponent<Camera>();
-        l.Cam.orthographic = false;
-        l.Cam.fieldOfView = 36;
-        l.Tracker = camera.AddComponent<CameraTracksPlayer>();
-        l.Tree = camera.AddComponent<Unlockables>();
-
-        var dil = new GameObject("Dil");
-        dil.AddComponent<Animator>();
-        l.Events.Dil = l.Tracker.Dil = dil;
-        l.Events.LevelNameGO = Inactive("LevelName");
-        l.Events.HandPointer = Inactive("HandPointer");
-        l.Events.SkillTreeCanvasAnim = Inactive("SkillTreeCanvas").AddComponent<Animator>();
-        l.Events.GestureGuide = Inactive("GestureGuide");
-        l.Events.GestureGuide.AddComponent<CanvasGroup>();
-        l.Events.GestureGuide.AddComponent<Animator>();
-        l.Events.barSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(null, new Rect(), Vector2.zero)).ToArray();
-        l.Tracker.TimerRadial = Inactive("TimerRadial");
-        l.Tracker.TimerRadial.AddComponent<Animation>();
-        l.Tracker.DoSauCoinsGaloreLevel = Inactive("DoSauCoins").AddComponent<Animation>();
-        Child("200COINS (2)", l.Tracker.DoSauCoinsGaloreLevel.gameObject).AddComponent<TextMeshProUGUI>();
-        l.Tracker.PAUSEMENU = Inactive("PauseMenu");
-        l.Tracker.PAUSEMENU.AddComponent<Animator>();
-        l.Tracker.GetMorePowerUps = Inactive("GetMorePowerUps").AddComponent<Animator>();
-        l.Tracker.PurchaseEvlelorCoinsAnim = Inactive("PurchaseCoins").AddComponent<Animator>();
-        l.Tracker.CannotContactServerAnim = Inactive("CannotContactServer").AddComponent<Animator>();
-        l.Tracker.SkillTree = Inactive("SkillTree");
-        l.Tracker.TOOCLOSESmudge = Inactive("TooClose");
-        l.Tracker.RevitalizeGO = Inactive("Revitalize");
-        l.Tracker.AutoAttackChingaari = Inactive("AutoAttackSparks");
-        l.Tree.SkillInfoUIAnim = Inactive("SkillInfo").AddComponent<Animation>();
-        l.Tree.SkillInfoUIAnim.gameObject.AddComponent<Image>();
-        l.Tree.MasterText = new GameObject("MasterText").AddComponent<TextMeshProUGUI>();
-        l.Tree.MasterText.gameObject.AddComponent<Button>();
-        l.Tree.R2 = Node("R2");
-        l.Tree.R3 = Node("R3");
-        l.Tree.R2Skill = new GameObject("R2Skill").AddComponent<Image>().gameObject;
-        l.Tree.R3Skill = new GameObject("R3Skill").AddComponent<Image>().gameObject;
-        Wire(l.Events);
-        Wire(l.Controller);
-        Wire(l.Shot);
-        Wire(l.Tracker);
-        Wire(l.Tree);
-        return l;
-    }
-
-    // Gives each Inspector reference still empty (an object, an engine component or an array of
-    // them) an object of its own, as the scene's editor wiring would.
-    static void Wire(Component behaviour)
-    {
-        foreach (FieldInfo f in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        SingletonRefrencee s = SingletonRefrencee.Instance;
+        return new Level
         {
-            Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-            bool engineType = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly;
-            if (!engineType || f.GetValue(behaviour) != null || f.IsDefined(typeof(HideInInspector)))
-            {
-                continue;
-            }
-            if (f.FieldType.IsArray)
-            {
-                Array array = Array.CreateInstance(type, 4);
-                for (int i = 0; i < 4; i++)
-                {
-                    array.SetValue(Make(f.Name + i, type), i);
-                }
-                f.SetValue(behaviour, array);
-            }
-            else
-            {
-                f.SetValue(behaviour, Make(f.Name, type));
-            }
-        }
-    }
-
-    static object Make(string name, Type type)
-    {
-        var go = new GameObject(name);
-        return type == typeof(GameObject) ? go : go.AddComponent(type);
+            Player = s.Player, Events = s.OnCollEnterEvents, Motor = s.PlatformerMotor2D, Controller = s.PlayerController2D,
+            Shot = s.Player.GetComponent<DragShot>(), Skeleton = s.SkeletonAnimation, Cam = s.Camera,
+            AttackCircle = s.Player.GetComponentInChildren<AutoAttackTriggerEnter>(), Tracker = s.CameraTracksPlayer, Tree = s.Camera.GetComponent<Unlockables>()
+        };
     }
 
     static GameObject Child(string name, GameObject parent)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    // A skill-tree node: a sprite with the unlocked mark as its second child.
-    static GameObject Node(string name)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<SpriteRenderer>();
-        Child("Locked", go);
-        Child("Unlocked", go).SetActive(false);
         return go;
     }
 

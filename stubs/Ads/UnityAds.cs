@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad service; every placement is ready and an ad shown finishes at once.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad service; every placement is ready and an ad shown ends at once (finished, unless a test says otherwise).
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,8 @@ namespace UnityEngine.Advertisements
     {
         // Placements shown, in order, for tests to read.
         public static readonly List<string> Shown = new List<string>();
+        // How each ad shown ends.
+        public static ShowResult StandInResult = ShowResult.Finished;
 
         public static bool isInitialized { get; private set; }
         public static bool isSupported { get { return true; } }
@@ -31,9 +33,9 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Shown.Add(placementId);
-            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(StandInResult);
         }
 
-        public static void StandInReset() { Shown.Clear(); isInitialized = false; }
+        public static void StandInReset() { Shown.Clear(); isInitialized = false; StandInResult = ShowResult.Finished; }
     }
 }

@@ -29,6 +29,7 @@ namespace StandIn
             Directory.CreateDirectory(Application.persistentDataPath);
             PlayerPrefs.Reload();
             UnityEngine.Screen.width = 1920; UnityEngine.Screen.height = 1080;
+            Application.version = "1.0";
             WWW.root = null;
             // The services' stand-ins start afresh too.
             Firebase.Auth.FirebaseAuth.StandInReset(); Firebase.Database.FirebaseDatabase.StandInReset();

@@ -17,6 +17,8 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() { listeners.Clear(); }
         public int listenerCount { get { return listeners.Count; } }
         public void Invoke() { foreach (UnityAction l in listeners.ToArray()) l(); }
+        // Instantiate gives a copy its own event, with the listeners the original had (as saved in the scene).
+        internal UnityEvent Copy() { var copy = (UnityEvent)Activator.CreateInstance(GetType(), true); copy.listeners.AddRange(listeners); return copy; }
     }
 
     public class UnityEvent<T0>

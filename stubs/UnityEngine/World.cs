@@ -202,6 +202,7 @@ namespace UnityEngine
         {
             if (value == null) return null;
             if (map != null && map.TryGetValue(value, out object mapped)) return mapped;
+            if (value is UnityEngine.Events.UnityEvent e) return e.Copy();
             if (value is Array a && !(value is string))
             {
                 var copy = (Array)a.Clone();
