@@ -37,9 +37,8 @@ static class Program
         Console.WriteLine("shop prices: " + string.Join(", ", prices));
         Console.WriteLine($"update prompt: {pet.UpdateAvailable.gameObject.activeSelf}; custom ad: {pet.ADCUSTOM.sprite != null}; sign-in panel: {home.SignInWindowAnim.gameObject.activeSelf}");
 
-        // Level 1 from the level map: the map loads it through Fading and EMPTY.
-        Fading.Instance.SceneName = "L1";
-        SceneManager.LoadScene("EMPTY");
+        // Level 1 from the level map: its prompt, then a fresh start loads it through Fading and EMPTY.
+        Host.Do(() => { home.PreElimPrompt("L1"); home.FreshStartConfirmed(); });
         Host.Run(1.5f);
         var level = SingletonRefrencee.Instance;
         Console.WriteLine($"t={Time.time:F2}s scene {SceneManager.GetActiveScene().name}: player {level.Player.transform.position}, camera {level.Camera.transform.position}");
