@@ -4,19 +4,12 @@ using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
-    public static class MobileAds
-    {
-        public static void Initialize(string appId) { }
-    }
-
     public class AdRequest
     {
         AdRequest() { }
 
         public class Builder
         {
-            public Builder AddTestDevice(string deviceId) { return this; }
-            public Builder AddKeyword(string keyword) { return this; }
             public AdRequest Build() { return new AdRequest(); }
         }
     }
@@ -27,10 +20,7 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class RewardBasedVideoAd
     {
@@ -89,23 +79,21 @@ namespace GoogleMobileAds.Api
         public static readonly List<string> Shown = new List<string>();
 
         readonly string adUnitId;
-        bool loaded, destroyed;
+        bool loaded;
 
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request)
         {
-            if (destroyed) return;
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool IsLoaded() { return loaded && !destroyed; }
+        public bool IsLoaded() { return loaded; }
 
         public void Show()
         {
@@ -115,8 +103,6 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
-
-        public void Destroy() { destroyed = true; loaded = false; }
     }
 }
 

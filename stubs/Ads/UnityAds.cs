@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -19,23 +18,14 @@ namespace UnityEngine.Advertisements
         // How each ad shown ends.
         public static ShowResult StandInResult = ShowResult.Finished;
 
-        public static bool isInitialized { get; private set; }
-        public static bool isSupported { get { return true; } }
-        public static void Initialize(string gameId) { isInitialized = true; }
-        public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
-
-        public static bool IsReady() { return true; }
         public static bool IsReady(string placementId) { return true; }
 
-        public static void Show() { Show(null, null); }
-        public static void Show(string placementId) { Show(placementId, null); }
-        public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Shown.Add(placementId);
             if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(StandInResult);
         }
 
-        public static void StandInReset() { Shown.Clear(); isInitialized = false; StandInResult = ShowResult.Finished; }
+        public static void StandInReset() { Shown.Clear(); StandInResult = ShowResult.Finished; }
     }
 }

@@ -8,13 +8,9 @@ namespace Boo.Lang
     {
         readonly System.Collections.Generic.List<object> items = new System.Collections.Generic.List<object>();
 
-        public List() { }
         public List(IEnumerable enumerable) { if (enumerable != null) foreach (object o in enumerable) items.Add(o); }
 
         public int Count { get { return items.Count; } }
-        public object this[int index] { get { return items[index]; } set { items[index] = value; } }
-        public List Add(object item) { items.Add(item); return this; }
-        public bool Contains(object item) { return items.Contains(item); }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
@@ -22,13 +18,8 @@ namespace Boo.Lang
     {
         readonly System.Collections.Generic.List<T> items = new System.Collections.Generic.List<T>();
 
-        public List() { }
         public List(IEnumerable<T> enumerable) { if (enumerable != null) items.AddRange(enumerable); }
 
-        public int Count { get { return items.Count; } }
-        public T this[int index] { get { return items[index]; } set { items[index] = value; } }
-        public List<T> Add(T item) { items.Add(item); return this; }
-        public bool Contains(T item) { return items.Contains(item); }
         public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
     }

@@ -16,7 +16,6 @@ namespace Firebase.Analytics
         public static readonly List<LoggedEvent> Events = new List<LoggedEvent>();
         public static readonly List<string> Screens = new List<string>();
 
-        public static void LogEvent(string name) { Events.Add(new LoggedEvent { Name = name }); }
         // The only three-argument overload whose third parameter takes null.
         public static void LogEvent(string name, string parameterName, string parameterValue) { Events.Add(new LoggedEvent { Name = name, ParameterName = parameterName, ParameterValue = parameterValue }); }
         public static void LogEvent(string name, string parameterName, int parameterValue) { Events.Add(new LoggedEvent { Name = name, ParameterName = parameterName, ParameterValue = parameterValue }); }

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Firebase.Auth
 {
-    public enum AuthError { None = 0, InvalidCredential = 5, EmailAlreadyInUse = 8, InvalidEmail = 11, WrongPassword = 12, UserNotFound = 14, WeakPassword = 23, MissingPassword = 37 }
+    public enum AuthError { InvalidCredential = 5, EmailAlreadyInUse = 8, InvalidEmail = 11, WrongPassword = 12, UserNotFound = 14, WeakPassword = 23, MissingPassword = 37 }
 
     public sealed class UserProfile
     {
@@ -22,7 +22,6 @@ namespace Firebase.Auth
         public string DisplayName { get; private set; }
         public Uri PhotoUrl { get; private set; }
         public string ProviderId { get; private set; }
-        public bool IsAnonymous { get { return false; } }
 
         // A null field in the profile leaves that field as it was.
         public Task UpdateUserProfileAsync(UserProfile profile)
@@ -71,7 +70,6 @@ namespace Firebase.Auth
 
         static FirebaseAuth instance = new FirebaseAuth();
         public static FirebaseAuth DefaultInstance { get { return instance; } }
-        public static FirebaseAuth GetAuth(FirebaseApp app) { return instance; }
 
         // A fresh service: no accounts, nobody signed in.
         public static void StandInReset() { instance = new FirebaseAuth(); }

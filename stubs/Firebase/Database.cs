@@ -13,14 +13,12 @@ namespace Firebase.Database
     {
         static FirebaseDatabase instance = new FirebaseDatabase();
         public static FirebaseDatabase DefaultInstance { get { return instance; } }
-        public static FirebaseDatabase GetInstance(FirebaseApp app) { return instance; }
 
         // An empty tree again.
         public static void StandInReset() { instance.root = null; }
 
         internal JsonNode root;   // null = nothing stored
 
-        public DatabaseReference RootReference { get { return new DatabaseReference(this, new string[0]); } }
         public DatabaseReference GetReference(string path) { return new DatabaseReference(this, DatabasePath.Split(path)); }
 
         internal JsonNode Find(string[] path)
@@ -82,8 +80,6 @@ namespace Firebase.Database
         internal DatabaseReference(FirebaseDatabase database, string[] path) { this.database = database; this.path = path; }
 
         public string Key { get { return path.Length == 0 ? null : path[path.Length - 1]; } }
-        public DatabaseReference Parent { get { return path.Length == 0 ? null : new DatabaseReference(database, path.Take(path.Length - 1).ToArray()); } }
-        public DatabaseReference Root { get { return database.RootReference; } }
         public DatabaseReference Child(string pathString) { return new DatabaseReference(database, path.Concat(DatabasePath.Split(pathString)).ToArray()); }
 
         public Task<DataSnapshot> GetValueAsync()
@@ -99,14 +95,6 @@ namespace Firebase.Database
             catch (Exception e) { return Task.FromException(e); }
         }
 
-        public Task SetRawJsonValueAsync(string json)
-        {
-            try { database.Set(path, string.IsNullOrWhiteSpace(json) ? null : JsonNode.Parse(json)); return Task.CompletedTask; }
-            catch (Exception e) { return Task.FromException(e); }
-        }
-
-        public Task RemoveValueAsync() { database.Set(path, null); return Task.CompletedTask; }
-
         public override string ToString() { return "/" + string.Join("/", path); }
     }
 
@@ -120,7 +108,6 @@ namespace Firebase.Database
         public bool Exists { get { return node != null; } }
         // string, bool, long (whole numbers), double, Dictionary<string, object>, List<object>; null when nothing is there.
         public object Value { get { return DatabasePath.ToValue(node); } }
-        public bool HasChildren { get { return ChildrenCount > 0; } }
         public long ChildrenCount
         {
             get

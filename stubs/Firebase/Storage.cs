@@ -1,9 +1,5 @@
 // Stand-in for Firebase Storage: imported by the scripts, nothing in it used; one small type keeps the namespace existing.
 namespace Firebase.Storage
 {
-    public sealed class FirebaseStorage
-    {
-        static readonly FirebaseStorage instance = new FirebaseStorage();
-        public static FirebaseStorage DefaultInstance { get { return instance; } }
-    }
+    public sealed class FirebaseStorage { }
 }

@@ -30,20 +30,16 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : ILocalUser
     {
         public static string StandInId = "g0000000001";
-        public static string StandInUserName = "Player";
         public static string StandInEmail = "player@example.com";
 
         readonly PlayGamesPlatform platform;
         internal PlayGamesLocalUser(PlayGamesPlatform platform) { this.platform = platform; }
 
         public bool authenticated { get; private set; }
-        public string id { get { return authenticated ? StandInId : string.Empty; } }
-        public string userName { get { return authenticated ? StandInUserName : string.Empty; } }
         // Given only when the configuration asked for it.
         public string Email { get { return authenticated && platform.Configuration.IsRequestingEmail ? StandInEmail : null; } }
 
         public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
-        internal void SignOut() { authenticated = false; }
     }
 
     public sealed class PlayGamesPlatform : ISocialPlatform
@@ -65,8 +61,6 @@ namespace GooglePlayGames
         }
 
         public ILocalUser localUser { get { return user; } }
-        public bool IsAuthenticated() { return user.authenticated; }
-        public void SignOut() { user.SignOut(); }
 
         // A made-up token for the signed-in player when the configuration asked for one; otherwise null.
         public string GetIdToken() { return user.authenticated && Configuration.IsRequestingIdToken ? "standin-gpg-id-token-" + PlayGamesLocalUser.StandInId : null; }

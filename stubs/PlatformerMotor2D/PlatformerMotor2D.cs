@@ -39,10 +39,6 @@ public class PlatformerMotor2D : MonoBehaviour
             return _velocity.y > 0f ? MotorState.Jumping : MotorState.Falling;
         }
     }
-    public bool facingLeft { get { return facing < 0; } }
-    public int airJumpsLeft { get { return Mathf.Max(0, numOfAirJumps - airJumpsUsed); } }
-    // False between Nothing() and PlatformMask(): the body then passes through the ground.
-    public bool collidesWithPlatforms { get { return platforms; } }
 
     float Gravity { get { return Mathf.Abs(Physics2D.gravity.y) * gravityMultiplier; } }
     float JumpSpeed { get { return Mathf.Sqrt(2f * Gravity * jumpHeight); } }
@@ -53,7 +49,6 @@ public class PlatformerMotor2D : MonoBehaviour
     }
 
     public bool IsInAir() { return !grounded; }
-    public bool IsOnGround() { return grounded; }
 
     // On the ground: leaves it at the jump speed. In the air: uses one of numOfAirJumps ("Double Jump").
     public void Jump()

@@ -7,9 +7,6 @@ namespace Prime31
     public class P31Error
     {
         public string message;
-        public string domain;
-        public int code;
-        public P31Error(string message) { this.message = message; }
         public override string ToString() { return message; }
     }
 
@@ -21,9 +18,7 @@ namespace Prime31
         public static event Action<P31Error> shareDialogFailedEvent;
 
         internal static void RaiseSessionOpened() { sessionOpenedEvent?.Invoke(); }
-        internal static void RaiseLoginFailed(P31Error error) { loginFailedEvent?.Invoke(error); }
         internal static void RaiseShareSucceeded(string postId) { shareDialogSucceededEvent?.Invoke(postId); }
-        internal static void RaiseShareFailed(P31Error error) { shareDialogFailedEvent?.Invoke(error); }
 
         public static void StandInReset() { sessionOpenedEvent = null; loginFailedEvent = null; shareDialogSucceededEvent = null; shareDialogFailedEvent = null; }
     }

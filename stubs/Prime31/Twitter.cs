@@ -39,8 +39,6 @@ namespace Prime31
             TwitterManager.RaiseLoginSucceeded(StandInUsername);
         }
 
-        public static void logout() { loggedIn = false; }
-
         public static string getAccessToken() { return loggedIn ? "standin-twitter-token-" + StandInId : null; }
         public static string getTokenSecret() { return loggedIn ? "standin-twitter-secret-" + StandInId : null; }
 

@@ -5,10 +5,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { Consumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public interface IStoreListener
     {
@@ -21,22 +21,10 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
-    public interface IStoreExtension { }
-
-    public interface IAppleExtensions : IStoreExtension
-    {
-        void RestoreTransactions(Action<bool> callback);
-    }
-
-    public interface IExtensionProvider
-    {
-        T GetExtension<T>() where T : IStoreExtension;
-    }
+    public interface IExtensionProvider { }
 
     public interface IPurchasingModule { }
 
@@ -49,9 +37,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
         public ProductType type { get; private set; }
     }
 
@@ -80,9 +67,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -90,10 +74,8 @@ namespace UnityEngine.Purchasing
         readonly List<Product> list;
         internal ProductCollection(IEnumerable<Product> products) { list = products.ToList(); }
         public Product[] all { get { return list.ToArray(); } }
-        public HashSet<Product> set { get { return new HashSet<Product>(list); } }
         // null for an id the store was not configured with.
         public Product WithID(string id) { return list.FirstOrDefault(p => p.definition.id == id); }
-        public Product WithStoreSpecificID(string id) { return list.FirstOrDefault(p => p.definition.storeSpecificId == id); }
     }
 
     public class PurchaseEventArgs
@@ -107,7 +89,6 @@ namespace UnityEngine.Purchasing
         internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
         ConfigurationBuilder() { }
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
-        public HashSet<ProductDefinition> products { get { return new HashSet<ProductDefinition>(definitions); } }
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             definitions.RemoveAll(d => d.id == id);
@@ -129,14 +110,12 @@ namespace UnityEngine.Purchasing
     }
 
     // The store's controller. Unpaid unless SetPaid(true) was called: every purchase then fails with PaymentDeclined.
-    public sealed class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
+    public sealed class StandInStore : IStoreController, IExtensionProvider
     {
         static bool paid;
-        static int nextTransaction = 1;
 
         // Only a test's own explicit call changes this; the default is unpaid.
         public static void SetPaid(bool isPaid) { paid = isPaid; }
-        public static bool Paid { get { return paid; } }
 
         // Purchases started, by product id, for tests to read.
         public static readonly List<string> Attempts = new List<string>();
@@ -173,22 +152,9 @@ namespace UnityEngine.Purchasing
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
-            product.transactionID = "standin-transaction-" + nextTransaction++;
-            product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\"}";
             listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
 
-        public void ConfirmPendingPurchase(Product product) { }
-
-        public T GetExtension<T>() where T : IStoreExtension
-        {
-            if (this is T extension) return extension;
-            return default(T);
-        }
-
-        // Nothing was ever bought in the stand-in store; reports success with nothing restored.
-        public void RestoreTransactions(Action<bool> callback) { callback?.Invoke(true); }
-
-        public static void StandInReset() { paid = false; Attempts.Clear(); nextTransaction = 1; }
+        public static void StandInReset() { paid = false; Attempts.Clear(); }
     }
 }

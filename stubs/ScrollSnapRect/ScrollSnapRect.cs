@@ -15,7 +15,6 @@ public class ScrollSnapRect : MonoBehaviour
     int currentPage;
     bool setUp, rescan;
 
-    public int CurrentPage { get { return currentPage; } }
     // The content's children at this moment.
     public int PageCount { get { Transform content = Content(); return content == null ? 0 : content.childCount; } }
 

@@ -5,8 +5,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        string id { get; }
-        string userName { get; }
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
@@ -21,8 +19,6 @@ namespace UnityEngine.SocialPlatforms
     {
         sealed class LocalUser : ILocalUser
         {
-            public string id { get { return "0"; } }
-            public string userName { get { return "Player"; } }
             public bool authenticated { get; private set; }
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
         }

@@ -10,18 +10,6 @@ namespace Spine.Unity
         public Spine.Skeleton skeleton = new Spine.Skeleton();
         public Spine.Skeleton Skeleton { get { return skeleton; } }
         public float timeScale = 1f;
-        public bool loop;
-
-        // Setting a name plays it on track 0 (with `loop`); an empty name clears the track.
-        public string AnimationName
-        {
-            get { return state.GetCurrent(0)?.Animation.Name; }
-            set
-            {
-                if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
-                else if (value != AnimationName) state.SetAnimation(0, value, loop);
-            }
-        }
 
         public SkeletonAnimation() { state.owner = this; }
 

@@ -16,7 +16,6 @@ namespace Spine
         public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
         public float Delay { get; set; }
-        public float TimeScale { get; set; } = 1f;
         // The track time: scripts write it as `Time` and as `time`; both are this one value.
         public float time;
         public float Time { get { return time; } set { time = value; } }
@@ -64,9 +63,6 @@ namespace Spine
         {
             return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;
         }
-
-        public void ClearTrack(int trackIndex) { if (trackIndex >= 0 && trackIndex < tracks.Count) tracks[trackIndex] = null; }
-        public void ClearTracks() { tracks.Clear(); }
     }
 
     public class Skeleton

@@ -10,7 +10,6 @@ namespace TMPro
     {
         public string text { get; set; } = "";
         public TMP_FontAsset font { get; set; }
-        public float fontSize { get; set; } = 36f;
         public float fontSizeMin { get; set; } = 18f;
         public float fontSizeMax { get; set; } = 72f;
         public bool enableAutoSizing { get; set; }
@@ -24,6 +23,5 @@ namespace TMPro
     public class TMP_InputField : Selectable
     {
         public string text { get; set; } = "";
-        public TMP_Text textComponent { get; set; }
     }
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 
 public class UltimateJoystick : MonoBehaviour
 {
-    // The name scripts ask for (this game uses "LR" and "Jump").
-    public string joystickName;
-
     static readonly Dictionary<string, Vector2> axes = new Dictionary<string, Vector2>();
 
     // Stand-in only: what a finger on the named joystick would give, each axis -1..1. Stays until changed or ResetAxes().
@@ -20,7 +17,4 @@ public class UltimateJoystick : MonoBehaviour
     // 0 for a joystick nobody has moved.
     public static float GetHorizontalAxis(string joystickName) { return axes.TryGetValue(joystickName, out Vector2 v) ? v.x : 0f; }
     public static float GetVerticalAxis(string joystickName) { return axes.TryGetValue(joystickName, out Vector2 v) ? v.y : 0f; }
-
-    public float GetHorizontalAxis() { return GetHorizontalAxis(joystickName ?? ""); }
-    public float GetVerticalAxis() { return GetVerticalAxis(joystickName ?? ""); }
 }

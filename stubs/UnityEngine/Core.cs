@@ -13,7 +13,6 @@ namespace UnityEngine
         static int nextId;
         readonly int instanceId = ++nextId;
         internal bool destroyed;
-        internal bool destroyPending;
         string objName;
 
         public virtual string name { get { return objName; } set { objName = value; } }
@@ -34,7 +33,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) World.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -42,11 +40,7 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return World.Clone(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Placed(World.Clone(original, null), position, rotation); }
-        public static Object Instantiate(Object original, Transform parent) { return World.Clone(original, parent); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)World.Clone(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Placed(World.Clone(original, null), position, rotation); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)World.Clone(original, parent); }
         static Object Placed(Object o, Vector3 position, Quaternion rotation)
         {
             Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
@@ -55,11 +49,10 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return World.FindObjects(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type) { return World.FindObjects(type).ToArray(); }
         public static T FindObjectOfType<T>() where T : Object { return World.FindObjects(typeof(T)).Cast<T>().FirstOrDefault(); }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { RequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -67,13 +60,11 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool keep;
         internal bool isAsset;
-        internal int sceneHandle;
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; internal set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -122,7 +113,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -150,7 +140,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -161,10 +150,6 @@ namespace UnityEngine
             });
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
-        {
-            foreach (Transform t in transform.AllInTree()) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)
@@ -183,7 +168,6 @@ namespace UnityEngine
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return World.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
     }
 
     public class Component : Object
@@ -193,18 +177,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public bool CompareTag(string value) { return owner.CompareTag(value); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null) { owner.BroadcastMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -228,62 +206,33 @@ namespace UnityEngine
     {
         internal bool awoken, started, onEnabled;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo m = World.Method(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.Owns(routine)); }
-        public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
-        public void Invoke(string methodName, float time) { StartCoroutine(Delayed(methodName, time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(Delayed(methodName, time, repeatRate)); }
-        public void CancelInvoke() { Coroutines.Stop(this, c => c.methodName == "<invoke>"); }
-        IEnumerator Delayed(string methodName, float time, float repeat)
-        {
-            yield return new WaitForSeconds(time);
-            do
-            {
-                World.Invoke(this, methodName, null);
-                if (repeat >= 0) yield return new WaitForSeconds(repeat);
-            } while (repeat >= 0);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
     public static class Debug
     {
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> Errors = new List<string>();
         public static void Log(object message) { Logs.Add(message?.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Logs.Add(message?.ToString()); }
         public static void LogError(object message) { Errors.Add(message?.ToString()); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Errors.Add(exception.ToString()); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 }

@@ -11,23 +11,14 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waiting;
         internal float resumeAt;
         internal int yieldedFrame;
         internal bool done;
-        internal bool Owns(IEnumerator e) { return stack.Contains(e) || first == e; }
-        internal IEnumerator first;
     }
 
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
@@ -43,19 +34,10 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     internal static class Coroutines
@@ -65,7 +47,7 @@ namespace UnityEngine
 
         internal static void Clear() { running.Clear(); }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -73,7 +55,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, methodName = name, first = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             running.Add(c);
             Advance(c);
@@ -144,27 +126,22 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float scaledTime, scaledDelta, savedTime, savedDelta;
+        static float scaledTime, scaledDelta;
         static bool inFixed;
         public static float time { get { return inFixed ? fixedTime : scaledTime; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : scaledDelta; } }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
         public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static int captureFramerate { get; set; }
-        internal static float levelLoadTime;
 
         internal static void Reset()
         {
-            scaledTime = scaledDelta = unscaledTime = unscaledDeltaTime = fixedTime = levelLoadTime = 0;
+            scaledTime = scaledDelta = unscaledTime = unscaledDeltaTime = fixedTime = 0;
             timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; captureFramerate = 0; inFixed = false;
         }
         internal static void Advance(float dt)

@@ -83,17 +83,11 @@ namespace StandIn
         public static void PointerOverUI(bool over) { UnityEngine.EventSystems.EventSystem.pointerOverUI = over; }
 
         public static void Mouse(Vector3 position) { Input.mousePosition = position; }
-        public static void MouseButton(int button, bool pressed)
-        {
-            if (pressed && !Input.buttons[button]) Input.buttonsDown[button] = true;
-            if (!pressed && Input.buttons[button]) Input.buttonsUp[button] = true;
-            Input.buttons[button] = pressed;
-        }
         public static void Touches(params Touch[] touches) { Input.touchList = touches; }
         public static void Key(KeyCode key, bool pressed)
         {
             if (pressed && Input.held.Add(key)) Input.down.Add(key);
-            if (!pressed && Input.held.Remove(key)) Input.up.Add(key);
+            if (!pressed) Input.held.Remove(key);
         }
         // A key pressed for one frame.
         public static void Press(KeyCode key) { Key(key, true); Step(); Key(key, false); }

@@ -6,24 +6,15 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
         public float mass = 1f;
-        public float gravityScale = 1f;
-        public float drag, angularDrag = 0.05f;
         public bool isKinematic;
-        public bool simulated = true;
-        public bool freezeRotation;
-        public RigidbodyType2D bodyType { get { return isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } set { isKinematic = value != RigidbodyType2D.Dynamic; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-        public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
 
         // A force acts for one fixed step; an impulse changes the velocity at once (both by force / mass).
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             float k = (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) / mass;
@@ -41,16 +32,12 @@ namespace UnityEngine
         {
             angularVelocity += torque * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) / mass * Mathf.Rad2Deg;
         }
-        public void MovePosition(Vector2 position) { transform.position = position; }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
         internal virtual Vector2 Size { get { return Vector2.one; } }
         public Bounds bounds
         {
@@ -73,16 +60,12 @@ namespace UnityEngine
             get { return new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y)); }
         }
     }
-    public class EdgeCollider2D : Collider2D { }
 
     public class Collision2D
     {
         public Collision2D(Collider2D collider) { this.collider = collider; }
         public Collider2D collider { get; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector2 relativeVelocity { get; set; }
     }
 
     public struct RaycastHit2D
@@ -91,8 +74,6 @@ namespace UnityEngine
         public Transform transform { get { return collider?.transform; } }
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider?.attachedRigidbody; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -115,11 +96,5 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return GetRayIntersectionAll(ray, distance, layerMask).FirstOrDefault();
-        }
-        public static Collider2D OverlapPoint(Vector2 point) { return Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.enabled && c.OverlapPoint(point)); }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
     }
 }

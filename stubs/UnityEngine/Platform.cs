@@ -9,41 +9,27 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {
         public static string persistentDataPath { get; internal set; }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string version { get; internal set; } = "1.0";
-        public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
         public static readonly List<string> OpenedURLs = new List<string>();
         public static readonly List<string> Screenshots = new List<string>();
         public static void OpenURL(string url) { OpenedURLs.Add(url); }
-        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
         public static void CaptureScreenshot(string filename, int superSize) { Screenshots.Add(filename); }
-        public static void Quit() { }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
     }
-
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Screen
     {
         public static int width { get; internal set; } = 1920;
         public static int height { get; internal set; } = 1080;
-        public static float dpi { get { return 320f; } }
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -51,36 +37,27 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { Return = 13, Escape = 27, RightArrow = 275, LeftArrow = 276 }
 
     public static class Input
     {
         internal static Touch[] touchList = new Touch[0];
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        internal static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; internal set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static Touch[] touches { get { return touchList.ToArray(); } }
         public static int touchCount { get { return touchList.Length; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return buttons[button]; }
-        public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
-        public static float GetAxis(string axisName) { return 0f; }
 
         internal static void EndFrame()
         {
-            down.Clear(); up.Clear();
-            for (int i = 0; i < 3; i++) buttonsDown[i] = buttonsUp[i] = false;
+            down.Clear();
         }
-        internal static void Reset() { EndFrame(); held.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; for (int i = 0; i < 3; i++) buttons[i] = false; }
+        internal static void Reset() { EndFrame(); held.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
     }
 
     public static class PlayerPrefs
@@ -98,15 +75,10 @@ namespace UnityEngine
         public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values)); }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-        }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         }
         public static string GetString(string key, string defaultValue = "")
         {
@@ -114,15 +86,12 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (values.Remove(key)) Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
     }
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -156,14 +125,11 @@ namespace UnityEngine
             return art;
         }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type type)
         {
             Object one = Load(path, type);
             return one == null ? new Object[0] : new[] { one };
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
@@ -185,9 +151,6 @@ namespace UnityEngine
         public string error { get; }
         public byte[] bytes { get; }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); if (bytes != null) t.LoadImage(bytes); return t; } }
         public void LoadImageIntoTexture(Texture2D tex) { if (bytes != null) tex.LoadImage(bytes); }
         public override bool keepWaiting { get { return false; } }
         public void Dispose() { }
@@ -209,10 +172,8 @@ namespace UnityEngine
             foreach (var r in args.OfType<AndroidJavaRunnable>()) r();
         }
         public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Make<T>(className + "." + methodName); }
-        public T Get<T>(string fieldName) { return Make<T>(className + "." + fieldName); }
         public T GetStatic<T>(string fieldName) { Calls.Add(className + "." + fieldName); return Make<T>(className + "." + fieldName); }
         public T CallStatic<T>(string methodName, params object[] args) { Call(methodName, args); return Make<T>(className + "." + methodName); }
-        public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
         internal static T Make<T>(string what)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(what);
@@ -233,10 +194,7 @@ namespace UnityEngine
     {
         public static readonly List<string> Drawn = new List<string>();
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { Drawn.Add("ScrollView " + scrollPosition); return scrollPosition; }
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return BeginScrollView(position, scrollPosition, viewRect, null, null); }
         public static void EndScrollView() { }
         public static void Box(Rect position, string text) { Drawn.Add("Box " + text); }
-        public static void Label(Rect position, string text) { Drawn.Add("Label " + text); }
-        public static bool Button(Rect position, string text) { Drawn.Add("Button " + text); return false; }
     }
 }

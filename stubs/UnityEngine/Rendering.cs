@@ -8,8 +8,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Bilinear }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -22,11 +22,9 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        internal Texture2D() { }
         public byte[] image { get; private set; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public Color GetPixel(int x, int y) { return Color.clear; }
         // A real PNG of the texture's size, blank (the stand-in draws nothing).
         public byte[] EncodeToPNG()
         {
@@ -77,23 +75,15 @@ namespace UnityEngine
 
     public class Mesh : Object { }
 
-    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-
     public class Material : Object
     {
         public Material() { }
         public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
-        public Material(Shader shader) { this.shader = shader; }
-        public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public Color color { get; set; } = Color.white;
         public readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public void SetTexture(string name, Texture value) { textures[name] = value; if (name == "_MainTex") mainTexture = value; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
-        public void SetColor(string name, Color value) { color = value; }
-        public void SetFloat(string name, float value) { }
     }
 
     public class Renderer : Component
@@ -108,23 +98,17 @@ namespace UnityEngine
             set { mats = value; shared = false; }
         }
         public Material material { get { return materials.FirstOrDefault(); } set { mats = new[] { value }; shared = false; } }
-        public Material[] sharedMaterials { get { return mats; } set { mats = value; shared = true; } }
         public Material sharedMaterial { get { return mats.FirstOrDefault(); } set { mats = new[] { value }; shared = true; } }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible { get { return enabled; } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
     public class MeshFilter : Component
     {
         Mesh meshValue = new Mesh();
@@ -138,16 +122,13 @@ namespace UnityEngine
         public Mesh sharedMesh { get { return meshValue; } set { meshValue = value; shared = true; } }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public class Canvas : Behaviour { public RenderMode renderMode { get; set; } public Camera worldCamera { get; set; } public int sortingOrder { get; set; } }
+    public class Canvas : Behaviour { }
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     // Real projection: orthographic (orthographicSize is half the view height) or perspective (fieldOfView vertical).
     public class Camera : Behaviour
@@ -156,23 +137,15 @@ namespace UnityEngine
         public Camera() { cameras.Add(this); }
         internal static void ResetAll() { cameras.Clear(); }
         public static Camera main { get { return cameras.FirstOrDefault(c => c && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera"); } }
-        public static Camera current { get { return main; } }
-        public static Camera[] allCameras { get { return cameras.Where(c => c && c.enabled && c.gameObject.activeInHierarchy).ToArray(); } }
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
-        public int cullingMask { get; set; } = -1;
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public RenderTexture targetTexture { get; set; }
-        public void Render() { }
 
         float HalfHeightAt(float distance) { return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -194,8 +167,6 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(p);
             return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Ray ScreenPointToRay(Vector3 s)
         {
             Vector3 near = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
@@ -203,14 +174,6 @@ namespace UnityEngine
             return new Ray(near, far - near);
         }
     }
-
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public static RenderTexture active { get; set; }
-    }
-
-    public class Light : Behaviour { public float intensity { get; set; } = 1f; public Color color { get; set; } = Color.white; }
 }
 
 namespace System.IO.Hashing

@@ -13,9 +13,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int listenerCount { get { return listeners.Count; } }
         public void Invoke() { foreach (UnityAction l in listeners.ToArray()) l(); }
         // Instantiate gives a copy its own event, with the listeners the original had (as saved in the scene).
         internal UnityEvent Copy() { var copy = (UnityEvent)Activator.CreateInstance(GetType(), true); copy.listeners.AddRange(listeners); return copy; }
@@ -25,8 +23,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToArray()) l(arg0); }
     }
 }
@@ -40,11 +36,9 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int index) { this.name = name; buildIndex = index; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -56,10 +50,7 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
 
         public static Scene GetActiveScene() { return active; }
-        public static int sceneCount { get { return 1; } }
         public static void LoadScene(string sceneName) { pending = sceneName; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { pending = sceneName; }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { pending = sceneName; return new AsyncOperation(); }
 
         internal static void Reset() { builders.Clear(); active = new Scene("", 0); pending = null; sceneLoaded = null; sceneUnloaded = null; loads = 0; }
 
@@ -73,7 +64,6 @@ namespace UnityEngine.SceneManagement
             World.DestroyScene();
             sceneUnloaded?.Invoke(old);
             active = new Scene(name, ++loads);
-            Time.levelLoadTime = Time.time;
             if (builders.TryGetValue(name, out Action build)) World.Build(build);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }

@@ -8,13 +8,7 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
 
-    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } public GameObject selectedObject { get; set; } }
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public int pointerId { get; set; }
-    }
+    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
 
     public class EventSystem : UIBehaviour
     {
@@ -28,11 +22,9 @@ namespace UnityEngine.EventSystems
         }
         public bool IsPointerOverGameObject() { return pointerOverUI; }
         public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
-        public GameObject currentSelectedGameObject { get; set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
     }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+    public enum EventTriggerType { PointerDown, PointerUp, PointerClick }
 
     public class EventTrigger : MonoBehaviour
     {
@@ -64,13 +56,9 @@ namespace UnityEngine.UI
         public int RebuildRequests { get; private set; }
         public Color color { get { return colorValue; } set { colorValue = value; SetVerticesDirty(); } }
         public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public virtual void SetMaterialDirty() { RebuildRequests++; }
         public virtual void SetVerticesDirty() { RebuildRequests++; }
         public virtual void SetAllDirty() { SetMaterialDirty(); SetVerticesDirty(); }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -80,9 +68,6 @@ namespace UnityEngine.UI
         Sprite spriteValue;
         public Sprite sprite { get { return spriteValue; } set { spriteValue = value; SetAllDirty(); } }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Type type { get; set; }
     }
 
     public class Selectable : UIBehaviour { public bool interactable { get; set; } = true; }
@@ -98,7 +83,7 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        public bool horizontal = true, vertical = true, inertia = true;
+        public bool horizontal = true;
         public Vector2 velocity;
         public Vector2 normalizedPosition;
         public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
