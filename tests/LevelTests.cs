@@ -18,9 +18,6 @@ public class LevelTests
     public LevelTests()
     {
         Host.Reset();
-        UltimateJoystick.ResetAxes();
-        StandInStore.StandInReset();
-        Prime31.EtceteraAndroidManager.StandInReset();
     }
 
     class Level
