@@ -27,13 +27,6 @@ public class EnemiesAndObjectsTests
         Host.Build(Scenes.StartLoader);
     }
 
-    static GameObject Child(Transform parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
-
     static T Make<T>(string name) where T : Component
     {
         return new GameObject(name).AddComponent<T>();
@@ -57,9 +50,9 @@ public class EnemiesAndObjectsTests
         hub = player.AddComponent<OnCollEnterEvents>();
         player.AddComponent<PlatformerMotor2D>();
         controller = player.AddComponent<PlayerController2D>();
-        hub.VisualChild = controller.visualChild = Child(player.transform, "VisualChild");
+        hub.VisualChild = controller.visualChild = Scenes.Child(player.transform, "VisualChild");
         hub.VisualChild.AddComponent<SkeletonAnimation>();
-        controller.SkeletonContainer = Child(player.transform, "SkeletonContainer");
+        controller.SkeletonContainer = Scenes.Child(player.transform, "SkeletonContainer");
         controller.SkeletonContainer.AddComponent<Animation>();
         hub.LevelNameGO = new GameObject("LevelName");
         hub.SpatialAudioSource = Make<AudioSource>("SpatialAudio");
@@ -72,20 +65,20 @@ public class EnemiesAndObjectsTests
         hub.Dil = Make<Animator>("Dil").gameObject;
         hub.MonsterDieBlast = new AudioClip { name = "MonsterDieBlast" };
         hub.Teleport_In = new AudioClip { name = "Teleport_In" };
-        circle = Child(player.transform, "AutoAttack").AddComponent<AutoAttackTriggerEnter>();
+        circle = Scenes.Child(player.transform, "AutoAttack").AddComponent<AutoAttackTriggerEnter>();
         circle.gameObject.AddComponent<CircleCollider2D>().radius = 10;
 
         // The camera's following and HUD are not part of these jobs: it stays disabled, its Awake
         // still sets the level up.
-        var rig = Child(new GameObject("CameraHolder").transform, "CameraRig");
+        var rig = Scenes.Child(new GameObject("CameraHolder").transform, "CameraRig");
         rig.AddComponent<Animator>();
-        var cam = Child(rig.transform, "Main Camera");
+        var cam = Scenes.Child(rig.transform, "Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         tracker = cam.AddComponent<CameraTracksPlayer>();
         tracker.enabled = false;
-        tracker.CameraAudioSource = Child(cam.transform, "Music").AddComponent<AudioSource>();
-        tracker.JungleAmbience = Child(cam.transform, "Ambience").AddComponent<AudioSource>();
+        tracker.CameraAudioSource = Scenes.Child(cam.transform, "Music").AddComponent<AudioSource>();
+        tracker.JungleAmbience = Scenes.Child(cam.transform, "Ambience").AddComponent<AudioSource>();
         tracker.TimerRadial = Make<Animation>("TimerRadial").gameObject;
         tracker.LevelNameText = Make<TextMeshProUGUI>("LevelNameText");
         tracker.CHAPNAME = Make<TextMeshProUGUI>("CHAPNAME");
@@ -101,18 +94,18 @@ public class EnemiesAndObjectsTests
     {
         var mover = Make<Animator>(name + "Mover");
         mover.transform.position = position;
-        var monster = Child(mover.transform, name);
+        var monster = Scenes.Child(mover.transform, name);
         monster.layer = layer;
         monster.AddComponent<CircleCollider2D>();
         var treant = monster.AddComponent<TreantMovement>();
-        var bar = Child(monster.transform, "GameObject");
-        Child(Child(bar.transform, "TEXTPARENT").transform, "Text").AddComponent<TextMeshPro>().gameObject.AddComponent<Animation>();
-        var healthBar = Child(bar.transform, "enemyhealthbar_0");
+        var bar = Scenes.Child(monster.transform, "GameObject");
+        Scenes.Child(Scenes.Child(bar.transform, "TEXTPARENT").transform, "Text").AddComponent<TextMeshPro>().gameObject.AddComponent<Animation>();
+        var healthBar = Scenes.Child(bar.transform, "enemyhealthbar_0");
         healthBar.AddComponent<SpriteRenderer>();
         healthBar.AddComponent<Animation>();
-        var model = Child(Child(Child(monster.transform, "ROT2").transform, "Model").transform, "Treant");
+        var model = Scenes.Child(Scenes.Child(Scenes.Child(monster.transform, "ROT2").transform, "Model").transform, "Treant");
         model.AddComponent<Animator>();
-        Child(model.transform, "Mesh").AddComponent<MeshRenderer>();
+        Scenes.Child(model.transform, "Mesh").AddComponent<MeshRenderer>();
         treant.Confetti = Make<ParticleSystem>("Confetti");
         treant.Halo = Make<SpriteRenderer>("Halo");
         return treant;
@@ -211,20 +204,20 @@ public class EnemiesAndObjectsTests
     {
         var go = new GameObject("Bee") { layer = 10 };
         go.transform.position = position;
-        Child(go.transform, "Stinger").AddComponent<ParticleSystem>();
+        Scenes.Child(go.transform, "Stinger").AddComponent<ParticleSystem>();
         go.AddComponent<CircleCollider2D>();
         go.AddComponent<Animator>();
         var sting = go.AddComponent<MonsterBee>();
-        sting.StingerAudioSource = Child(go.transform, "StingAudio").AddComponent<AudioSource>();
+        sting.StingerAudioSource = Scenes.Child(go.transform, "StingAudio").AddComponent<AudioSource>();
         sting.StingerSoundEffect = new AudioClip { name = "Sting" };
         var bee = go.AddComponent<BeeDamage>();
         bee.barSprites = Enumerable.Range(0, 4).Select(i => new Sprite { name = "beebar" + i }).ToArray();
-        bee.EnemyHealthBar = Child(go.transform, "HealthBar");
+        bee.EnemyHealthBar = Scenes.Child(go.transform, "HealthBar");
         bee.EnemyHealthBar.AddComponent<SpriteRenderer>();
         bee.EnemyHealthBar.AddComponent<Animation>();
-        bee.deathCloud = Child(go.transform, "DeathCloud");
-        bee.MonsterBee = Child(go.transform, "Body");
-        bee.TextAboveTxt = Child(go.transform, "Text").AddComponent<TextMeshPro>();
+        bee.deathCloud = Scenes.Child(go.transform, "DeathCloud");
+        bee.MonsterBee = Scenes.Child(go.transform, "Body");
+        bee.TextAboveTxt = Scenes.Child(go.transform, "Text").AddComponent<TextMeshPro>();
         bee.TextAboveTxt.gameObject.AddComponent<Animation>();
         return bee;
     }
@@ -512,7 +505,7 @@ public class EnemiesAndObjectsTests
             }
             zipline = Make<ZiplinesManager>("Zipline");
             zipline.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Zipline" };
-            Child(zipline.transform, "Gear").AddComponent<AudioSource>().enabled = false;
+            Scenes.Child(zipline.transform, "Gear").AddComponent<AudioSource>().enabled = false;
             zipline.Fences = fences;
         });
         var ride = zipline.GetComponent<Animation>();

@@ -64,13 +64,6 @@ public class LevelTests
         };
     }
 
-    static GameObject Child(string name, GameObject parent)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     static GameObject Body(string name, string tag, Vector3 position, int layer = 0)
     {
         var go = new GameObject(name) { tag = tag, layer = layer };
@@ -108,7 +101,7 @@ public class LevelTests
         Level l = StartLevel(extra: () =>
         {
             monster = Body("Monster", "Monster", new Vector3(5, 0, 0));
-            Child("Body", monster);
+            Scenes.Child(monster.transform, "Body");
             seesaw = Body("SeeSaw", "SEESAW", new Vector3(8, 0, 0));
             death = Body("Pit", "Death", new Vector3(12, -3, 0), 13);
         });
@@ -208,14 +201,14 @@ public class LevelTests
             plank = Body("Plank", "PLANK", new Vector3(3, 2, 0));
             plank.AddComponent<Rigidbody2D>();
             PlankRotationFix fix = plank.AddComponent<PlankRotationFix>();
-            fix.TapGuide = Child("TapGuide", plank);
+            fix.TapGuide = Scenes.Child(plank.transform, "TapGuide");
             fix.enabled = false;
             fence = Body("Fence", "FENCE", new Vector3(-3, 2, 0));
             fence.AddComponent<Rigidbody2D>();
             twigs = Body("Twigs", "TWIGS", new Vector3(0, 3, 0));
             twigs.AddComponent<Animation>();
-            Child("Twig1", twigs);
-            Child("Twig2", twigs);
+            Scenes.Child(twigs.transform, "Twig1");
+            Scenes.Child(twigs.transform, "Twig2");
         });
         Host.Run(2);
 
@@ -564,12 +557,12 @@ public class LevelTests
         go.AddComponent<CircleCollider2D>();
         go.AddComponent<Animator>();
         BeeDamage bee = go.AddComponent<BeeDamage>();
-        bee.EnemyHealthBar = Child("HealthBar", go);
+        bee.EnemyHealthBar = Scenes.Child(go.transform, "HealthBar");
         bee.EnemyHealthBar.AddComponent<SpriteRenderer>();
         bee.EnemyHealthBar.AddComponent<Animation>();
-        bee.deathCloud = Child("DeathCloud", go);
+        bee.deathCloud = Scenes.Child(go.transform, "DeathCloud");
         bee.barSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(null, new Rect(), Vector2.zero)).ToArray();
-        bee.TextAboveTxt = Child("Text", go).AddComponent<TextMeshPro>();
+        bee.TextAboveTxt = Scenes.Child(go.transform, "Text").AddComponent<TextMeshPro>();
         bee.TextAboveTxt.gameObject.AddComponent<Animation>();
         return bee;
     }

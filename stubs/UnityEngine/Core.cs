@@ -207,12 +207,11 @@ namespace UnityEngine
         internal bool awoken, started, onEnabled;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = World.Method(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null });
             return Coroutines.Start(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
