@@ -146,6 +146,9 @@ public static partial class Scenes
 
         // The pet, its mouth and the fruit that the shop drops.
         pet.EvlelorHS = new GameObject("EvlelorHS");
+        // In front of the camera, with a collider for the touches.
+        pet.EvlelorHS.transform.position = new Vector3(0f, 0f, 1f);
+        pet.EvlelorHS.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1.5f);
         pet.EvlelorHSAnimation = pet.EvlelorHS.AddComponent<SkeletonAnimation>();
         pet.HSFruitsEnter = Child<HSFruitsEnter>(pet.EvlelorHS.transform, "Mouth");
         pet.HSFruitsEnter.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -156,6 +159,10 @@ public static partial class Scenes
         pet.Hai_2 = Resources.Load<AudioClip>("Hai_2");
         pet.Chew_SFX = Resources.Load<AudioClip>("Chew");
         pet.Evlelor_Singular = Resources.Load<AudioClip>("Evlelor_Singular");
+        pet.EatingFacePinkTexture = Resources.Load<Texture>("EatingFacePink");
+        pet.Touch_1 = Resources.Load<AudioClip>("Touch_1"); pet.Touch_2 = Resources.Load<AudioClip>("Touch_2"); pet.Laugh = Resources.Load<AudioClip>("Laugh");
+        pet.Aaa_1 = Resources.Load<AudioClip>("Aaa_1"); pet.Aaa_2 = Resources.Load<AudioClip>("Aaa_2"); pet.GaaGoo = Resources.Load<AudioClip>("GaaGoo");
+        pet.BarPopIn = new GameObject("HungerBar").AddComponent<Animation>();
         pet.Pear = Off(Child(new GameObject("Fruits").transform, "Pear"));
         Child<SpriteRenderer>(pet.Pear.transform, "Sprite");
         Child(pet.Pear.transform, "Shadow");

@@ -79,6 +79,11 @@ public class DesiPlayerPrefs : MonoBehaviour
         es2data = ES2.LoadAll(DataFile);
         P1Items = ToDictionary(es2dataProfiles.Load<string>("P1Items"));
         P1Wearables = ToDictionary(es2dataProfiles.Load<string>("P1Wearables"));
+        // The hunger timer ran on while the app was closed: it is what is left until NextHunger.
+        if (es2dataProfiles.TagExists("NextHunger"))
+        {
+            es2dataProfiles.Add("P1EvlelorHungerTimer", Mathf.Max(0, es2dataProfiles.Load<int>("NextHunger") - (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
+        }
         EvlelorHungerTimer = es2dataProfiles.Load<int>("P1EvlelorHungerTimer");
     }
 

@@ -55,6 +55,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
     private Vector2 fp; //First touch position
     private Vector2 lp; //Last touch position
     private int index;
+    private float touchTime; //Time the finger has rested on the pet
 
     public List<SpriteRenderer> FruitsLaidDown = new List<SpriteRenderer>();
     public List<int> FruitsHealth = new List<int>();
@@ -312,6 +313,61 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
         StartCoroutine(FetchPrices());
     }
 
+    /// <summary>
+    /// Once the pet has faded in (AcceptTouchBool), a finger put down on the pet is a tap when lifted
+    /// within half a second: the pet giggles (the pink face, its animation sped up until
+    /// ResetAnimationTimeScale puts it back, and one of its sounds unless SFX is saved). Held there
+    /// half a second it is a long press, which slides the hunger bar in, or out when it is in. A
+    /// finger that leaves the pet does neither.
+    /// </summary>
+    void Update()
+    {
+        if (!AcceptTouchBool || Input.touchCount == 0)
+        {
+            return;
+        }
+        myTouches = Input.touches;
+        for (int i = 0; i < myTouches.Length; i++)
+        {
+            bool onPet = Physics2D.GetRayIntersectionAll(Camera.ScreenPointToRay(myTouches[i].position)).Any(hit => hit.transform == EvlelorHS.transform);
+            if (myTouches[i].phase == TouchPhase.Began)
+            {
+                if (onPet)
+                {
+                    index = myTouches[i].fingerId;
+                    touchTime = 0f;
+                    tap = true;
+                }
+            }
+            else if (tap && myTouches[i].fingerId == index)
+            {
+                touchTime += Time.deltaTime;
+                if (!onPet)
+                {
+                    tap = false;
+                }
+                else if (touchTime >= 0.5f)
+                {
+                    tap = false;
+                    HSFruitsEnter.barIn = !HSFruitsEnter.barIn;
+                    StartCoroutine(HomeScreenFuel.GemSlide());
+                }
+                else if (myTouches[i].phase == TouchPhase.Ended)
+                {
+                    tap = false;
+                    GiggleTexture();
+                    EvlelorHSAnimation.state.TimeScale = UnityEngine.Random.Range(0, 2) == 0 ? 1.5f : 1.2f;
+                    StartCoroutine(ResetAnimationTimeScale(3f));
+                    if (!DesiPlayerPrefs.Instance.es2data.TagExists("SFX"))
+                    {
+                        AudioClip[] sounds = { Touch_1, Touch_2, Laugh, Aaa_1, Aaa_2, GaaGoo };
+                        DesiPlayerPrefs.Instance.UnifiedAudioSource.PlayOneShot(sounds[UnityEngine.Random.Range(0, sounds.Length)], 1f);
+                    }
+                }
+            }
+        }
+    }
+
     public void ShowUpdateDialog(string latestversion)
     {
         // Versions are compared as floats, so "1.10" parses as 1.1 and counts as lower than "1.9".
@@ -414,10 +470,11 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             PricesGOArray[i].GetComponent<TextMeshPro>().text = DesiPlayerPrefs.Instance.Prices[PricesGOArray[i].name];
             int SampleNumber = DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.Prices[PricesGOArray[i].name]) - DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name]);
             // A banner is written only when the remote price is below the default. For example,
-            // 250 against 500 gives -50%.
+            // 250 against 500 gives -50%. The float prints with 7 significant digits, as on the
+            // engine's runtime, so 425 against 500 gives -15%.
             if (SampleNumber < 0)
             {
-                PricesGOArray[i].transform.parent.Find("banner").GetChild(0).GetComponent<TextMeshPro>().text = ((((float)SampleNumber) / (float)DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name])) * 100f) + "%";
+                PricesGOArray[i].transform.parent.Find("banner").GetChild(0).GetComponent<TextMeshPro>().text = ((((float)SampleNumber) / (float)DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name])) * 100f).ToString("G7") + "%";
             }
         }
     }

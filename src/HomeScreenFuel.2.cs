@@ -64,7 +64,13 @@ public partial class HomeScreenFuel : MonoBehaviour
 
 		if (DesiPlayerPrefs.Instance.P1Wearables["Specs"] == "1")
 		{
-			parent.Find("PROD6").Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
+			// The packs wear specs 1 and bow tie 2 or 3 without their own items being owned, and an
+			// item not owned is not in the inventory.
+			Transform toTurnOn = parent.Find("PROD6");
+			if (toTurnOn)
+			{
+				toTurnOn.Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
+			}
 		}
 		else if (DesiPlayerPrefs.Instance.P1Wearables["Specs"] == "2")
 		{
@@ -91,14 +97,22 @@ public partial class HomeScreenFuel : MonoBehaviour
 			HomeScreenEvlelorTouch.Shikar_LyingDown4.mainTexture =
 			Resources.LoadAsync<Texture>("bowtie2/Shikar_LyingDown4").asset as Texture;
 			HomeScreenEvlelorTouch.EvlelorHSAnimation.Skeleton.SetAttachment("Bow_Tie", "Bow_Tie");
-			parent.Find("PROD11").Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
+			Transform toTurnOn = parent.Find("PROD11");
+			if (toTurnOn)
+			{
+				toTurnOn.Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
+			}
 		}
 		else if (DesiPlayerPrefs.Instance.P1Wearables["Neck"] == "3")
 		{
 			HomeScreenEvlelorTouch.Shikar_LyingDown4.mainTexture =
 				Resources.LoadAsync<Texture>("bowtie3/Shikar_LyingDown4").asset as Texture;
 			HomeScreenEvlelorTouch.EvlelorHSAnimation.Skeleton.SetAttachment("Bow_Tie", "Bow_Tie");
-			parent.Find("PROD12").Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
+			Transform toTurnOn = parent.Find("PROD12");
+			if (toTurnOn)
+			{
+				toTurnOn.Find("wearing").GetComponent<SpriteRenderer>().enabled = true;
+			}
 		}
 		else if (DesiPlayerPrefs.Instance.P1Wearables["Neck"] == "4")
 		{

@@ -18,7 +18,7 @@ public class HomeShopTests
     }
 
     // A signed-in player's home screen once its intro is over, the pet out.
-    static HomeScreenFuel Home()
+    internal static HomeScreenFuel Home()
     {
         PlayerPrefs.SetInt("LoggedIn", 1);
         Scenes.Start();
