@@ -66,6 +66,19 @@ static class Program
             Host.Run(0.15f);
             Console.WriteLine($"t={Time.time:F2}s jump: player {level.Player.transform.position}, camera {level.Camera.transform.position}");
         }
+        // The bee and the treant guard ahead enter the attack circle; twenty presses of the attack button kill the
+        // bee, the first in the circle, then strike the treant, each blow spraying crystals.
+        var bee = UnityEngine.Object.FindObjectOfType<BeeDamage>();
+        var treant = UnityEngine.Object.FindObjectOfType<TreantMovement>();
+        level.AutoAttackTriggerEnter.SendMessage("OnTriggerEnter2D", bee.GetComponent<CircleCollider2D>());
+        level.AutoAttackTriggerEnter.SendMessage("OnTriggerEnter2D", treant.GetComponent<CircleCollider2D>());
+        for (int i = 0; i < 20; i++)
+        {
+            level.CameraTracksPlayer.DilClicker();
+            Host.Run(0.25f);
+        }
+        Console.WriteLine($"t={Time.time:F2}s attacks: bee health {bee.health}, treant health {treant.health}, energy {level.OnCollEnterEvents.EvlelorEnergy:F1}; "
+            + $"kills {level.OnCollEnterEvents.MonsterKills} ({level.OnCollEnterEvents.MONSTERNAMETxt.text}); crystals {UnityEngine.Object.FindObjectsOfType<MonsterCrystalTorque>().Length}");
 
         // Level 1's fruit mini level, loaded as the level map does: a one-minute round, the fruits eaten,
         // then the finish screen counts up the results.

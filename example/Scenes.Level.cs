@@ -9,7 +9,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // A level as its scene holds it: the player (OnCollEnterEvents first, the motor, PlayerController2D,
-// DragShot, the auto-attack circle), the camera (CameraTracksPlayer, Unlockables) and their HUD.
+// DragShot, the auto-attack circle, the star grabber), the camera rig (CameraTracksPlayer, Unlockables
+// with the skill tree) and their HUD, the crystal prefab, a treant and a bee.
 public static partial class Scenes
 {
     // The control layouts PlayerController2D loads from Resources.
@@ -94,11 +95,83 @@ public static partial class Scenes
         tree.SkillInfoUIAnim.gameObject.AddComponent<Image>();
         tree.MasterText = new GameObject("MasterText").AddComponent<TextMeshProUGUI>();
         tree.MasterText.gameObject.AddComponent<Button>();
-        tree.R2 = SkillNode("R2");
-        tree.R3 = SkillNode("R3");
-        tree.R2Skill = new GameObject("R2Skill").AddComponent<Image>().gameObject;
-        tree.R3Skill = new GameObject("R3Skill").AddComponent<Image>().gameObject;
+        // Every node of the tree and its skill button, which opens the skill's panel (C2 has no skill; the
+        // first defence button is no field of Unlockables); the master button buys the skill shown.
+        foreach (string pair in new[] { "R1 OneJump", "R2 TwoJump", "R3 ThreeJump", "C1 VectorJump", "C2", "L1 OneDamage", "L2 TwoDamage",
+            "L3 ThreeDamage", "L4 FourDamage", "L5 FiveDamage", "LL1 OneAttractor", "LL2 TwoAttractor", "LC1 OneRecharge",
+            "LC2 TwoRecharge", "LC3 ThreeRecharge", "RR1 OneDefence", "RR2 TwoDefence", "RR3 ThreeDefence" })
+        {
+            string[] names = pair.Split(' ');
+            typeof(Unlockables).GetField(names[0]).SetValue(tree, SkillNode(names[0]));
+            GameObject button = new GameObject(names[0] + "Skill").AddComponent<Image>().gameObject;
+            typeof(Unlockables).GetField(names[0] + "Skill")?.SetValue(tree, button);
+            if (names.Length > 1) button.AddComponent<Button>().onClick.AddListener(() => tree.SkillClick(names[1]));
+        }
+        tree.MasterText.GetComponent<Button>().onClick.AddListener(tree.MasterSkill);
+        // The hero's star grabber, its circle off until the attractor skill; like the attack circle it ignores raycasts.
+        tree.StarGrabberScript = Child<StarGrabber>(player.transform, "StarGrabber");
+        tree.StarGrabberScript.gameObject.layer = 2;
+        tree.StarGrabberScript.GrabCircle = tree.StarGrabberScript.gameObject.AddComponent<CircleCollider2D>();
+        tree.StarGrabberScript.GrabCircle.enabled = false;
+        events.CrystalGO = Crystal();
+        Treant("Treant", 28, new Vector3(14, 0, 0));
+        Bee(new Vector3(12, 3, 0));
+        rig.AddComponent<SawWave>().Camera = cam;
         foreach (Component behaviour in new Component[] { events, controller, shot, tracker, tree }) Wire(behaviour);
+    }
+
+    // The crystal prefab that hits and kills spray.
+    public static GameObject Crystal()
+    {
+        return Host.Prefab(null, go =>
+        {
+            go.name = "Crystal";
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<MonsterCrystalTorque>();
+        });
+    }
+
+    // A treant (its kind in its name; on layer 28 a treant guard) under the walker whose Animator moves
+    // it: its caption and health bar under "GameObject", its model's Animator under ROT2, and the
+    // confetti of its death.
+    public static TreantMovement Treant(string name, int layer, Vector3 position)
+    {
+        var walker = new GameObject(name + "Walker") { tag = "Monster" };
+        walker.transform.position = position;
+        walker.AddComponent<Animator>();
+        GameObject treant = Child(walker.transform, name);
+        treant.layer = layer;
+        treant.AddComponent<CircleCollider2D>();
+        Transform bar = Child(treant.transform, "GameObject").transform;
+        Child<TextMeshPro>(Child(bar, "TEXTPARENT").transform, "Text").gameObject.AddComponent<Animation>();
+        Child<SpriteRenderer>(bar, "enemyhealthbar_0").gameObject.AddComponent<Animation>();
+        Transform model = Child<Animator>(Child(Child(treant.transform, "ROT2").transform, "Rig").transform, "Model").transform;
+        Child<SkinnedMeshRenderer>(model, "Mesh");
+        var movement = treant.AddComponent<TreantMovement>();
+        movement.Confetti = Child<ParticleSystem>(treant.transform, "Confetti");
+        return movement;
+    }
+
+    // A hornet bee (layer 10): its stinger first, its model, health bar, caption and death cloud.
+    public static BeeDamage Bee(Vector3 position)
+    {
+        var go = new GameObject("Bee") { tag = "Monster", layer = 10 };
+        go.transform.position = position;
+        Child<ParticleSystem>(go.transform, "Stinger");
+        go.AddComponent<CircleCollider2D>();
+        go.AddComponent<Animator>();
+        var sting = go.AddComponent<MonsterBee>();
+        sting.StingerAudioSource = go.AddComponent<AudioSource>();
+        sting.StingerSoundEffect = Resources.Load<AudioClip>("Sounds/Stinger");
+        var bee = go.AddComponent<BeeDamage>();
+        bee.MonsterBee = Child(go.transform, "BeeModel");
+        bee.EnemyHealthBar = Child<SpriteRenderer>(go.transform, "HealthBar").gameObject;
+        bee.EnemyHealthBar.AddComponent<Animation>();
+        bee.deathCloud = Child(go.transform, "DeathCloud");
+        bee.barSprites = Sprites("Images/Shared/bar", 4);
+        bee.TextAboveTxt = Child<TextMeshPro>(go.transform, "Text");
+        bee.TextAboveTxt.gameObject.AddComponent<Animation>();
+        return bee;
     }
 
     // A skill-tree node: a sprite with the unlocked mark as its second child.
@@ -143,5 +216,18 @@ public static partial class Scenes
     {
         var go = new GameObject(name);
         return type == typeof(GameObject) ? go : go.AddComponent(type);
+    }
+}
+
+// The camera rig's "SawWave" animation as the host plays it: while the rig's Animator is enabled it
+// holds the camera's field of view at the level's value each frame, as the clip does in the game.
+public class SawWave : MonoBehaviour
+{
+    public Camera Camera;
+    public float FieldOfView = 36;
+
+    void LateUpdate()
+    {
+        if (GetComponent<Animator>().enabled) Camera.fieldOfView = FieldOfView;
     }
 }

@@ -274,6 +274,7 @@ public class CameraTracksPlayer : MonoBehaviour
             // Writes the rebuilt string back under the P1Items tag with encryption on, so the
             // spent use is kept on disk.
             ES2.Save(save.ToString(), "01021995.aob" + "?tag=P1Items&encrypt=true&password=YOUR_ES2_PASSWORD");
+            DesiPlayerPrefs.Instance.es2dataProfiles.Add("P1Items", save.ToString());
         }
     }
 

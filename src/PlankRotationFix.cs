@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// On a tappable plank. PlayerController2D enables it on the first tap; while enabled it keeps
-/// the plank turning about its pivot only (no drift). TapGuideDeactivate hides the plank's tap hint.
+/// On a tappable plank. PlayerController2D enables it on the first tap and calls
+/// TapGuideDeactivate on later ones, which hides the plank's tap hint; enabled, it does nothing else.
 /// </summary>
 public class PlankRotationFix : MonoBehaviour
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The hero's star magnet: a trigger circle that pulls stars in. The attractor skill sets its
-/// level; level 1 and level 2 widen the circle.
+/// The attractor skill's grab circle: AttractorLevel1 and AttractorLevel2 switch it on at
+/// Level1Radius and Level2Radius. It does nothing more; nothing here pulls stars in.
 /// </summary>
 public class StarGrabber : MonoBehaviour
 {

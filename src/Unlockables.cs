@@ -750,6 +750,7 @@ public class Unlockables : MonoBehaviour {
 				a => a.Remove(0, 2).ToString());
 
 			ES2.Save (das, "01021995.aob?tag=P1Items&encrypt=true&password=YOUR_SAVE_PASSWORD");
+			DesiPlayerPrefs.Instance.es2dataProfiles.Add ("P1Items", das);
 
 			// Counts every successful purchase.
 			PlayerPrefs.SetInt ("TotalActions", PlayerPrefs.GetInt ("TotalActions") + 1);

@@ -57,7 +57,7 @@ public class EnemiesAndObjectsTests
         hub.LevelNameGO = new GameObject("LevelName");
         hub.SpatialAudioSource = Make<AudioSource>("SpatialAudio");
         hub.LightAttackGO = new GameObject("LightAttack");
-        hub.CrystalGO = Host.Prefab(null, go => { go.name = "Crystal"; go.AddComponent<Rigidbody2D>(); go.AddComponent<MonsterCrystalTorque>(); });
+        hub.CrystalGO = Scenes.Crystal();
         hub.barSprites = bars;
         hub.MONSTERNAMETxt = Make<TextMeshProUGUI>("MonsterName");
         hub.BonusTexttxt = Make<TextMeshProUGUI>("BonusText");
@@ -88,29 +88,6 @@ public class EnemiesAndObjectsTests
         tracker.PauseButton = new GameObject("PauseButton");
     }
 
-    // A treant as the level holds it: a moving parent (Animator) over the monster with its caption,
-    // health bar and model.
-    static TreantMovement Treant(string name, int layer, Vector3 position)
-    {
-        var mover = Make<Animator>(name + "Mover");
-        mover.transform.position = position;
-        var monster = Scenes.Child(mover.transform, name);
-        monster.layer = layer;
-        monster.AddComponent<CircleCollider2D>();
-        var treant = monster.AddComponent<TreantMovement>();
-        var bar = Scenes.Child(monster.transform, "GameObject");
-        Scenes.Child(Scenes.Child(bar.transform, "TEXTPARENT").transform, "Text").AddComponent<TextMeshPro>().gameObject.AddComponent<Animation>();
-        var healthBar = Scenes.Child(bar.transform, "enemyhealthbar_0");
-        healthBar.AddComponent<SpriteRenderer>();
-        healthBar.AddComponent<Animation>();
-        var model = Scenes.Child(Scenes.Child(Scenes.Child(monster.transform, "ROT2").transform, "Model").transform, "Treant");
-        model.AddComponent<Animator>();
-        Scenes.Child(model.transform, "Mesh").AddComponent<MeshRenderer>();
-        treant.Confetti = Make<ParticleSystem>("Confetti");
-        treant.Halo = Make<SpriteRenderer>("Halo");
-        return treant;
-    }
-
     void Hit(GameObject monster)
     {
         circle.gameObject.SendMessage("OnTriggerEnter2D", monster.GetComponent<CircleCollider2D>());
@@ -124,7 +101,7 @@ public class EnemiesAndObjectsTests
         TreantMovement treant = null;
         Load("L2", () =>
         {
-            treant = Treant("Spider", 20, new Vector3(4, 0, 0));
+            treant = Scenes.Treant("Spider", 20, new Vector3(4, 0, 0));
             treant.health = 8;
         });
         var bar = treant.healthBarSprite;
@@ -173,7 +150,7 @@ public class EnemiesAndObjectsTests
         GameObject squirkle = null, tut = null;
         Load("L1", () =>
         {
-            boss = Treant("TreantBoss", 30, new Vector3(4, 0, 0));
+            boss = Scenes.Treant("TreantBoss", 30, new Vector3(4, 0, 0));
             squirkle = new GameObject("Squirkle");
             tut = new GameObject("Tut");
             tut.SetActive(false);
@@ -199,34 +176,11 @@ public class EnemiesAndObjectsTests
         Assert.Empty(Debug.Errors);
     }
 
-    // A bee: the body with its sting (first child), health bar, caption and death cloud.
-    static BeeDamage Bee(Vector3 position)
-    {
-        var go = new GameObject("Bee") { layer = 10 };
-        go.transform.position = position;
-        Scenes.Child(go.transform, "Stinger").AddComponent<ParticleSystem>();
-        go.AddComponent<CircleCollider2D>();
-        go.AddComponent<Animator>();
-        var sting = go.AddComponent<MonsterBee>();
-        sting.StingerAudioSource = Scenes.Child(go.transform, "StingAudio").AddComponent<AudioSource>();
-        sting.StingerSoundEffect = new AudioClip { name = "Sting" };
-        var bee = go.AddComponent<BeeDamage>();
-        bee.barSprites = Enumerable.Range(0, 4).Select(i => new Sprite { name = "beebar" + i }).ToArray();
-        bee.EnemyHealthBar = Scenes.Child(go.transform, "HealthBar");
-        bee.EnemyHealthBar.AddComponent<SpriteRenderer>();
-        bee.EnemyHealthBar.AddComponent<Animation>();
-        bee.deathCloud = Scenes.Child(go.transform, "DeathCloud");
-        bee.MonsterBee = Scenes.Child(go.transform, "Body");
-        bee.TextAboveTxt = Scenes.Child(go.transform, "Text").AddComponent<TextMeshPro>();
-        bee.TextAboveTxt.gameObject.AddComponent<Animation>();
-        return bee;
-    }
-
     [Fact]
     public void A_bee_loses_health_by_quarters_and_its_death_counts_the_kill_and_bonus()
     {
         BeeDamage bee = null;
-        Load("L1", () => bee = Bee(new Vector3(20, 0, 0)));
+        Load("L1", () => bee = Scenes.Bee(new Vector3(20, 0, 0)));
         Assert.Equal(14, bee.health);
         var shown = new List<Sprite>();
         for (int i = 0; i < 6; i++)
@@ -261,8 +215,8 @@ public class EnemiesAndObjectsTests
         BeeDamage near = null, far = null;
         Load("L1", () =>
         {
-            near = Bee(new Vector3(8.5f, 0, 0));
-            far = Bee(new Vector3(25, 0, 0));
+            near = Scenes.Bee(new Vector3(8.5f, 0, 0));
+            far = Scenes.Bee(new Vector3(25, 0, 0));
         });
         Host.Run(2.1f);
         Assert.Equal(new Vector3(8.5f, 0, 0), near.transform.position);

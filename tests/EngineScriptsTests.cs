@@ -3,7 +3,9 @@ using System.Linq;
 using ProgressBar.Utils;
 using StandIn;
 using UltimateJoystickExample.ThirdPerson;
+using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -263,6 +265,39 @@ public class EngineScriptsTests
         Host.Step();
         Assert.Equal("ScrollView (0.0, 30.0)", GUI.Drawn.Last(d => d.StartsWith("ScrollView")));
         Assert.Contains("Box xxxx_19", GUI.Drawn);
+
+        // The 560-tall content in its 150-tall view scrolls no further than 0..410.
+        foreach (float drag in new[] { -45f, 1000f })
+        {
+            Host.Touches(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(0, drag), deltaTime = Host.Frame });
+            Host.Step();
+            Assert.Equal(drag < 0 ? "ScrollView (0.0, 0.0)" : "ScrollView (0.0, 410.0)", GUI.Drawn.Last(d => d.StartsWith("ScrollView")));
+        }
+    }
+
+    // The home screen's rewarded videos when Unity Ads is not ready or fails: AdMob's video stands in
+    // while it has loaded; once it fails to load, the server message shows instead.
+    [Fact]
+    public void Rewarded_videos_fall_back_to_AdMob_then_to_the_server_message()
+    {
+        PlayerPrefs.SetInt("LoggedIn", 1);
+        Scenes.Start();
+        Host.Run(10f);
+        HomeScreenFuel home = DesiPlayerPrefs.Instance.HomeScreenFuel;
+        Advertisement.StandInReady = false;
+        RewardBasedVideoAd.StandInLoads = false;
+        Host.Do(home.ShowRewardedAdforTENEvlelorCoins);
+        Assert.Equal("210", DesiPlayerPrefs.Instance.P1Items["EvlelorCoins"]);
+        Assert.False(home.CANNOTCONTACT.activeSelf);
+
+        Host.Do(home.ShowRewardedAdforTENEvlelorCoins);
+        Assert.True(home.CANNOTCONTACT.activeSelf);
+        Advertisement.StandInReady = true;
+        Advertisement.StandInResult = ShowResult.Failed;
+        Host.Do(home.ShowRewardedAdforTENEvlelorCoins);
+        Host.Do(home.ShowRewardedAdforGems);
+        Assert.Equal(("210", "50"), (DesiPlayerPrefs.Instance.P1Items["EvlelorCoins"], DesiPlayerPrefs.Instance.P1Items["Gems"]));
+        Assert.Equal(2, Debug.Errors.Count(e => e.Contains("The ad failed to be shown.")));
     }
 
     [Fact]

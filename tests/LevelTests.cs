@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Prime31;
 using Spine.Unity;
 using StandIn;
 using TMPro;
@@ -80,7 +81,6 @@ public class LevelTests
     // A tap as the touch input gives it: down for a frame, up for a frame, then no touch.
     static void Tap(Vector3 screen)
     {
-        Host.Mouse(screen);
         Host.Touches(Finger(screen, TouchPhase.Began));
         Host.Step();
         Host.Touches(Finger(screen, TouchPhase.Ended));
@@ -271,20 +271,28 @@ public class LevelTests
         Level l = StartLevel();
         Host.Run(2);
 
-        // Pulling (1, 2) down-left of the player shoots it up-right at 5 * (1, 2), x scaled by 0.8.
-        Host.Mouse(l.Screen(0, 0));
+        // A finger pulling (1, 2) down-left of the player over six frames, the camera zooming out,
+        // shoots it up-right along (1, 2), x scaled by 0.8; the field of view then comes back.
+        Vector3 from = l.Screen(0, 0), to = l.Screen(-1, -2);
+        Host.Mouse(from);
         l.Player.SendMessage("OnMouseDown");
         Assert.True(SingletonRefrencee.Instance.Paused);
-        Host.Mouse(l.Screen(-1, -2));
-        l.Player.SendMessage("OnMouseDrag");
+        for (int i = 1; i <= 6; i++)
+        {
+            Host.Mouse(Vector3.Lerp(from, to, i / 6f));
+            l.Player.SendMessage("OnMouseDrag");
+            Host.Step();
+        }
+        Assert.True(l.Cam.fieldOfView > 40);
         l.Player.SendMessage("OnMouseUp");
         Assert.Equal(2.6f, l.Events.EvlelorEnergy, 2);
-        Assert.Equal(4f, l.Motor._velocity.x, 1);
-        Assert.Equal(10f, l.Motor._velocity.y, 1);
+        Assert.Equal(2.5f, l.Motor._velocity.y / l.Motor._velocity.x, 0.1f);
+        Assert.True(l.Motor._velocity.y > 10);
         Host.Run(0.2f);
         Assert.True(l.Player.transform.position.x > 0.5f);
         Assert.True(l.Player.transform.position.y > 1);
         Host.Run(2);
+        Assert.Equal(36f, l.Cam.fieldOfView);
 
         l.Events.EvlelorEnergy = 0;
         Vector3 start = l.Player.transform.position;
@@ -332,10 +340,13 @@ public class LevelTests
         Host.Run(1);
         Assert.False(l.Tracker.PAUSEMENU.activeSelf);
 
-        // The alert is answered with its "send e-mail" button.
+        // Help's alert answered with its "send e-mail" button opens the mail; its other button does not.
         l.Tracker.Help();
+        Assert.Empty(Application.OpenedURLs);
+        EtceteraAndroidManager.StandInAnswer(true);
         l.Tracker.Help();
-        Assert.Equal(2, Application.OpenedURLs.Count(u => u.StartsWith("mailto:")));
+        EtceteraAndroidManager.StandInAnswer(false);
+        Assert.Single(Application.OpenedURLs, u => u.StartsWith("mailto:"));
     }
 
     [Fact]
@@ -390,6 +401,7 @@ public class LevelTests
         Assert.Equal(14f, l.AttackCircle.GetComponent<CircleCollider2D>().radius);
         Assert.Same(l.Player.transform, l.Tracker.AutoAttackChingaari.transform.parent);
         Assert.True(l.Tracker.AutoAttackChingaari.activeSelf);
+        Assert.Contains("POWER2:2", SavedItems());
     }
 
     [Fact]
@@ -480,7 +492,7 @@ public class LevelTests
     [Fact]
     public void SkillClick_shows_a_skill_and_MasterSkill_buys_it_with_points_after_the_previous_level()
     {
-        Level l = StartLevel(profile: items => items["SkillPoints"] = "250");
+        Level l = StartLevel(profile: items => items["SkillPoints"] = "350");
         Host.Run(1);
         string Text(string key) => LanguageManager.Instance.LMan.getString(key);
 
@@ -503,67 +515,89 @@ public class LevelTests
         l.Tree.MasterSkill();
         Assert.Equal(3, SingletonRefrencee.Instance.JumpVal);
         Assert.Equal(2, l.Motor.numOfAirJumps);
-        Assert.Equal(30, l.Events.SkillPoints);
+        Assert.Equal(130, l.Events.SkillPoints);
         Assert.Equal(Text("SKILLMASTERED"), l.Tree.MasterText.text);
         Assert.True(l.Tree.R3.transform.GetChild(1).gameObject.activeSelf);
-        Assert.Contains("JumpVal:3", SavedItems());
-        Assert.Contains("SkillPoints:30", SavedItems());
         Assert.True(ES2.Exists("P1.aob?tag=QGTree"));
+
+        // The attractor, from another branch, through the tree's buttons: the star grabber's circle
+        // opens and the file keeps both branches.
+        l.Tree.LL1Skill.GetComponent<Button>().Click();
+        l.Tree.MasterText.GetComponent<Button>().Click();
+        Assert.Equal(3f, l.Tree.StarGrabberScript.GrabCircle.radius);
+        Assert.True(l.Tree.StarGrabberScript.GrabCircle.enabled);
+        Assert.Contains("JumpVal:3", SavedItems());
+        Assert.Contains("AttractorVal:1", SavedItems());
+        Assert.Contains("SkillPoints:30", SavedItems());
 
         // 30 points do not buy a 200-point skill.
         l.Tree.SkillClick("TwoDamage");
         l.Tree.MasterSkill();
         Assert.Equal(1, SingletonRefrencee.Instance.AttackVal);
         Assert.Contains("SkillInfoUI", l.Tree.SkillLessPointsAnim.Played);
+
+        // A new launch has both.
+        Host.Reset(Application.persistentDataPath);
+        Host.Build(Scenes.StartLoader);
+        Assert.Equal(("3", "1"), (DesiPlayerPrefs.Instance.P1Items["JumpVal"], DesiPlayerPrefs.Instance.P1Items["AttractorVal"]));
     }
 
     [Fact]
-    public void Attack_and_auto_attack_hit_the_first_monster_in_the_circle_and_without_energy_the_player_only_flinches()
+    public void A_profile_with_every_skill_level_loads_the_level_with_the_whole_tree_lit()
     {
-        BeeDamage first = null, second = null;
-        Level l = StartLevel(extra: () =>
-        {
-            first = Bee("Bee1", new Vector3(3, 1, 0));
-            second = Bee("Bee2", new Vector3(-3, 1, 0));
-        });
-        Host.Run(1);
-        l.AttackCircle.SendMessage("OnTriggerEnter2D", first.GetComponent<CircleCollider2D>());
-        l.AttackCircle.SendMessage("OnTriggerEnter2D", second.GetComponent<CircleCollider2D>());
+        var max = new Dictionary<string, string> { ["JumpVal"] = "3", ["VectorJumpVal"] = "1", ["AttackVal"] = "5", ["DefenceVal"] = "3", ["RechargeVal"] = "3", ["AttractorVal"] = "2" };
+        Level l = StartLevel(profile: items => { foreach (var skill in max) items[skill.Key] = skill.Value; });
+        Host.Run(1.1f);
+        Assert.Empty(Debug.Errors);
+        Assert.Equal("x5", l.Events.BonusTextMultiplier.text);
+        Assert.All(new[] { l.Tree.R3, l.Tree.C1, l.Tree.L5, l.Tree.LL2, l.Tree.LC3, l.Tree.RR3 }, node => Assert.True(node.transform.GetChild(1).gameObject.activeSelf));
+        Assert.Equal(6f, l.Tree.StarGrabberScript.GrabCircle.radius);
+        Assert.True(l.Tree.ShotArea.activeSelf);
+    }
 
-        // The attack button: the first monster loses 1 + AttackVal.
+    [Fact]
+    public void Attack_and_auto_attack_hit_the_first_monster_in_the_circle_till_the_bee_and_the_treant_die_and_without_energy_the_player_only_flinches()
+    {
+        Level l = StartLevel(profile: items => items["AttackVal"] = "5");
+        Host.Run(1);
+        BeeDamage bee = UnityEngine.Object.FindObjectOfType<BeeDamage>();
+        TreantMovement treant = UnityEngine.Object.FindObjectOfType<TreantMovement>();
+        l.AttackCircle.SendMessage("OnTriggerEnter2D", bee.GetComponent<CircleCollider2D>());
+        l.AttackCircle.SendMessage("OnTriggerEnter2D", treant.GetComponent<CircleCollider2D>());
+
+        // The attack button: the first monster loses 1 + AttackVal, and crystals spray.
         l.Tracker.DilClicker();
-        Assert.Equal(12, first.health);
-        Assert.Equal(14, second.health);
+        Assert.Equal((8, 80), (bee.health, treant.health));
         Assert.Equal(2.9f, l.Events.EvlelorEnergy, 2);
         Assert.Equal("Jump landing", l.Skeleton.state.GetCurrent(0).Animation.Name);
+        Host.Run(0.3f);
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<MonsterCrystalTorque>());
 
-        // Auto-attack strikes at once and every 0.5 s until stopped.
+        // Auto-attack strikes at once and every 0.5 s until stopped: the bee dies.
         l.Tracker.PowerUpAutoAttack();
         Host.Run(0.6f);
         l.AttackCircle.AutoAttackStopper();
-        Assert.Equal(8, first.health);
-        Assert.Equal(14, second.health);
+        Host.Run(0.3f);
+        Assert.True(bee.isDed);
+        Assert.False(bee.MonsterBee.activeSelf);
+        Assert.Equal(80, treant.health);
+
+        // The treant is next: 14 blows kill it.
+        for (int i = 0; i < 14; i++)
+        {
+            l.Tracker.DilClicker();
+            Host.Run(0.15f);
+        }
+        Assert.True(treant.isDed);
+        Assert.Equal(2, l.Events.MonsterKills);
+        Assert.Equal("Treant Guard", l.Events.MONSTERNAMETxt.text);
+        Host.Run(2.7f);
+        Assert.False(bee.gameObject.activeSelf || treant.gameObject.activeInHierarchy);
 
         l.Events.EvlelorEnergy = 0;
         l.Tracker.DilClicker();
-        Assert.Equal(8, first.health);
         Assert.Contains("EnergyLow", l.Events.EnergyLowAnim.Played);
         Assert.Equal("Jump landing", l.Skeleton.state.GetCurrent(0).Animation.Name);
-    }
-
-    static BeeDamage Bee(string name, Vector3 position)
-    {
-        GameObject go = Body(name, "Untagged", position, 10);
-        go.AddComponent<CircleCollider2D>();
-        go.AddComponent<Animator>();
-        BeeDamage bee = go.AddComponent<BeeDamage>();
-        bee.EnemyHealthBar = Scenes.Child(go.transform, "HealthBar");
-        bee.EnemyHealthBar.AddComponent<SpriteRenderer>();
-        bee.EnemyHealthBar.AddComponent<Animation>();
-        bee.deathCloud = Scenes.Child(go.transform, "DeathCloud");
-        bee.barSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(null, new Rect(), Vector2.zero)).ToArray();
-        bee.TextAboveTxt = Scenes.Child(go.transform, "Text").AddComponent<TextMeshPro>();
-        bee.TextAboveTxt.gameObject.AddComponent<Animation>();
-        return bee;
+        Assert.Empty(Debug.Errors);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): plain ads that load at once; a rewarded video reports its reward, then closes.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): plain ads that load at once (a rewarded video fails to load when a test says so); a rewarded video reports its reward, then closes.
 using System;
 using System.Collections.Generic;
 
@@ -41,11 +41,14 @@ namespace GoogleMobileAds.Api
         // The reward each watched video gives.
         public static string StandInRewardType = "Reward";
         public static double StandInRewardAmount = 1;
+        // Whether a rewarded video loads (a test's own call makes loading fail).
+        public static bool StandInLoads = true;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            loaded = StandInLoads;
+            if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
         }
 
         public bool IsLoaded() { return loaded; }
@@ -67,6 +70,7 @@ namespace GoogleMobileAds.Api
         {
             var a = instance;
             a.loaded = false;
+            StandInLoads = true;
             a.OnAdLoaded = null; a.OnAdFailedToLoad = null; a.OnAdOpening = null; a.OnAdStarted = null;
             a.OnAdRewarded = null; a.OnAdClosed = null; a.OnAdCompleted = null;
             InterstitialAd.Shown.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad service; every placement is ready and an ad shown ends at once (finished, unless a test says otherwise).
+// Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad service; every placement is ready and an ad shown ends at once (finished), unless a test says otherwise.
 using System;
 using System.Collections.Generic;
 
@@ -17,8 +17,10 @@ namespace UnityEngine.Advertisements
         public static readonly List<string> Shown = new List<string>();
         // How each ad shown ends.
         public static ShowResult StandInResult = ShowResult.Finished;
+        // Whether the placements are ready (a test's own call sets them not ready).
+        public static bool StandInReady = true;
 
-        public static bool IsReady(string placementId) { return true; }
+        public static bool IsReady(string placementId) { return StandInReady; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
@@ -26,6 +28,6 @@ namespace UnityEngine.Advertisements
             if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(StandInResult);
         }
 
-        public static void StandInReset() { Shown.Clear(); StandInResult = ShowResult.Finished; }
+        public static void StandInReset() { Shown.Clear(); StandInResult = ShowResult.Finished; StandInReady = true; }
     }
 }

@@ -83,7 +83,8 @@ namespace StandIn
         public static void PointerOverUI(bool over) { UnityEngine.EventSystems.EventSystem.pointerOverUI = over; }
 
         public static void Mouse(Vector3 position) { Input.mousePosition = position; }
-        public static void Touches(params Touch[] touches) { Input.touchList = touches; }
+        // As on a phone, the first touch moves the mouse position too.
+        public static void Touches(params Touch[] touches) { Input.touchList = touches; if (touches.Length > 0) Input.mousePosition = touches[0].position; }
         public static void Key(KeyCode key, bool pressed)
         {
             if (pressed && Input.held.Add(key)) Input.down.Add(key);

@@ -193,7 +193,13 @@ namespace UnityEngine
     public static class GUI
     {
         public static readonly List<string> Drawn = new List<string>();
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { Drawn.Add("ScrollView " + scrollPosition); return scrollPosition; }
+        // The scroll position is kept between 0 and the content's size less the view's, as in Unity.
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
+        {
+            scrollPosition = new Vector2(Mathf.Clamp(scrollPosition.x, 0, Mathf.Max(0, viewRect.width - position.width)), Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(0, viewRect.height - position.height)));
+            Drawn.Add("ScrollView " + scrollPosition);
+            return scrollPosition;
+        }
         public static void EndScrollView() { }
         public static void Box(Rect position, string text) { Drawn.Add("Box " + text); }
     }
