@@ -27,17 +27,25 @@ public static partial class Scenes
         home.CouponIcon = new GameObject("CouponIcon").AddComponent<SpriteRenderer>();
         home.PERCOFF = Child<TextMeshPro>(new GameObject("CouponSuccess", typeof(Animation)).transform, "PERCOFF");
 
-        // The materials the worn items retexture, the crown's glow, the wand, and the pear's bitten frames.
+        // The materials the worn items retexture, the crown's glow, the wand, and the fruits' bitten frames.
         pet.Shikar_LyingDown2 = new Material();
         pet.Shikar_LyingDown3 = new Material();
         pet.Shikar_LyingDown4 = new Material();
         pet.Shikar_LyingDown6 = new Material();
         pet.CrownGlow = Off(Child(pet.EvlelorHS.transform, "CrownGlow"));
         pet.HPWand = Off(Child(pet.EvlelorHS.transform, "HPWand"));
-        pet.PearSprites = Sprites("pearbitten", 5);
+        pet.PearSprites = Sprites("pearbitten", 5); pet.RedAppleSprites = Sprites("redapplebitten", 5);
+        pet.GreenAppleSprites = Sprites("greenapplebitten", 5); pet.MangoSprites = Sprites("mangobitten", 5);
+        pet.OrangeSprites = Sprites("orangebitten", 5); pet.PersimmonSprites = Sprites("persimmonbitten", 5);
+        pet.BlackBerrySprites = Sprites("blackberrybitten", 5);
 
-        // The scenery the other items put up: duck, flag, filters, lights, pond and river.
-        pet.DuckGo = Off(new GameObject("Duck"));
+        // The scenery the other items put up: the duck (dragged about, quacking), flag, filters,
+        // lights, pond and river.
+        pet.DuckGo = Off(new GameObject("Duck", typeof(SpriteRenderer), typeof(BoxCollider2D)));
+        var duck = pet.DuckGo.AddComponent<ObjectsDrag>();
+        duck.Camera = home.Camera;
+        duck.Duck_1 = Resources.Load<AudioClip>("Duck_1");
+        duck.Duck_2 = Resources.Load<AudioClip>("Duck_2");
         pet.FlagRend = Off(new GameObject("Flag")).AddComponent<SpriteRenderer>();
         pet.FlagImages = Sprites("flag", 13);
         pet.FiltersArr = Enumerable.Range(0, 3).Select(i => Off(new GameObject("Filter" + i))).ToArray();

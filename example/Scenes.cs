@@ -60,8 +60,8 @@ public static partial class Scenes
     }
 
     // The home screen: the camera carries HomeScreenFuel, the pet's HomeScreenEvlelorTouch, the pinch zoom
-    // and the screenshot sharing; around it the intro, the level map, the shop, the pet and the popups
-    // that their Awake and Start use.
+    // and the screenshot sharing; around it the intro, the tutorial, the level map, the shop, the pet,
+    // the settings and the popups, all that their scripts use.
     public static void SeasonSelect()
     {
         var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
@@ -76,11 +76,24 @@ public static partial class Scenes
         home.INTROAnim = new GameObject("INTRO").AddComponent<Animator>();
         home.INTROEvlelorHSAnimation = Child<SkeletonAnimation>(home.INTROAnim.transform, "Evlelor");
         home.AudioSourceIntro = new GameObject("introsounddesign").AddComponent<AudioSource>();
-        home.SKIPGO = Off(new GameObject("SKIP"));
+        home.SKIPGO = Off(Child(home.INTROAnim.transform, "SKIP"));
+        // The tutorial: its popup (the Next button, on the coins page first), the smudges, the
+        // arrow with its pointer, the pet's bubble of tips and the tap that steps through them.
         var tut = new GameObject("TUT").transform;
         home.TutPopUp = Child<Animation>(tut, "TutPopUp");
         Child<Animation>(tut, "smudge");
+        Child<Animation>(tut, "smudge2");
+        home.TutNext = Child<Animation>(home.TutPopUp.transform, "Next");
+        Child(home.TutNext.transform, "BAKICOINSTUT");
         home.ArrowTUT = new GameObject("ArrowTUT").transform;
+        Child<Animation>(home.ArrowTUT, "Pointer");
+        home.BubbleEvlelor = Off(new GameObject("BubbleEvlelor", typeof(Animation)));
+        foreach (string tip in new[] { "TOUCHBAKI", "LONGPRESS", "DRAGDROP", "Bubble", "PointerParent" })
+        {
+            Child(home.BubbleEvlelor.transform, tip).SetActive(tip != "LONGPRESS" && tip != "DRAGDROP");
+        }
+        home.Clicker2 = Off(new GameObject("Clicker2"));
+        home.Clicker2.AddComponent<Button>().onClick.AddListener(home.Clicker2Bubble);
         home.Home = new GameObject("Home");
         home.Home.AddComponent<Animation>();
         home.LoaderFamilyFirstEnable = Off(new GameObject("LoaderFamily"));
@@ -94,11 +107,15 @@ public static partial class Scenes
         home.HSCanvasRaycaster = new GameObject("HSCanvas").AddComponent<GraphicRaycaster>();
         home.BGZoomOut = new GameObject("BG").AddComponent<Animation>();
         home.LogoAnim = new GameObject("Logo").AddComponent<Animation>();
+        home.PremiumAnnoyLogo = new GameObject("PremiumAnnoyLogo");
         home.SignInWindowAnim = Off(new GameObject("SignInWindow")).AddComponent<Animation>();
         home.Hello = Off(new GameObject("Hello")).AddComponent<Animation>();
         home.Yummy = Off(new GameObject("Yummy")).AddComponent<Animation>();
         home.EvlelorHungry = Off(new GameObject("EvlelorHungry")).AddComponent<Animation>();
         home.FruitsPanelAnim = new GameObject("FruitsPanel").AddComponent<Animation>();
+        Transform fruitsGems = Child(home.FruitsPanelAnim.transform, "Gems").transform;
+        Child<SpriteRenderer>(fruitsGems, "Icon");
+        home.GemsText3 = Child<TextMeshProUGUI>(fruitsGems, "Text");
         home.GemBringer = Child(new GameObject("GemBar").transform, "GemBringer").transform;
         home.EvlelorResidue = new[] { Off(new GameObject("Residue1")), Off(new GameObject("Residue2")), Off(new GameObject("Residue3")) };
 
@@ -138,13 +155,14 @@ public static partial class Scenes
         home.CrownSprites = Sprites("crown", 3);
         home.GoldenCircles = Sprites("circle", 3);
         home.ColorObjects = Enumerable.Range(0, 10).Select(i => Off(new GameObject("Color" + i))).ToArray();
-        home.Paths = Enumerable.Range(0, 10).Select(i => new GameObject("Path" + i).AddComponent<SpriteRenderer>()).ToArray();
+        Transform paths = Child(new GameObject("Map").transform, "Paths").transform;
+        home.Paths = Enumerable.Range(0, 10).Select(i => Child<SpriteRenderer>(paths, "Path" + i)).ToArray();
         home.LocksFruitsSidebar = Enumerable.Range(1, 6).Select(i => new GameObject("FruitLock" + i)).ToArray();
         home.WHITELOCK = new Color32(255, 255, 255, 255);
         home.YELLOWLOCK = new Color32(255, 204, 0, 255);
         home.RUBYQUANTIYFRUITSSidebar = Enumerable.Range(1, 6).Select(i => new GameObject("FruitGems" + i)).ToArray();
 
-        // The pet, its mouth and the fruit that the shop drops.
+        // The pet, its mouth, its hunger bar and the fruits that the shop drops.
         pet.EvlelorHS = new GameObject("EvlelorHS");
         pet.EvlelorHSAnimation = pet.EvlelorHS.AddComponent<SkeletonAnimation>();
         pet.HSFruitsEnter = Child<HSFruitsEnter>(pet.EvlelorHS.transform, "Mouth");
@@ -156,18 +174,32 @@ public static partial class Scenes
         pet.Hai_2 = Resources.Load<AudioClip>("Hai_2");
         pet.Chew_SFX = Resources.Load<AudioClip>("Chew");
         pet.Evlelor_Singular = Resources.Load<AudioClip>("Evlelor_Singular");
-        pet.Pear = Off(Child(new GameObject("Fruits").transform, "Pear"));
-        Child<SpriteRenderer>(pet.Pear.transform, "Sprite");
-        Child(pet.Pear.transform, "Shadow");
-        pet.Pear.AddComponent<BoxCollider2D>();
-        pet.Pear.AddComponent<FruitDropAnim>().enabled = false;
-        var drag = pet.Pear.AddComponent<DragAndDropFruits>();
-        drag.HSFruitsEnter = pet.HSFruitsEnter;
-        drag.Camera = cam;
+        pet.BarPopIn = new GameObject("HungerBar").AddComponent<Animation>();
+        var fruits = new GameObject("Fruits").transform;
+        GameObject fruit(string name)
+        {
+            GameObject go = Off(Child(fruits, name));
+            Child<SpriteRenderer>(go.transform, "Sprite");
+            Child(go.transform, "Shadow");
+            go.AddComponent<BoxCollider2D>();
+            go.AddComponent<FruitDropAnim>().enabled = false;
+            var drag = go.AddComponent<DragAndDropFruits>();
+            drag.HSFruitsEnter = pet.HSFruitsEnter;
+            drag.Camera = cam;
+            drag.FruitDefaultColor = Color.white;
+            return go;
+        }
+        pet.Pear = fruit("Pear"); pet.RedApple = fruit("RedApple"); pet.GreenApple = fruit("GreenApple"); pet.Mango = fruit("Mango");
+        pet.Orange = fruit("Orange"); pet.Persimmon = fruit("Persimmon"); pet.BlackBerry = fruit("BlackBerry");
 
-        // The shop: the coin-priced items are clones of one tile, each with its name, price label
-        // (tagged PRICES), purchased mark and discount banner.
-        var shop = new GameObject("Shop").transform;
+        // The shop, scrolled by its ScrollRect (on once the store opens), and the store button: the
+        // coin-priced items are clones of one tile, each with its name, price label (tagged PRICES),
+        // purchased mark and discount banner.
+        home.ScrollRectShop = new GameObject("ShopScroll").AddComponent<ScrollRect>();
+        home.ScrollRectShop.enabled = false;
+        home.ScrollRectShop.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
+        home.ScrollRectShop.content.SetParent(home.ScrollRectShop.transform);
+        var shop = Child(home.ScrollRectShop.content, "Shop").transform;
         pet.Container1 = Child(shop, "Premium");
         pet.ContainerCoins = Child(shop, "Coins");
         pet.ContainerPowerUps = Child(shop, "PowerUps");
@@ -192,8 +224,9 @@ public static partial class Scenes
         var texts = Child(pet.UpdateAvailable.transform, "GameObject").transform;
         foreach (string name in new[] { "UPDATE", "UPDATEINFO", "YES", "NO" }) Child<TextMeshProUGUI>(texts, name);
 
-        // The profiles window (its row template, the create and rename pages), the sign-in fields, the
-        // code's popup, the loader, the signed-in name and email, and the cloud sync badge.
+        // The profiles window (its row template, the create and rename pages), the sign-in panel's
+        // pages (sign up or in with: email boxes with their fields), the code's popup, the loader,
+        // the signed-in name and email, and the cloud sync badge.
         home.ProfileHS = new GameObject("ProfileHS").AddComponent<TextMeshProUGUI>();
         home.PopUpProfilesWindow = new GameObject("ProfilesWindow").AddComponent<Animation>();
         home.CloseButton = Child(home.PopUpProfilesWindow.transform, "Close");
@@ -213,11 +246,22 @@ public static partial class Scenes
         home.DoneBTN = new GameObject("Done").AddComponent<TextMeshProUGUI>();
         home.CreatedGO = Off(new GameObject("Created")); home.EditDoneGO = Off(new GameObject("EditDone"));
         home.GO = new GameObject("Create"); home.GO1 = Off(new GameObject("Limit"));
-        TMP_InputField field(string name) => new GameObject(name, typeof(Animation)).AddComponent<TMP_InputField>();
+        home.LOGINPARENTANIMATOR = Child<Animator>(home.SignInWindowAnim.transform, "LoginParent");
+        Transform login = home.LOGINPARENTANIMATOR.transform;
+        home.SignUpwithtxt = Child(login, "SignUpwith"); home.SignInwithtxt = Off(Child(login, "SignInwith"));
+        home.EMAILSIGNUPBOX = Off(Child(login, "EmailSignUp")); home.EMAILSIGNINBOX = Off(Child(login, "EmailSignIn"));
+        TMP_InputField field(string name, GameObject box = null)
+        {
+            var input = new GameObject(name, typeof(Animation)).AddComponent<TMP_InputField>();
+            input.transform.SetParent(box?.transform);
+            return input;
+        }
         home.ENTERTEXT2 = field("ENTERTEXT2"); home.ENTERTEXT3 = field("ENTERTEXT3");
-        home.ENTERNAMECREATE = field("ENTERNAMECREATE"); home.ENTEREMAILCREATE = field("ENTEREMAILCREATE");
-        home.ENTERPASSWORDCREATE = field("ENTERPASSWORDCREATE"); home.FOURDIGITCODE = field("FOURDIGITCODE");
-        home.ENTEREMAILCREATE2 = field("ENTEREMAILCREATE2"); home.ENTERPASSWORDCREATE2 = field("ENTERPASSWORDCREATE2");
+        home.ENTERNAMECREATE = field("ENTERNAMECREATE", home.EMAILSIGNUPBOX); home.ENTEREMAILCREATE = field("ENTEREMAILCREATE", home.EMAILSIGNUPBOX);
+        home.ENTERPASSWORDCREATE = field("ENTERPASSWORDCREATE", home.EMAILSIGNUPBOX); home.FOURDIGITCODE = field("FOURDIGITCODE");
+        home.ENTEREMAILCREATE2 = field("ENTEREMAILCREATE2", home.EMAILSIGNINBOX); home.ENTERPASSWORDCREATE2 = field("ENTERPASSWORDCREATE2", home.EMAILSIGNINBOX);
+        home.ENTEREMAILCREATE.onEndEdit.AddListener(email => home.CheckEmailAvailability());
+        home.ENTERTEXT3.onValueChanged.AddListener(name => home.ActivateDeactivateButton());
         home.VerificationnPopUp = Off(new GameObject("VerifyPopUp")).AddComponent<Animation>();
         home.Mail = Child<TextMeshProUGUI>(home.VerificationnPopUp.transform, "Mail");
         home.VerificationDone = Child<Animation>(home.VerificationnPopUp.transform, "Done");
@@ -228,9 +272,10 @@ public static partial class Scenes
 
         ShopAndInventory(home, pet);
 
-        // The side and bottom bars.
+        // The side bar, and the bottom bars with the store button.
         new GameObject("SideBar").AddComponent<PolygonCollider2D>().gameObject.AddComponent<SlideSideBars>();
-        new GameObject("BottomBars").AddComponent<SlideBottomBars>();
+        home.StoreButton = Child<Button>(new GameObject("BottomBars").AddComponent<SlideBottomBars>().transform, "Store");
+        home.StoreButton.onClick.AddListener(home.StoreClick);
 
         // The popups: the home popup's messages and the level map's prompts, each shown by turning it on.
         home.PopUpHSAnim = new GameObject("PopUpHS").AddComponent<Animation>();
@@ -259,8 +304,7 @@ public static partial class Scenes
         home.ParentMapFX = new GameObject("MapFX").AddComponent<Animator>();
         home.PitchShiftedAudios = new GameObject("PitchShiftedAudios").AddComponent<AudioSource>();
         home.BGZoomOut.gameObject.AddComponent<AudioSource>();
-        home.SettingsMenu = Off(new GameObject("SettingsMenu"));
-        home.SettingsMenu.AddComponent<GraphicRaycaster>();
+        Settings(home);
         home.GPGMenu = Off(new GameObject("GPGMenu"));
         home.CANVASMAINGPG = Child<Animation>(home.GPGMenu.transform, "CanvasMain").gameObject;
         home.CANVASLeader = Child<Animation>(home.GPGMenu.transform, "CanvasLeader").gameObject;

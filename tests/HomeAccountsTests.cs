@@ -59,10 +59,13 @@ public class HomeAccountsTests
         Assert.Equal(3, ES2.LoadAll("01021995.aob").Load<int>("NumProfiles"));
         Assert.Equal("Cid", ES2.Load<string>("P3.aob?tag=ProfileName"));
 
+        // Renaming: Done turns on once a new name is typed.
         Click(home, 2, "edit");
+        Assert.False(home.DoneBTN.raycastTarget);
         foreach (string name in new[] { "ANN", "Rob" })
         {
             home.ENTERTEXT3.text = name;
+            Assert.True(home.DoneBTN.raycastTarget);
             Host.Do(home.EditDone);
         }
         Host.Step();
@@ -115,11 +118,15 @@ public class HomeAccountsTests
         var prefs = DesiPlayerPrefs.Instance;
         Assert.False(home.HomeScreenEvlelorTouch.EvlelorHS.activeSelf);
 
-        // The name, the email and the password are checked in turn; then the code goes to the email.
+        // Sign up with email: the name, the email (looked up once typed) and the password are
+        // checked in turn; then the code goes to the email.
+        Host.Do(home.EmailToOptions);
+        Host.Do(() => home.SignUpWithEmailBTN(1));
+        Assert.Equal(new[] { "SIGNUP", "SIGNUPWITHEMAIL" }, home.LOGINPARENTANIMATOR.Triggers);
+        Assert.True(home.EMAILSIGNUPBOX.activeSelf && !home.EMAILSIGNINBOX.activeSelf);
         foreach (var (name, email, password) in new[] { ("", "x", ""), ("Ann", "ann@mail", ""), ("Ann", " Ann@Mail.com ", "12345"), ("Ann", " Ann@Mail.com ", "secret1") })
         {
             Fill((home.ENTERNAMECREATE, name), (home.ENTEREMAILCREATE, email), (home.ENTERPASSWORDCREATE, password));
-            Host.Do(home.CheckEmailAvailability);
             Host.Do(home.CreateUserAndVerifyEmail);
         }
         Assert.Equal("ENTERCORRECTNAME", home.ENTERNAMECREATE.GetComponent<Animation>().Played.Single());
@@ -150,12 +157,17 @@ public class HomeAccountsTests
         Assert.Equal("ann", Server("USERS/" + prefs.user.UserId + "/PROFILES/P1"));
 
         // The same email cannot make a second account.
-        Host.Do(home.CheckEmailAvailability);
+        Fill((home.ENTEREMAILCREATE, "ann@mail.com"));
         Host.Do(home.CreateUserAndVerifyEmail);
         Assert.True(home.ALREADYEXISTS.activeSelf);
 
-        // Signing in again: a missing account and a wrong password show their message.
+        // Signing in again (from the sign-up page): a missing account and a wrong password show
+        // their message.
         prefs.auth.SignOut();
+        Host.Do(() => home.CREATEACCSIGNINBUTTONCOMBO(0));
+        Host.Do(() => home.SignUpWithEmailBTN(0));
+        Assert.True(home.SignInwithtxt.activeSelf && !home.SignUpwithtxt.activeSelf);
+        Assert.True(home.EMAILSIGNINBOX.activeSelf && !home.EMAILSIGNUPBOX.activeSelf);
         foreach (var (email, password) in new[] { ("bob@mail.com", "secret1"), ("ann@mail.com", "secret2") })
         {
             Fill((home.ENTEREMAILCREATE2, email), (home.ENTERPASSWORDCREATE2, password));

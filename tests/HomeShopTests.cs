@@ -32,6 +32,11 @@ public class HomeShopTests
         return ES2.LoadAll("01021995.aob").Load<string>("P1" + list).Split("; ").Select(p => p.Split(':')).Single(p => p[0] == item)[1];
     }
 
+    static Transform Level(HomeScreenFuel home, int n)
+    {
+        return home._container.Find(n.ToString()).GetChild(0);
+    }
+
     static Transform PriceLabel(string product)
     {
         return GameObject.FindGameObjectsWithTag("PRICES").Single(p => p.name == product).transform;
@@ -108,6 +113,50 @@ public class HomeShopTests
         Assert.True(home.FruitsLocked.activeSelf);
         Assert.Equal("145", Saved("Gems"));
         Assert.Single(pet.FruitsLaidDown);
+        // Their mini levels' medals open the red apple (7 gems) and the mango (10).
+        prefs.es2data.Add("MINIL1MEDAL", 1);
+        prefs.es2data.Add("MINIL3MEDAL", 1);
+        Host.Do(() => pet.FruitPurchase("RA"));
+        Host.Do(() => pet.FruitPurchase("MG"));
+        Assert.Equal("128", Saved("Gems"));
+        Assert.Equal(new[] { "F2;RA", "F3;MG" }, pet.FruitsLaidDown.Skip(1).Select(f => f.transform.parent.name));
+    }
+
+    [Fact]
+    public void The_store_opens_from_its_button_the_coins_popup_and_the_premium_prompt_and_premium_hides_its_logo()
+    {
+        var home = Home();
+        Transform shop = home.HomeScreenEvlelorTouch.Container3.transform.parent.parent;
+        home.StoreButton.Click();
+        Assert.True(home.EvlelorStore.activeSelf && home.ScrollRectShop.enabled && !home.ScrollSnap.activeSelf);
+        Host.Do(home.SeasonsMenu);
+
+        // Not enough coins for gems (from the map's side): the popup's button opens the store,
+        // rolled to the coin packs.
+        Host.Do(() => home.HomeScreenEvlelorTouch.GemsBuyer(500));
+        Assert.True(home.NotEnoughCoins.activeSelf);
+        Host.Do(home.LerpShopToCoinsContainer);
+        Assert.True(home.EvlelorStore.activeSelf);
+        Host.Run(1.3f);
+        Assert.Equal(-14.57f, shop.localPosition.y, 1);
+        Host.Do(home.SeasonsMenu);
+
+        // Level 6's premium prompt: its shop button opens the store at the premium pack, behind
+        // the fade; a premium player's home shows no premium logo.
+        Level(home, 6).Find("lvl").GetComponent<Button>().Click();
+        Host.Do(() => home.PreElimPrompt("L6"));
+        Assert.True(home.LPremiumConfirm.activeSelf);
+        Host.Do(home.LvlPremiumPromptToShop);
+        Host.Run(0.5f);
+        Assert.Equal(-18.29f, shop.localPosition.y, 2);
+        Assert.True(home.EvlelorStore.activeSelf && home.Paths[0].transform.parent.parent.gameObject.activeSelf);
+        Assert.Equal(-1f, Fading.Instance.Anim["SwitchProfilesTransiiton"].speed);
+        Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+
+        DesiPlayerPrefs.Instance.es2dataProfiles.Add("PREMIUM", 1);
+        DesiPlayerPrefs.Instance.SaveES2ProfilesData();
+        Host.Reset(Application.persistentDataPath);
+        Assert.False(Home().PremiumAnnoyLogo.activeSelf);
     }
 
     [Fact]
@@ -174,7 +223,7 @@ public class HomeShopTests
     {
         Home();
         var prefs = DesiPlayerPrefs.Instance;
-        foreach (string n in new[] { "16", "10", "5", "11", "1" }) prefs.P1Items["PROD" + n] = n;
+        foreach (string n in new[] { "16", "10", "5", "11", "1", "17" }) prefs.P1Items["PROD" + n] = n;
         prefs.SaveES2ProfilesData();
         Host.Reset(Application.persistentDataPath);
         var home = Home();
@@ -183,7 +232,7 @@ public class HomeShopTests
         Host.Do(home.InventorySlide);
         Assert.True(home.Inventory.gameObject.activeSelf);
         Assert.Equal("InventorySlideIn", home.Inventory.Played.Last());
-        Assert.Equal(new[] { "PROD1", "PROD5", "PROD10", "PROD11", "PROD16" }, home.parent.Cast<Transform>().Select(t => t.name).Where(n => n.StartsWith("PROD")));
+        Assert.Equal(new[] { "PROD1", "PROD5", "PROD10", "PROD11", "PROD16", "PROD17" }, home.parent.Cast<Transform>().Select(t => t.name).Where(n => n.StartsWith("PROD")));
         bool Wearing(string product) => home.parent.Find(product + "/wearing").GetComponent<SpriteRenderer>().enabled;
         void Tap(string product) => home.parent.Find(product + "/CLICKER").GetComponent<Button>().Click();
 
@@ -206,6 +255,22 @@ public class HomeShopTests
         Tap("PROD10");
         Assert.False(Wearing("PROD10") || skeleton.Attachments.ContainsKey("Bow_Tie"));
         Assert.Equal("0", Saved("Neck", "Wearables"));
+
+        // The duck is put out, picked up (quacking), dragged and put down again.
+        Tap("PROD17");
+        Host.Step();
+        GameObject duck = pet.DuckGo;
+        Assert.True(duck.activeSelf);
+        Host.Mouse(home.Camera.WorldToScreenPoint(duck.transform.position));
+        duck.SendMessage("OnMouseDown");
+        Assert.Equal(new Vector3(-1.4f, 1.4f, 1f), duck.transform.localScale);
+        Host.Mouse(home.Camera.WorldToScreenPoint(duck.transform.position + new Vector3(1f, -0.5f, 0f)));
+        duck.SendMessage("OnMouseDrag");
+        duck.SendMessage("OnMouseUp");
+        Assert.True(duck.transform.position == new Vector3(1f, -0.5f, 0f));
+        Assert.Equal(Vector3.one, duck.transform.localScale);
+        Assert.Equal(-1, duck.GetComponent<SpriteRenderer>().sortingOrder);
+        Assert.Equal(new[] { "Duck_1", "Duck_2" }, DesiPlayerPrefs.Instance.UnifiedAudioSource.OneShots.Select(c => c.name).Where(n => n.StartsWith("Duck")));
 
         // Back on the home screen the pet wears the saved outfit.
         Host.Reset(Application.persistentDataPath);

@@ -36,7 +36,8 @@ public class HomeStartTests
         Scenes.Start();
         var prefs = DesiPlayerPrefs.Instance;
         var home = prefs.HomeScreenFuel;
-        Assert.True(home.SKIPGO.activeSelf);
+        GameObject skip = home.SKIPGO;
+        Assert.True(skip.activeSelf);
         Assert.Equal("introsounddesign", home.AudioSourceIntro.clip.name);
         Assert.Equal(Enumerable.Range(1, 9).Select(i => i.ToString()), Enumerable.Range(0, 9).Select(i => home._container.GetChild(i).name));
         Assert.Equal("200", home.CoinsText1.text);
@@ -57,7 +58,7 @@ public class HomeStartTests
 
         // Without the remote config the default prices stay; no custom ad, so an interstitial shows.
         Host.Run(10f);
-        Assert.True(home.INTROAnim == null && home.SKIPGO == null);
+        Assert.True(home.INTROAnim == null && home.SKIPGO == null && skip == null);
         Assert.True(prefs.introEND);
         Assert.True(home.SignInWindowAnim.gameObject.activeSelf);
         Assert.Equal("LevelSelectPopUp", home.SignInWindowAnim.Played.Last());
@@ -92,6 +93,55 @@ public class HomeStartTests
         Assert.True(customAd.gameObject.activeSelf);
         Assert.Equal("CUSTOMADANIMATION", customAd.GetComponent<Animation>().Played.Last());
         Assert.Empty(InterstitialAd.Shown);
+    }
+
+    [Fact]
+    public void After_the_first_sign_in_the_tutorial_gives_coins_and_gems_points_to_a_pear_then_steps_through_its_tips()
+    {
+        Scenes.Start();
+        Host.Run(10f);
+        var prefs = DesiPlayerPrefs.Instance;
+        var home = prefs.HomeScreenFuel;
+        var pet = home.HomeScreenEvlelorTouch;
+        Host.Do(home.SignUpWithGoogle);
+        Host.Run(3f);
+        Assert.Equal("LevelSelectPopUp", home.TutPopUp.Played.Last());
+
+        // Next on the coins page plays its click, whose keyframes turn the page (turned here, as the
+        // animation stand-in only records); Next again gives 200 coins and 50 gems, then the arrow.
+        Host.Do(home.TUTNext);
+        Assert.Equal("TUTNEXTCLICK", home.TutNext.Played.Single());
+        home.TutNext.transform.Find("BAKICOINSTUT").gameObject.SetActive(false);
+        Host.Do(home.TUTNext);
+        Host.Run(8f);
+        Assert.Equal(("400", "100", "100"), (prefs.P1Items["EvlelorCoins"], prefs.P1Items["Gems"], home.GemsText3.text));
+        Assert.True(home.ArrowTUT.gameObject.activeSelf);
+        Assert.Equal("SmudgeStartTUT", home.TutPopUp.transform.parent.Find("smudge").GetComponent<Animation>().Played.Last());
+
+        // The first pear bought: the popup goes, the side bar takes touches and the arrow swipes.
+        Host.Do(() => pet.FruitPurchase("PR"));
+        Assert.False(home.TutPopUp.gameObject.activeSelf);
+        Assert.True(home.SlideSideBars.GetComponent<PolygonCollider2D>().enabled);
+        Assert.Equal("PointerSwipe", home.ArrowTUT.GetChild(0).GetComponent<Animation>().Played.Last());
+        Assert.Equal("F1;PR", pet.FruitsLaidDown.Single().transform.parent.name);
+
+        // The gem bar slides in and out, then points at the hunger timer, ending the tutorial mode.
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Do(() => home.StartCoroutine(home.GemSlide()));
+            Host.Run(1f);
+        }
+        Assert.Equal(new[] { "BarIn" }, pet.BarPopIn.Played);
+        Assert.False(home.TUTMODE);
+        Assert.Equal("HUNGERTIMER", home.TutPopUp.transform.parent.Find("smudge2").GetComponent<Animation>().Played.Last());
+
+        // At the end the pet's bubble shows its tips, one a tap, until it goes.
+        Host.Do(home.EndTut);
+        Assert.True(home.BubbleEvlelor.activeSelf && home.Clicker2.activeSelf);
+        for (int i = 0; i < 4; i++) home.Clicker2.GetComponent<UnityEngine.UI.Button>().Click();
+        Assert.False(home.Clicker2.activeSelf || home.BubbleEvlelor.transform.Find("Bubble").gameObject.activeSelf);
+        Assert.Equal("BubbleEvlelorRev", home.BubbleEvlelor.GetComponent<Animation>().Played.Last());
+        Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
     }
 
     // A signed-in player comes back to the home screen, where the pet is.
@@ -147,6 +197,7 @@ public class HomeStartTests
         kept.SendMessage("OnMouseUp");
         Assert.True(kept.activeSelf);
         Assert.Equal(Vector3.one, kept.transform.localScale);
+        Assert.Equal(Color.white, touch.FruitsLaidDown.Last().color);
         Assert.Equal("PR;1/-0.5,1", prefs.es2data.Load<string>("F2"));
         Assert.Equal("PR;1/-0.5,1", ES2.Load<string>("P1.aob?tag=F2"));
         Assert.False(PlayerPrefs.HasKey("F2;PR"));

@@ -3,7 +3,6 @@ using Firebase.Analytics;
 using GoogleMobileAds.Api;
 using Prime31;
 using StandIn;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -22,46 +21,13 @@ public class SettingsAndFinishTests
         FirebaseAnalytics.Events.Clear();
     }
 
-    static GameObject Off(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
-    }
-
-    // The home screen, its settings canvas (main canvas, the five sliding panels, the dots, the about
-    // page) and the river's sound; the home screen's Settings button opens it.
+    // The home screen's Settings button opens the settings canvas of the home scene.
     void OpenSettings()
     {
         Host.Version("1.4.2");
         Scenes.Start();
         home = DesiPlayerPrefs.Instance.HomeScreenFuel;
-        Host.Build(() =>
-        {
-            var canvas = Off(new GameObject("SettingsMenu"));
-            canvas.AddComponent<GraphicRaycaster>();
-            menu = canvas.AddComponent<SettingsMenu>();
-            Transform t = canvas.transform;
-            menu.HomeScreenFuel = home;
-            menu.DOTMUSIC = Scenes.Child<Image>(t, "DOTMUSIC").gameObject;
-            menu.DOTSFX = Scenes.Child<Image>(t, "DOTSFX").gameObject;
-            menu.DOTVIBR = Scenes.Child<Image>(t, "DOTVIBR").gameObject;
-            menu.DOTCONTROL = Scenes.Child(t, "DOTCONTROL");
-            menu.CANVASMAINANIM = Scenes.Child<Animation>(t, "CanvasMain");
-            menu.CANVASFLAGANIM = Scenes.Child<Animation>(t, "CanvasFlags");
-            menu.CANVASCONTROLSANIM = Scenes.Child<Animation>(t, "CanvasControls");
-            menu.CANVASGAMEPROGRESSANIM = Scenes.Child<Animation>(t, "CanvasGameProgress");
-            menu.CANVASCONNECTANIM = Scenes.Child<Animation>(t, "CanvasConnect");
-            menu.CANVASSOUNDSANIM = Scenes.Child<Animation>(t, "CanvasSounds");
-            menu.DOTS = new[] { new Sprite { name = "on" }, new Sprite { name = "off" } };
-            menu.Leaves6 = Off(new GameObject("Leaves6"));
-            menu.CanvasCredits = Off(new GameObject("CanvasCredits"));
-            menu.AOBLogo = Scenes.Child<Image>(menu.CanvasCredits.transform, "Logo");
-            menu.VersionNumber = Scenes.Child<TextMeshProUGUI>(t, "Version");
-            home.SettingsMenu = canvas;
-            home.GPGMenu = new GameObject("GPGMenu");
-            home.HomeScreenEvlelorTouch.RiverGO = new GameObject("River");
-            home.HomeScreenEvlelorTouch.RiverGO.AddComponent<AudioSource>();
-        });
+        menu = home.SettingsMenu.GetComponent<SettingsMenu>();
         home.Settings();
         Host.Step();
     }

@@ -1,5 +1,6 @@
-// Stand-in for TextMesh Pro (TMPro): text components that store what the scripts set; nothing is drawn.
+// Stand-in for TextMesh Pro (TMPro): text components that store what the scripts set, nothing drawn; an input field raises its edit events when its text is set.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -22,6 +23,26 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        public string text { get; set; } = "";
+        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        string value = "";
+        // Setting the text stands for the player typing it and leaving the field: during a frame,
+        // onValueChanged (when the text changes), then onEndEdit.
+        public string text
+        {
+            get { return value; }
+            set
+            {
+                bool changed = this.value != value;
+                this.value = value;
+                World.OnMainThread(() =>
+                {
+                    if (changed) onValueChanged.Invoke(value);
+                    onEndEdit.Invoke(value);
+                });
+            }
+        }
     }
 }
