@@ -15,6 +15,7 @@ public static partial class Scenes
         home.GemsTMP2 = new GameObject("GemsBar", typeof(Animation)).AddComponent<TextMeshPro>();
         home.doSauGEMS = Off(new GameObject("doSauGEMS", typeof(Animation)));
         home.DoSauGemsText = Child<TextMeshPro>(home.doSauGEMS.transform, "Text");
+        home.CoinBuyMoreAnim = new GameObject("CoinBuyMore").AddComponent<Animation>();
         home.GemsBuyMoreAnim = new GameObject("GemsBuyMore").AddComponent<Animation>();
         home.ExchGems1 = Child(home.GemsBuyMoreAnim.transform, "ExchGems1");
         home.ExchGems2 = Off(Child(home.GemsBuyMoreAnim.transform, "ExchGems2"));

@@ -130,6 +130,13 @@ public class HomeShopTests
         home.StoreButton.Click();
         Assert.True(home.EvlelorStore.activeSelf && home.ScrollRectShop.enabled && !home.ScrollSnap.activeSelf);
         Host.Do(home.SeasonsMenu);
+        // The coin popup's button closes it and opens the store at the coin packs.
+        Host.Do(home.CoinBuyMoreClickHS);
+        Host.Do(home.BuyCoinsTakeToShop);
+        Assert.Equal(new[] { "LevelSelectPopUp", "LevelSelectPopUpCancel" }, home.CoinBuyMoreAnim.Played);
+        Assert.True(home.EvlelorStore.activeSelf);
+        Assert.Equal(-14.37f, shop.localPosition.y, 2);
+        Host.Do(home.SeasonsMenu);
 
         // Not enough coins for gems (from the map's side): the popup's button opens the store,
         // rolled to the coin packs.
