@@ -16,6 +16,8 @@ static class Program
     {
         Host.Reset(args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "game-example-data"));
         Host.WebRoot(Path.Combine(AppContext.BaseDirectory, "web"));
+        // The game's server keeps its accounts and data in server/, which ships with two coupon codes.
+        Host.ServerData(Path.Combine(AppContext.BaseDirectory, "server"));
         Scenes.Register();
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"t={Time.time:F2}s scene {scene.name} loaded");
         Host.LoadScene("StartLoader");

@@ -64,6 +64,8 @@ public class DesiPlayerPrefs : MonoBehaviour
         UnifiedAudioSource = GetComponent<AudioSource>();
         auth = FirebaseAuth.DefaultInstance;
         user = auth.CurrentUser;
+        // user follows the sign-in state: a sign-out clears it.
+        auth.StateChanged += (sender, args) => user = auth.CurrentUser;
         rewardBasedVideo = RewardBasedVideoAd.Instance;
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
@@ -121,8 +123,10 @@ public class DesiPlayerPrefs : MonoBehaviour
         return pairs.Aggregate(new StringBuilder(), (sb, kv) => sb.Append("; ").Append(kv.Key).Append(":").Append(kv.Value), sb => sb.Remove(0, 2).ToString());
     }
 
+    // The tags the game removed from data (a setting switched back on, a deleted profile) leave the file too.
     static void Save(ES2Data data, string file)
     {
+        foreach (string tag in ES2.LoadAll(file).loadedData.Keys.Where(t => !data.TagExists(t))) ES2.Delete(file + "?tag=" + tag);
         foreach (KeyValuePair<string, object> tag in data.loadedData)
         {
             ES2.Save(tag.Value, file + "?tag=" + tag.Key);
@@ -131,8 +135,6 @@ public class DesiPlayerPrefs : MonoBehaviour
 
     public void SaveES2Data()
     {
-        // The tags the game removed from es2data (a setting switched back on) leave the file too.
-        foreach (string tag in ES2.LoadAll(DataFile).loadedData.Keys.Where(t => !es2data.TagExists(t))) ES2.Delete(DataFile + "?tag=" + tag);
         Save(es2data, DataFile);
     }
 
@@ -150,8 +152,8 @@ public class DesiPlayerPrefs : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the profiles and uploads them with the active profile's game data to the game's
-    /// server, as the signed-in user's save (USERS/<user id>: PROFILES, DATA). Nothing without a
+    /// Saves the profiles and uploads them with every profile's game data to the game's server, as
+    /// the signed-in user's save (USERS/<user id>: PROFILES, DATA/P<n>). Nothing without a
     /// signed-in user.
     /// </summary>
     public IEnumerator UploadCloudSaves()
@@ -161,14 +163,19 @@ public class DesiPlayerPrefs : MonoBehaviour
             yield break;
         }
         SaveES2ProfilesData();
-        Task write = UserSave().SetValueAsync(new Dictionary<string, object> { { "PROFILES", es2dataProfiles.loadedData }, { "DATA", es2data.loadedData } });
+        Dictionary<string, object> data = new Dictionary<string, object> { { "P1", es2data.loadedData } };
+        for (int i = 2; i <= es2dataProfiles.Load<int>("NumProfiles"); i++)
+        {
+            data.Add("P" + i, ES2.LoadAll("P" + i + ".aob").loadedData);
+        }
+        Task write = UserSave().SetValueAsync(new Dictionary<string, object> { { "PROFILES", es2dataProfiles.loadedData }, { "DATA", data } });
         yield return new WaitUntil(() => write.IsCompleted);
         LogTaskCompletion(write, "UploadCloudSaves");
     }
 
     /// <summary>
     /// Brings the signed-in user's save down from the game's server: it replaces the profiles and
-    /// the active profile's game data, on disk too, and the home screen reloads with it.
+    /// each profile's game data, on disk too, and the home screen reloads with it.
     /// </summary>
     public void DownloadCloudSavesShared()
     {
@@ -190,7 +197,11 @@ public class DesiPlayerPrefs : MonoBehaviour
             yield break;
         }
         es2dataProfiles = Restore(read.Result.Child("PROFILES"), "01021995.aob");
-        es2data = Restore(read.Result.Child("DATA"), DataFile);
+        foreach (DataSnapshot data in read.Result.Child("DATA").Children)
+        {
+            Restore(data, data.Key + ".aob");
+        }
+        es2data = ES2.LoadAll(DataFile);
         P1Items = ToDictionary(es2dataProfiles.Load<string>("P1Items"));
         P1Wearables = ToDictionary(es2dataProfiles.Load<string>("P1Wearables"));
         EvlelorHungerTimer = es2dataProfiles.Load<int>("P1EvlelorHungerTimer");

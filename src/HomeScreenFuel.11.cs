@@ -13,7 +13,8 @@ public partial class HomeScreenFuel : MonoBehaviour
 
     /// <summary>
     /// Joins the parts that live on other objects, builds the level map and the inventory of owned
-    /// items (which dresses the pet in the saved outfit) and starts the intro.
+    /// items (which dresses the pet in the saved outfit), shows the active profile's name (as
+    /// SwitchProfile writes it) and starts the intro.
     /// </summary>
     void Start()
     {
@@ -25,6 +26,7 @@ public partial class HomeScreenFuel : MonoBehaviour
         LoaderFamily = LoaderFamilyFirstEnable;
         InitSeasonSelect(false);
         InventorySetter(false);
+        ProfileHS.SetText("<sprite=2>" + DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P1"));
         StartCoroutine(Branding());
     }
 

@@ -503,6 +503,8 @@ public partial class HomeScreenFuel : MonoBehaviour
     private void OnDisable()
     {
         TwitterManager.requestDidFailEvent -= requestDidFailEvent;
+        // A home screen that has gone runs none of the Facebook sign-in's handlers.
+        FacebookLogOut();
     }
     private IEnumerator checkingAvailabitlity()
     {
@@ -719,6 +721,8 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         FullScreenLoaderShow();
         FacebookLogOut();
+        Prime31.FacebookManager.sessionOpenedEvent += sessionOpenedEvent;
+        Prime31.FacebookManager.loginFailedEvent += loginFailedEvent;
         // With a valid session the Facebook login is skipped and the profile is fetched directly.
         if (!FacebookAndroid.isSessionValid())
         {
@@ -733,8 +737,6 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         Prime31.FacebookManager.sessionOpenedEvent -= sessionOpenedEvent;
         Prime31.FacebookManager.loginFailedEvent -= loginFailedEvent;
-        Prime31.FacebookManager.sessionOpenedEvent += sessionOpenedEvent;
-        Prime31.FacebookManager.loginFailedEvent += loginFailedEvent;
     }
 
     private IEnumerator FurtherGPGAuth()

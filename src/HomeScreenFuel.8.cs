@@ -162,12 +162,12 @@ public partial class HomeScreenFuel : MonoBehaviour
         TwitterAndroid.showLoginDialog();
     }
     /// <summary>
-    /// A successful Twitter login also posts the screenshot, then requests account details with the
-    /// email included; the reply arrives in requestDidFinishEvent.
+    /// A successful Twitter login also posts the last screenshot, when one was taken, then requests
+    /// account details with the email included; the reply arrives in requestDidFinishEvent.
     /// </summary>
     void loginSucceeded(string username)
     {
-        ScreenshotShareTwitter();
+        if(File.Exists(Application.persistentDataPath + "/screenshot.png")) ScreenshotShareTwitter();
         var dict = new Dictionary<string,string>();
         dict.Add( "skip_status", "true" );
         dict.Add( "include_email", "true" );
@@ -187,11 +187,11 @@ public partial class HomeScreenFuel : MonoBehaviour
     public void requestDidFinishEvent(object result)
         {       
             TwitterManager.requestDidFinishEvent -= requestDidFinishEvent;
-            StartCoroutine(ContinueTwitterLogin(result as string));
+            StartCoroutine(ContinueTwitterLogin(result as Dictionary<string, object>));
             
         }
        
-    IEnumerator ContinueTwitterLogin(string result)
+    IEnumerator ContinueTwitterLogin(Dictionary<string, object> result)
     {
         // A null result means the request returned nothing usable, so no sign-in is tried.
         if(result!=null)
@@ -221,9 +221,10 @@ public partial class HomeScreenFuel : MonoBehaviour
 
               Debug.LogFormat("User signed in with Twitter successfully: {0} ({1})",
               DesiPlayerPrefs.Instance.user.DisplayName,DesiPlayerPrefs.Instance.user.UserId);
-              // Checks whether the reply text contains "email"; no action follows either way.
-              if(result.IndexOf("email")>-1)
+              // With the account's email in the reply the sign-in finishes as the other providers' do.
+              if(result.ContainsKey("email"))
               {
+                  DesiPlayerPrefs.Instance.AuthStateChangedDesiLoggedIn(result["email"].ToString());
               }
             });
         }else{

@@ -18,7 +18,7 @@ public class HomeAccountsTests
     }
 
     // The home screen once its intro is over; "online" serves the connection check.
-    static HomeScreenFuel Home(bool online = false)
+    internal static HomeScreenFuel Home(bool online = false)
     {
         if (online) Host.WebRoot(Path.Combine(AppContext.BaseDirectory, "web"));
         Scenes.Start();
@@ -32,13 +32,13 @@ public class HomeAccountsTests
             .Select(r => r.Find("profilename").GetComponent<TextMeshProUGUI>().text).ToArray();
     }
 
-    static void Click(HomeScreenFuel home, int row, string part)
+    internal static void Click(HomeScreenFuel home, int row, string part)
     {
         Transform r = home.listProfilesScrollRecttCont.GetChild(row);
         (r.Find(part).GetComponent<Button>() ?? r.Find(part).GetChild(0).GetComponent<Button>()).Click();
     }
 
-    static void Create(HomeScreenFuel home, string name)
+    internal static void Create(HomeScreenFuel home, string name)
     {
         home.ENTERTEXT2.text = name;
         Host.Do(home.ButtonCreateProfile2);
@@ -220,7 +220,7 @@ public class HomeAccountsTests
         Host.Step();
         Assert.Equal("LevelSelectPopUpCancel", home.PopUpProfilesWindow.Played.Last());
         Assert.StartsWith("EvlelorCoins:321;", Server(save + "/PROFILES/P1Items"));
-        Assert.Equal("3", Server(save + "/DATA/L1MEDAL"));
+        Assert.Equal("3", Server(save + "/DATA/P1/L1MEDAL"));
 
         // What is lost here comes back from the server, and the home screen shows it.
         prefs.P1Items["EvlelorCoins"] = "0";

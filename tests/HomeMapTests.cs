@@ -162,6 +162,8 @@ public class HomeMapTests
 
         // Facebook share, Facebook invite and tweet: 5 coins each, their buttons gone after two;
         // the generic share gives the 2 coins of ScreenshotShare and goes after one.
+        // (The tweet's Twitter login signs in too; an account without an email brings no cloud save.)
+        Prime31.TwitterAndroid.StandInEmail = null;
         var shares = new (Action share, int first, int coins, int uses)[]
         {
             (home.ScreenshotShareFB, 0, 5, 2),

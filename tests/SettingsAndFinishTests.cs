@@ -280,7 +280,7 @@ public class SettingsAndFinishTests
         Assert.Equal(L("BAKICOINS") + ": +20", finish.EvlelorCoins.text);
 
         string tweet = null;
-        TwitterManager.requestDidFinishEvent += r => tweet = (string)r;
+        TwitterManager.requestDidFinishEvent += r => tweet = (string)((System.Collections.Generic.Dictionary<string, object>)r)["text"];
         finish.transform.Find("Canvas/Twitter").GetComponent<Button>().Click();
         Assert.True(TwitterAndroid.isLoggedIn());
         Assert.Contains(L("CHAP3") + ": " + L("MAGICSTAR") + ": 12/0", tweet);

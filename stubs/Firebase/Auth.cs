@@ -1,6 +1,8 @@
-// Stand-in for Firebase Auth (sign-in service): accounts in memory; every task is already complete when returned.
+// Stand-in for Firebase Auth (sign-in service): accounts in memory, or in a file of a folder the host names; every task is already complete when returned.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
 namespace Firebase.Auth
@@ -15,12 +17,13 @@ namespace Firebase.Auth
 
     public sealed class FirebaseUser
     {
-        internal FirebaseUser(string userId, string email, string providerId) { UserId = userId; Email = email; ProviderId = providerId; }
+        internal FirebaseUser(FirebaseAuth auth, string userId, string email, string providerId) { this.auth = auth; UserId = userId; Email = email; ProviderId = providerId; }
 
+        readonly FirebaseAuth auth;
         public string UserId { get; private set; }
         public string Email { get; internal set; }
-        public string DisplayName { get; private set; }
-        public Uri PhotoUrl { get; private set; }
+        public string DisplayName { get; internal set; }
+        public Uri PhotoUrl { get; internal set; }
         public string ProviderId { get; private set; }
 
         // A null field in the profile leaves that field as it was.
@@ -29,6 +32,7 @@ namespace Firebase.Auth
             if (profile == null) return Task.FromException(new FirebaseException(0, "The profile must not be null."));
             if (profile.DisplayName != null) DisplayName = profile.DisplayName;
             if (profile.PhotoUrl != null) PhotoUrl = profile.PhotoUrl;
+            auth.Store();
             return Task.CompletedTask;
         }
     }
@@ -71,14 +75,45 @@ namespace Firebase.Auth
         static FirebaseAuth instance = new FirebaseAuth();
         public static FirebaseAuth DefaultInstance { get { return instance; } }
 
-        // A fresh service: no accounts, nobody signed in.
+        // A fresh service: no accounts, nobody signed in, kept in memory.
         public static void StandInReset() { instance = new FirebaseAuth(); }
+
+        // The accounts are kept in accounts.json in the folder: read now, written on each change.
+        public static void StandInFolder(string folder)
+        {
+            instance.file = Path.Combine(folder, "accounts.json");
+            if (!File.Exists(instance.file)) return;
+            JsonNode saved = JsonNode.Parse(File.ReadAllText(instance.file));
+            instance.nextId = (int)saved["nextId"];
+            foreach (JsonNode a in saved["accounts"].AsArray())
+            {
+                var user = new FirebaseUser(instance, (string)a["id"], (string)a["email"], (string)a["provider"]) { DisplayName = (string)a["name"] };
+                if (a["photo"] != null) user.PhotoUrl = new Uri((string)a["photo"]);
+                if (a["key"] != null) instance.providerAccounts[(string)a["key"]] = user;
+                else instance.emailAccounts[user.Email.ToLowerInvariant()] = new Account { User = user, Password = (string)a["password"] };
+            }
+        }
+
+        internal void Store()
+        {
+            if (file == null) return;
+            var accounts = new JsonArray();
+            foreach (var a in emailAccounts.Values) accounts.Add(Saved(a.User, "password", a.Password));
+            foreach (var p in providerAccounts) accounts.Add(Saved(p.Value, "key", p.Key));
+            File.WriteAllText(file, new JsonObject { ["nextId"] = nextId, ["accounts"] = accounts }.ToJsonString());
+        }
+
+        static JsonObject Saved(FirebaseUser user, string name, string value)
+        {
+            return new JsonObject { ["id"] = user.UserId, ["email"] = user.Email, ["provider"] = user.ProviderId, ["name"] = user.DisplayName, ["photo"] = user.PhotoUrl?.ToString(), [name] = value };
+        }
 
         sealed class Account { public FirebaseUser User; public string Password; }
 
         readonly Dictionary<string, Account> emailAccounts = new Dictionary<string, Account>();       // lower-cased email -> account
         readonly Dictionary<string, FirebaseUser> providerAccounts = new Dictionary<string, FirebaseUser>(); // "provider token" -> user
         int nextId = 1;
+        string file;   // null = in memory
 
         public FirebaseUser CurrentUser { get; private set; }
         public event EventHandler StateChanged;
@@ -90,8 +125,9 @@ namespace Firebase.Auth
             if (password.Length < 6) return Fail(AuthError.WeakPassword, WeakPasswordMessage);
             string key = email.Trim().ToLowerInvariant();
             if (emailAccounts.ContainsKey(key)) return Fail(AuthError.EmailAlreadyInUse, EmailInUseMessage);
-            var user = new FirebaseUser(NewId(), email.Trim(), "password");
+            var user = new FirebaseUser(this, NewId(), email.Trim(), "password");
             emailAccounts[key] = new Account { User = user, Password = password };
+            Store();
             return SignedIn(user);
         }
 
@@ -121,8 +157,9 @@ namespace Firebase.Auth
             FirebaseUser user;
             if (!providerAccounts.TryGetValue(key, out user))
             {
-                user = new FirebaseUser(NewId(), null, credential.Provider);
+                user = new FirebaseUser(this, NewId(), null, credential.Provider);
                 providerAccounts[key] = user;
+                Store();
             }
             return SignedIn(user);
         }

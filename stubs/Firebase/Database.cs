@@ -1,8 +1,9 @@
-// Stand-in for Firebase Realtime Database (the game's server data): one in-memory JSON tree addressed by path; tasks complete at once.
+// Stand-in for Firebase Realtime Database (the game's server data): one JSON tree addressed by path, in memory or in a file of a folder the host names; tasks complete at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Text.Json.Nodes;
@@ -14,10 +15,23 @@ namespace Firebase.Database
         static FirebaseDatabase instance = new FirebaseDatabase();
         public static FirebaseDatabase DefaultInstance { get { return instance; } }
 
-        // An empty tree again.
-        public static void StandInReset() { instance.root = null; }
+        // An empty tree again, kept in memory.
+        public static void StandInReset() { instance.root = null; instance.file = null; }
+
+        // The tree is kept in database.json in the folder: read now, written on each change.
+        public static void StandInFolder(string folder)
+        {
+            instance.file = Path.Combine(folder, "database.json");
+            instance.root = File.Exists(instance.file) ? JsonNode.Parse(File.ReadAllText(instance.file)) : null;
+        }
 
         internal JsonNode root;   // null = nothing stored
+        string file;              // null = in memory
+
+        internal void Store()
+        {
+            if (file != null) File.WriteAllText(file, root == null ? "null" : root.ToJsonString());
+        }
 
         public DatabaseReference GetReference(string path) { return new DatabaseReference(this, DatabasePath.Split(path)); }
 
@@ -91,7 +105,7 @@ namespace Firebase.Database
         // Takes null, strings, bools, numbers, dictionaries with string keys and lists.
         public Task SetValueAsync(object value)
         {
-            try { database.Set(path, DatabasePath.ToNode(value)); return Task.CompletedTask; }
+            try { database.Set(path, DatabasePath.ToNode(value)); database.Store(); return Task.CompletedTask; }
             catch (Exception e) { return Task.FromException(e); }
         }
 

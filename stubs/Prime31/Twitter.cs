@@ -1,7 +1,6 @@
 // Stand-in for Prime31's Twitter plugin (TwitterAndroid, TwitterManager): a plain account whose calls raise, at once, the events the scripts subscribe to.
 using System;
 using System.Collections.Generic;
-using System.Text.Json.Nodes;
 
 namespace Prime31
 {
@@ -42,7 +41,7 @@ namespace Prime31
         public static string getAccessToken() { return loggedIn ? "standin-twitter-token-" + StandInId : null; }
         public static string getTokenSecret() { return loggedIn ? "standin-twitter-secret-" + StandInId : null; }
 
-        // Answers with the JSON text of the reply (a string, as the scripts read it): for
+        // Answers with the decoded reply, as the plugin does (a Dictionary<string, object>): for
         // "1.1/account/verify_credentials.json" the account (id_str, screen_name, name, and email when
         // include_email is "true"). Other paths, or not logged in, raise requestDidFailEvent.
         public static void performRequest(string methodType, string path, Dictionary<string, string> parameters)
@@ -50,22 +49,22 @@ namespace Prime31
             if (!loggedIn) { TwitterManager.RaiseRequestFailed("not logged in to Twitter"); return; }
             if ((path ?? "").TrimStart('/') == "1.1/account/verify_credentials.json")
             {
-                var user = new JsonObject { ["id_str"] = StandInId, ["screen_name"] = StandInUsername, ["name"] = StandInName };
+                var user = new Dictionary<string, object> { ["id_str"] = StandInId, ["screen_name"] = StandInUsername, ["name"] = StandInName };
                 string includeEmail;
                 if (parameters != null && parameters.TryGetValue("include_email", out includeEmail) && includeEmail == "true" && StandInEmail != null)
                     user["email"] = StandInEmail;
-                TwitterManager.RaiseRequestFinished(user.ToJsonString());
+                TwitterManager.RaiseRequestFinished(user);
                 return;
             }
             TwitterManager.RaiseRequestFailed("the Twitter stand-in does not answer " + methodType + " " + path);
         }
 
-        // Posts at once: requestDidFinishEvent with the JSON text of the new tweet.
+        // Posts at once: requestDidFinishEvent with the decoded new tweet.
         public static void postStatusUpdate(string status, byte[] image)
         {
             if (!loggedIn) { TwitterManager.RaiseRequestFailed("not logged in to Twitter"); return; }
-            var tweet = new JsonObject { ["id_str"] = "standin-tweet-" + nextTweet++, ["text"] = status, ["user"] = new JsonObject { ["screen_name"] = StandInUsername } };
-            TwitterManager.RaiseRequestFinished(tweet.ToJsonString());
+            var tweet = new Dictionary<string, object> { ["id_str"] = "standin-tweet-" + nextTweet++, ["text"] = status, ["user"] = new Dictionary<string, object> { ["screen_name"] = StandInUsername } };
+            TwitterManager.RaiseRequestFinished(tweet);
         }
 
         public static void StandInReset()

@@ -79,6 +79,8 @@ namespace StandIn
 
         public static void Screen(int width, int height) { UnityEngine.Screen.width = width; UnityEngine.Screen.height = height; }
         public static void WebRoot(string folder) { WWW.root = folder; }
+        // The folder where the game's server (the Firebase accounts and database) keeps its data; Reset keeps it in memory.
+        public static void ServerData(string folder) { Firebase.Auth.FirebaseAuth.StandInFolder(folder); Firebase.Database.FirebaseDatabase.StandInFolder(folder); }
         public static void Version(string version) { Application.version = version; }
         public static void PointerOverUI(bool over) { UnityEngine.EventSystems.EventSystem.pointerOverUI = over; }
 
