@@ -222,13 +222,22 @@ public static partial class Scenes
         pet.PROD = Sprites("prod", 36);
         pet.YouHaveArr = new TextMeshPro[0];
 
-        // What the remote shop config brings: the custom ad and the update prompt.
+        // What the remote shop config brings: the custom ad and the update prompt; the review prompt.
         var customAd = Off(new GameObject("CustomAd"));
         customAd.AddComponent<Animation>();
         pet.ADCUSTOM = Child<Image>(Child(customAd.transform, "Frame").transform, "Image");
-        pet.UpdateAvailable = Off(new GameObject("UpdateAvailable")).AddComponent<Animation>();
-        var texts = Child(pet.UpdateAvailable.transform, "GameObject").transform;
-        foreach (string name in new[] { "UPDATE", "UPDATEINFO", "YES", "NO" }) Child<TextMeshProUGUI>(texts, name);
+        Animation dialog(string name, string title, string info)
+        {
+            var box = Off(new GameObject(name)).AddComponent<Animation>();
+            var texts = Child(box.transform, "GameObject").transform;
+            foreach (string text in new[] { title, info, "YES", "NO" }) Child<TextMeshProUGUI>(texts, text);
+            return box;
+        }
+        pet.UpdateAvailable = dialog("UpdateAvailable", "UPDATE", "UPDATEINFO");
+        pet.Review = dialog("Review", "TITLE", "REVIEWINFO");
+        // The gift icon that ShowGifts shows.
+        home.GiftSpriteRenderer = Off(new GameObject("Gift")).AddComponent<SpriteRenderer>();
+        home.GiftSpriteRenderer.gameObject.AddComponent<SocialShareIcon>();
 
         // The profiles window (its row template, the create and rename pages), the sign-in panel's
         // pages (sign up or in with: email boxes with their fields), the code's popup, the loader,

@@ -93,6 +93,12 @@ public class HomeStartTests
         Assert.True(customAd.gameObject.activeSelf);
         Assert.Equal("CUSTOMADANIMATION", customAd.GetComponent<Animation>().Played.Last());
         Assert.Empty(InterstitialAd.Shown);
+
+        // The review prompt and the gift icon show; Yes opens the store page once and closes the prompt.
+        Host.Do(() => { touch.ShowReviewDialog(); prefs.HomeScreenFuel.ShowGifts(3); touch.YesReview(); });
+        Assert.Equal(LanguageManager.Instance.LMan.getString("REVIEW"), touch.Review.transform.Find("GameObject/TITLE").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(3, prefs.HomeScreenFuel.GiftSpriteRenderer.GetComponent<SocialShareIcon>().quantitymultiplier);
+        Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("ReviewApp"), touch.Review.Played.Count });
     }
 
     [Fact]
