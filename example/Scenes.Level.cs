@@ -91,6 +91,10 @@ public static partial class Scenes
         tracker.TOOCLOSESmudge = Off(new GameObject("TooClose"));
         tracker.RevitalizeGO = Off(new GameObject("Revitalize"));
         tracker.AutoAttackChingaari = Off(new GameObject("AutoAttackSparks"));
+        // The vector jump's tutorial, shown when the tree closes after that skill is bought.
+        tracker.VectorTUTGO = Off(new GameObject("VectorTUT"));
+        tracker.VectorTUTGO.AddComponent<Animation>();
+        Child<Image>(tracker.VectorTUTGO.transform, "Image");
         tree.SkillInfoUIAnim = Off(new GameObject("SkillInfo")).AddComponent<Animation>();
         tree.SkillInfoUIAnim.gameObject.AddComponent<Image>();
         tree.MasterText = new GameObject("MasterText").AddComponent<TextMeshProUGUI>();

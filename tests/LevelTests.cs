@@ -543,6 +543,24 @@ public class LevelTests
     }
 
     [Fact]
+    public void The_vector_jump_bought_in_the_tree_shows_its_tutorial_when_the_tree_closes()
+    {
+        // Teleport is open once the third mini level has its medal.
+        Level l = StartLevel(profile: items => { items["SkillPoints"] = "500"; DesiPlayerPrefs.Instance.es2data.Add("MINIL3MEDAL", 1); });
+        Host.Run(1);
+        l.Events.TreeGuideDone = l.Events.QGTreeStarted = true;
+        l.Tracker.DilClick();
+        Host.Run(0.5f);
+        l.Tree.C1Skill.GetComponent<Button>().Click();
+        l.Tree.MasterText.GetComponent<Button>().Click();
+        l.Tracker.DilClick();
+        Assert.True(l.Tracker.VectorTUTGO.activeSelf);
+        l.Tracker.CloseVectTut();
+        Assert.Equal("VectorTutOut", l.Tracker.VectorTUTGO.GetComponent<Animation>().Played.Last());
+        Assert.False(l.Tracker.VectorTUT);
+    }
+
+    [Fact]
     public void A_profile_with_every_skill_level_loads_the_level_with_the_whole_tree_lit()
     {
         var max = new Dictionary<string, string> { ["JumpVal"] = "3", ["VectorJumpVal"] = "1", ["AttackVal"] = "5", ["DefenceVal"] = "3", ["RechargeVal"] = "3", ["AttractorVal"] = "2" };
