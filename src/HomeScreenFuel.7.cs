@@ -503,8 +503,11 @@ public partial class HomeScreenFuel : MonoBehaviour
     private void OnDisable()
     {
         TwitterManager.requestDidFailEvent -= requestDidFailEvent;
-        // A home screen that has gone runs none of the Facebook sign-in's handlers.
+        // A home screen that has gone runs none of the Facebook and Twitter sign-ins' handlers.
         FacebookLogOut();
+        TwitterManager.loginSucceededEvent -= loginSucceeded;
+        TwitterManager.loginFailedEvent -= loginFailed;
+        TwitterManager.requestDidFinishEvent -= requestDidFinishEvent;
     }
     private IEnumerator checkingAvailabitlity()
     {

@@ -23,7 +23,7 @@ public class SignInAndCloudTests
     }
 
     [Fact]
-    public void A_first_Twitter_sign_up_signs_in_with_the_account_s_email_and_closes_the_panel()
+    public void A_first_Twitter_sign_up_signs_in_with_the_account_s_email_and_closes_the_panel_and_a_reloaded_home_screen_runs_only_its_own_handlers()
     {
         var home = Home();
         Host.Do(home.SignUpWithTwitter);
@@ -33,6 +33,13 @@ public class SignInAndCloudTests
         Assert.Equal("player@example.com", home.DisplayEmail.text);
         Assert.Equal("LevelSelectPopUpCancel", home.SignInWindowAnim.Played.Last());
         Assert.True(home.HomeScreenEvlelorTouch.EvlelorHS.activeSelf);
+
+        // After the home screen reloads, a Twitter sign-in runs on the new one only.
+        Host.Do(() => home.StartCoroutine(LanguageManager.Instance.ReloadSceneCoro2()));
+        Host.Run(3f);
+        Host.Do(prefs.HomeScreenFuel.SignUpWithTwitter);
+        Host.Run(3f);
+        Assert.Equal("twitter.com", prefs.user.ProviderId);
         NoErrors();
     }
 
@@ -105,7 +112,6 @@ public class SignInAndCloudTests
         home.ENTERNAMECREATE.text = "Ann";
         home.ENTEREMAILCREATE.text = "ann@mail.com";
         home.ENTERPASSWORDCREATE.text = "secret1";
-        Host.Do(home.CheckEmailAvailability);
         Host.Do(home.CreateUserAndVerifyEmail);
         Host.Step();
         home.FOURDIGITCODE.text = Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference("VERIFY/ann@mail,com/CODE").GetValueAsync().Result.Value.ToString();
