@@ -7,6 +7,7 @@ using Firebase.Invites;
 using System.Linq;
 using System;
 using System.Text;
+using System.Threading.Tasks;
 
 public partial class HomeScreenFuel : MonoBehaviour {
     private void Awake()
@@ -176,8 +177,8 @@ public partial class HomeScreenFuel : MonoBehaviour {
             EmailSubjectText = LanguageManager.Instance.LMan.getString("INVITEMESSAGE3")
         };
 
-        // The continuation is passed no scheduler, so it may run off Unity's main thread while it
-        // calls StartCoroutine, PlayerPrefs and the UI.
+        // The continuation runs on Unity's main thread, since it calls StartCoroutine, PlayerPrefs and
+        // the UI.
         FirebaseInvites.SendInviteAsync(invite).ContinueWith(sendTask =>
         {
             // A cancelled or faulted send grants nothing and leaves the invite total unchanged.
@@ -258,7 +259,7 @@ public partial class HomeScreenFuel : MonoBehaviour {
                 }
             }
 
-        }); //SendInviteAsync
+        }, TaskScheduler.FromCurrentSynchronizationContext()); //SendInviteAsync
     }
 
     /// <summary>

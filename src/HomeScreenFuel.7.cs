@@ -11,6 +11,7 @@ using Firebase.Auth;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using Firebase.Analytics;
+using System.Threading.Tasks;
 
 public partial class HomeScreenFuel : MonoBehaviour
 {
@@ -537,6 +538,8 @@ public partial class HomeScreenFuel : MonoBehaviour
                 {
                     Debug.LogError("SignInWithEmailAndPasswordAsync was canceled.");
                     CANNOTCONTACTSERVER("MIDDLE");
+                    disableEscapebutton = false;
+                    ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
                     return;
                 }
                 if (task.IsFaulted)
@@ -553,10 +556,14 @@ public partial class HomeScreenFuel : MonoBehaviour
                     else if (task.Exception.ToString().Contains("password is invalid"))
                     {
                         WRONGPASSOWRD();
+                        disableEscapebutton = false;
+                        ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
                     }
                     else
                     {
                         CANNOTCONTACTSERVER("MIDDLE");
+                        disableEscapebutton = false;
+                        ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
                     }
                     return;
                 }
@@ -564,7 +571,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 Firebase.Auth.FirebaseUser newUser = task.Result;
                 Debug.LogFormat("User signed in successfully: {0} ({1})", newUser.DisplayName, newUser.UserId);
                 DesiPlayerPrefs.Instance.AuthStateChangedDesiLoggedIn(email);
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
     }
@@ -657,7 +664,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             {
                 availability = "servererror";
             }
-        });
+        }, TaskScheduler.FromCurrentSynchronizationContext());
     }
     ////////login stuff
     public void FullScreenLoaderShow()
@@ -754,11 +761,17 @@ public partial class HomeScreenFuel : MonoBehaviour
             if (task44.IsCanceled)
             {
                 Debug.LogError("SignInWithCredentialAsync was canceled.");
+                ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
+                disableEscapebutton = false;
+                CANNOTCONTACTSERVER("MIDDLE");
                 return;
             }
             if (task44.IsFaulted)
             {
                 Debug.LogError("SignInWithCredentialAsync encountered an error: " + task44.Exception);
+                ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
+                disableEscapebutton = false;
+                CANNOTCONTACTSERVER("MIDDLE");
                 return;
             }
             if (task44.IsCompleted)
@@ -770,7 +783,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 string displayimageurl = PlayGamesPlatform.Instance.GetUserImageUrl();
                 PlayerPrefs.SetString("ProfilePicURL", displayimageurl);
             }
-        });
+        }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     private void sessionOpenedEvent()

@@ -17,6 +17,7 @@ using Firebase.Database;
 using Firebase.Storage;
 using System.Linq;
 using Firebase.Analytics;
+using System.Threading.Tasks;
 
 
 public partial class HomeScreenFuel : MonoBehaviour
@@ -62,8 +63,7 @@ public partial class HomeScreenFuel : MonoBehaviour
         Credential credential = FacebookAuthProvider.GetCredential(FacebookAndroid.getAccessToken());
 
         yield return delay0point5s;
-        // ContinueWith may run off the Unity main thread, so the Unity calls inside this callback
-        // depend on the scheduler it is given.
+        // The callback calls Unity, so it runs on the main thread.
         DesiPlayerPrefs.Instance.auth.SignInWithCredentialAsync(credential).ContinueWith(task => {
         if (task.IsCanceled) {
             Debug.LogError("SignInWithCredentialAsync was canceled.");
@@ -127,7 +127,7 @@ public partial class HomeScreenFuel : MonoBehaviour
         Debug.LogFormat("User signed in successfully: {0} ({1})",
         DesiPlayerPrefs.Instance.user.DisplayName,DesiPlayerPrefs.Instance.user.Email);
         PlayerPrefs.SetString("ProfilePicURL", "http://graph.facebook.com/"+me.id+"/picture?width=120&height=120");
-      });
+      }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     /// <summary>
@@ -226,7 +226,7 @@ public partial class HomeScreenFuel : MonoBehaviour
               {
                   DesiPlayerPrefs.Instance.AuthStateChangedDesiLoggedIn(result["email"].ToString());
               }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }else{
             CANNOTCONTACTSERVER("MIDDLE");
         }
@@ -250,10 +250,12 @@ public partial class HomeScreenFuel : MonoBehaviour
             ImageLoading2.GetComponent<Animation>().Play("CreatingAcc");
             disableEscapebutton=true;
             DesiPlayerPrefs.Instance.auth.CreateUserWithEmailAndPasswordAsync(ENTEREMAILCREATE.text.ToLower().Trim(), ENTERPASSWORDCREATE.text.Trim()).ContinueWith(task => {
-              // Cancel and fault share one path; unlike the login paths, the loader is left
-              // showing and Escape stays disabled.
+              // Cancel and fault share one path; as on the login paths, the loader fades out and
+              // Escape works again.
               if (task.IsCanceled || task.IsFaulted) {
                 Debug.LogError("CreateUserWithEmailAndPasswordAsync encountered an error: " + task.Exception);
+                ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
+                disableEscapebutton=false;
                 CANNOTCONTACTSERVER("MIDDLE");
                 return;
               }
@@ -309,7 +311,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 VerificationDone.Play("ProfileCreated");
                 StartCoroutine(FinishAccountCreationProcess());
 
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
         else{
             FOURDIGITCODE.GetComponent<Animation>().Play("ENTERCORRECT");

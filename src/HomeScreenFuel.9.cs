@@ -119,7 +119,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 					}
 				}
 				return;
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 	
 	public void InviteFriendsToUnlockPopUp()

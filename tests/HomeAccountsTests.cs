@@ -174,12 +174,36 @@ public class HomeAccountsTests
             Host.Do(home.SignInWithEmail);
             Assert.Equal(email == "bob@mail.com", home.NOACCTEXT.activeSelf);
             Assert.Equal(email == "ann@mail.com", home.WRONGPASSOWRDTXT.activeSelf);
+            Assert.Equal("LoggingInFadeOut", home.ImageLoading2.GetComponent<Animation>().Played.Last());
         }
         Assert.Null(prefs.auth.CurrentUser);
         Fill((home.ENTEREMAILCREATE2, "ANN@mail.com"), (home.ENTERPASSWORDCREATE2, "secret1"));
         Host.Do(home.SignInWithEmail);
         Assert.Equal("ann@mail.com", prefs.auth.CurrentUser.Email);
         Assert.Same(prefs.auth.CurrentUser, prefs.user);
+    }
+
+    [Fact]
+    public void A_sign_up_or_sign_in_that_cannot_reach_the_server_says_so_and_ends_the_loader()
+    {
+        var home = Home();
+        Host.Do(home.EmailToOptions);
+        Host.Do(() => home.SignUpWithEmailBTN(1));
+        Fill((home.ENTERNAMECREATE, "Ann"), (home.ENTEREMAILCREATE, "ann@mail.com"), (home.ENTERPASSWORDCREATE, "secret1"));
+        Fill((home.ENTEREMAILCREATE2, "ann@mail.com"), (home.ENTERPASSWORDCREATE2, "secret1"));
+        Host.Do(home.CreateUserAndVerifyEmail);
+        Host.Step();
+        home.FOURDIGITCODE.text = Server("VERIFY/ann@mail,com/CODE");
+        DesiPlayerPrefs.Instance.auth.StandInOffline = true;
+        foreach (Action signIn in new Action[] { home.VerifyButton, home.SignUpWithGoogle, home.SignInWithEmail })
+        {
+            home.CANNOTCONTACT.SetActive(false);
+            Host.Do(signIn);
+            Host.Run(1f);
+            Assert.True(home.CANNOTCONTACT.activeSelf);
+            Assert.Equal("LoggingInFadeOut", home.ImageLoading2.GetComponent<Animation>().Played.Last());
+        }
+        Assert.Null(DesiPlayerPrefs.Instance.user);
     }
 
     [Fact]

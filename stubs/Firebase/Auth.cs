@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace Firebase.Auth
 {
-    public enum AuthError { InvalidCredential = 5, EmailAlreadyInUse = 8, InvalidEmail = 11, WrongPassword = 12, UserNotFound = 14, WeakPassword = 23, MissingPassword = 37 }
+    public enum AuthError { InvalidCredential = 5, EmailAlreadyInUse = 8, InvalidEmail = 11, WrongPassword = 12, UserNotFound = 14, WeakPassword = 23, MissingPassword = 37, NetworkRequestFailed = 38 }
 
     public sealed class UserProfile
     {
@@ -71,6 +71,7 @@ namespace Firebase.Auth
         public const string InvalidEmailMessage = "The email address is badly formatted.";
         public const string WeakPasswordMessage = "The given password is invalid. [ Password should be at least 6 characters ]";
         public const string InvalidCredentialMessage = "The supplied auth credential is malformed or has expired.";
+        public const string NetworkMessage = "A network error (such as timeout, interrupted connection or unreachable host) has occurred.";
 
         static FirebaseAuth instance = new FirebaseAuth();
         public static FirebaseAuth DefaultInstance { get { return instance; } }
@@ -116,10 +117,13 @@ namespace Firebase.Auth
         string file;   // null = in memory
 
         public FirebaseUser CurrentUser { get; private set; }
+        // Set by a test's own call: the service can't be reached, so creating and signing in fail.
+        public bool StandInOffline;
         public event EventHandler StateChanged;
 
         public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password)
         {
+            if (StandInOffline) return Fail(AuthError.NetworkRequestFailed, NetworkMessage);
             if (!LooksLikeEmail(email)) return Fail(AuthError.InvalidEmail, InvalidEmailMessage);
             if (string.IsNullOrEmpty(password)) return Fail(AuthError.MissingPassword, "An internal error has occurred. [ MISSING_PASSWORD ]");
             if (password.Length < 6) return Fail(AuthError.WeakPassword, WeakPasswordMessage);
@@ -133,6 +137,7 @@ namespace Firebase.Auth
 
         public Task<FirebaseUser> SignInWithEmailAndPasswordAsync(string email, string password)
         {
+            if (StandInOffline) return Fail(AuthError.NetworkRequestFailed, NetworkMessage);
             if (!LooksLikeEmail(email)) return Fail(AuthError.InvalidEmail, InvalidEmailMessage);
             Account account;
             if (!emailAccounts.TryGetValue(email.Trim().ToLowerInvariant(), out account)) return Fail(AuthError.UserNotFound, UserNotFoundMessage);
@@ -152,6 +157,7 @@ namespace Firebase.Auth
         // The first sign-in with a provider's credential creates the account (no email, no name).
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
         {
+            if (StandInOffline) return Fail(AuthError.NetworkRequestFailed, NetworkMessage);
             if (credential == null || !credential.IsValid()) return Fail(AuthError.InvalidCredential, InvalidCredentialMessage);
             string key = credential.Provider + " " + credential.Token;
             FirebaseUser user;

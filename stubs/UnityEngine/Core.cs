@@ -89,6 +89,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            World.MainThreadOnly("SetActive");
             if (activeSelfValue == value) return;
             bool before = activeInHierarchy;
             activeSelfValue = value;
@@ -112,7 +113,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+        public Component GetComponent(Type type) { World.MainThreadOnly("GetComponent"); return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

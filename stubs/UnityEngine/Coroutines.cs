@@ -49,6 +49,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
+            World.MainThreadOnly("StartCoroutine");
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {

@@ -14,6 +14,7 @@ namespace StandIn
         // A fresh world; dataPath is the persistent data folder (a new temp folder when null).
         public static void Reset(string dataPath = null)
         {
+            World.ClaimMainThread();
             World.Clear();
             SceneManager.Reset();
             Resources.prefabs.Clear();
@@ -60,6 +61,7 @@ namespace StandIn
 
         public static void Step(float dt = Frame)
         {
+            World.ClaimMainThread();
             World.OnMainThread(() =>
             {
                 SceneManager.LoadPending();
@@ -68,8 +70,9 @@ namespace StandIn
             });
         }
 
-        // Runs a call as the engine would during a frame (a click, a callback), so the tasks it chains continue at once.
-        public static void Do(Action action) { World.OnMainThread(action); }
+        // Runs a call on the main thread as the engine would during a frame (a click, a callback); what it posts to the
+        // main thread runs before it returns.
+        public static void Do(Action action) { World.ClaimMainThread(); World.OnMainThread(action); }
 
         public static void Run(float seconds, float dt = Frame)
         {

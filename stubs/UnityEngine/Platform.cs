@@ -71,17 +71,19 @@ namespace UnityEngine
                 ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(File))
                 : new Dictionary<string, JsonElement>();
         }
-        static void Set(string key, object value) { values[key] = JsonSerializer.SerializeToElement(value); Save(); }
+        static void Set(string key, object value) { World.MainThreadOnly("PlayerPrefs"); values[key] = JsonSerializer.SerializeToElement(value); Save(); }
         public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values)); }
 
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
+            World.MainThreadOnly("PlayerPrefs");
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
         }
         public static string GetString(string key, string defaultValue = "")
         {
+            World.MainThreadOnly("PlayerPrefs");
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
         public static bool HasKey(string key) { return values.ContainsKey(key); }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -256,20 +255,39 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
-        // The engine's main thread: task continuations that scripts chain (ContinueWith) run here at once,
-        // in order, instead of on the thread pool.
-        sealed class MainThread : TaskScheduler
+        // The engine's main thread: the thread the host steps frames on. As in Unity, engine calls from any other thread
+        // throw, a continuation chained with no scheduler runs on the thread pool, and what is posted to the main
+        // thread's synchronization context (TaskScheduler.FromCurrentSynchronizationContext()) runs later in the frame.
+        sealed class MainThread : SynchronizationContext
         {
-            protected override void QueueTask(Task task) { TryExecuteTask(task); }
-            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return TryExecuteTask(task); }
-            protected override IEnumerable<Task> GetScheduledTasks() { return Enumerable.Empty<Task>(); }
+            readonly Queue<KeyValuePair<SendOrPostCallback, object>> posted = new Queue<KeyValuePair<SendOrPostCallback, object>>();
+            public override void Post(SendOrPostCallback d, object state) { lock (posted) posted.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state)); }
+            internal void Run()
+            {
+                while (true)
+                {
+                    KeyValuePair<SendOrPostCallback, object> next;
+                    lock (posted) { if (posted.Count == 0) return; next = posted.Dequeue(); }
+                    next.Key(next.Value);
+                }
+            }
         }
         static readonly MainThread mainThread = new MainThread();
+        static int mainThreadId;
+
+        internal static void ClaimMainThread() { mainThreadId = Environment.CurrentManagedThreadId; }
+        internal static void MainThreadOnly(string member)
+        {
+            if (Environment.CurrentManagedThreadId != mainThreadId) throw new InvalidOperationException(member + " can only be called from the main thread.");
+        }
 
         internal static void OnMainThread(Action action)
         {
-            if (TaskScheduler.Current == mainThread) { action(); return; }
-            Task.Factory.StartNew(action, CancellationToken.None, TaskCreationOptions.None, mainThread).GetAwaiter().GetResult();
+            if (SynchronizationContext.Current == mainThread) { action(); return; }
+            SynchronizationContext before = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(mainThread);
+            try { action(); mainThread.Run(); }
+            finally { SynchronizationContext.SetSynchronizationContext(before); }
         }
 
         internal static void Frame(float dt)
@@ -285,6 +303,7 @@ namespace UnityEngine
             }
             foreach (var mb in Behaviours()) if (mb.enabled && mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "Update");
             Coroutines.Resume(Coroutines.Phase.Update);
+            mainThread.Run();
             foreach (var mb in Behaviours()) if (mb.enabled && mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "LateUpdate");
             foreach (var mb in Behaviours()) if (mb.enabled && mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnGUI");
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
