@@ -46,7 +46,7 @@ public class Floater : MonoBehaviour
             if (ForceFactor > 0f)
             {
                 uplift = -Physics2D.gravity * (ForceFactor - solnetec.velocity.y * bounceDamp);
-                solnetec.AddForceAtPosition(uplift, new Vector2(0f, actionpointy));
+                solnetec.AddForceAtPosition(uplift, new Vector2(transform.position.x, actionpointy));
             }
 
         }

@@ -213,6 +213,11 @@ public class EngineScriptsTests
         Assert.Equal(1.5f, f.ForceFactor, 3);
         Assert.True(body.velocity.y > 0);
 
+        // Away from x 0 the lift still acts above the body and does not turn it.
+        body.transform.position = new Vector3(3, 0.5f, 0);
+        Host.Step(0.02f);
+        Assert.Equal(0f, body.angularVelocity);
+
         body.velocity = Vector2.zero;
         body.transform.position = new Vector3(0, 5, 0);
         Host.Step(0.02f);
