@@ -263,9 +263,9 @@ public class CameraTracksPlayer : MonoBehaviour
             // without ':' or a repeated key makes this line throw.
             Dictionary<string, string> profile1 = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P1Items").Split(';').Select(p => p.Trim().Split(':')).ToDictionary(p => p[0], p => p[1]);
             // Checkpoint uses are not taken here. PowerUpCreateCheckpoint takes one only when
-            // placement is allowed.
-            if (POWER == 1) { PowerUpCreateCheckpoint(); } else
-            if (POWER == 2) { int p2= PowerValTemp - 1; DesiPlayerPrefs.Instance.P1Items["POWER2"] = (p2).ToString(); profile1["POWER2"] = (p2).ToString(); YouHaveArr[1].SetText("x" + (p2)); PowerUpRevitalize(); } else
+            // placement is allowed, and the count it saves is kept in the rebuilt string.
+            if (POWER == 1) { PowerUpCreateCheckpoint(); profile1["POWER1"] = DesiPlayerPrefs.Instance.P1Items["POWER1"]; } else
+            if (POWER == 2 && drawercloser == 0) { int p2= PowerValTemp - 1; DesiPlayerPrefs.Instance.P1Items["POWER2"] = (p2).ToString(); profile1["POWER2"] = (p2).ToString(); YouHaveArr[1].SetText("x" + (p2)); PowerUpRevitalize(); } else
             if (POWER == 3) { int p3 = PowerValTemp - 1; DesiPlayerPrefs.Instance.P1Items["POWER3"] = (p3).ToString(); profile1["POWER3"] = (p3).ToString(); YouHaveArr[2].SetText("x" + (p3)); PowerUpTeleport(); } else
             if (POWER == 4) { int p4 = PowerValTemp - 1; DesiPlayerPrefs.Instance.P1Items["POWER4"] = (p4).ToString(); profile1["POWER4"] = (p4).ToString(); YouHaveArr[3].SetText("x" + (p4)); PowerUpAutoAttack(); }
             // Rebuilds the "key:value; key:value" form, then drops the leading "; ". Example:
@@ -894,7 +894,7 @@ public class CameraTracksPlayer : MonoBehaviour
         if (tempCoroPause != null)
             StopCoroutine(tempCoroPause);
         FirebaseAnalytics.LogEvent("Paused", "Paused", (string)null);
-        StartCoroutine(PauseCoro());
+        tempCoroPause = StartCoroutine(PauseCoro());
     }
 
     public float slingshoty;
@@ -1025,6 +1025,9 @@ public class CameraTracksPlayer : MonoBehaviour
         // The skill tree keeps the game paused, so closing the pause menu over it leaves Paused
         // set.
         if (!treeShow) SingletonRefrencee.Instance.Paused = false;
+        // A PauseCoro still waiting to stop time is stopped, so it cannot pause the game again.
+        if (tempCoroPause != null)
+            StopCoroutine(tempCoroPause);
         // The handle is kept so a new Pause can stop this before it hides the menu.
         tempCoroPause = StartCoroutine(PauseDeactivate());
     }

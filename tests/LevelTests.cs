@@ -340,6 +340,15 @@ public class LevelTests
         Host.Run(1);
         Assert.False(l.Tracker.PAUSEMENU.activeSelf);
 
+        // A resume before time has stopped keeps the game running.
+        l.Tracker.Pause();
+        Host.Run(0.1f);
+        l.Tracker.Resume();
+        Host.Run(1);
+        Assert.Equal(1.04f, Time.timeScale);
+        Assert.False(SingletonRefrencee.Instance.Paused);
+        Assert.False(l.Tracker.PAUSEMENU.activeSelf);
+
         // Help's alert answered with its "send e-mail" button opens the mail; its other button does not.
         l.Tracker.Help();
         Assert.Empty(Application.OpenedURLs);
@@ -375,6 +384,7 @@ public class LevelTests
         Assert.Equal(0f, data.Load<float>("L1CUS1cpx"));
         Assert.Equal(5f, data.Load<float>("L1CUS2cpx"));
         Assert.Equal(2, l.Events.PositionOfAllCheckpoints.Count);
+        Assert.Contains("POWER1:1", SavedItems());
         l.Tracker.POWERINPUT(1);
         Assert.Equal("1", items["POWER1"]);
         Assert.True(l.Tracker.TOOCLOSESmudge.activeSelf);
