@@ -14,7 +14,7 @@ public class PlayerController2D : MonoBehaviour
     TreantMovement TreantMovement;
     [HideInInspector]
     public float templeftx;
-    int index;
+    int index = -1;
     Touch[] myTouches;
     Vector2 fp;
     Vector2 lp;
@@ -192,14 +192,15 @@ public class PlayerController2D : MonoBehaviour
 
     public void ControlsSwitcher(int input)
     {
-        // Both layouts are hidden first, so only the chosen one is visible. Scheme 1 (screen-half
-        // touch) shows neither.
+        // Both layouts are hidden and unregistered first, so only the chosen one is visible and
+        // registered. Scheme 1 (screen-half touch) shows neither.
         if (joystickInstance != null)
         {
             if (joystickInstance.activeSelf == true)
             {
                 joystickInstance.SetActive(false);
             }
+            SingletonRefrencee.Instance.CanvasGroupJoy = null;
         }
         if (physicalInstance != null)
         {
@@ -207,6 +208,7 @@ public class PlayerController2D : MonoBehaviour
             {
                 physicalInstance.SetActive(false);
             }
+            SingletonRefrencee.Instance.CanvasGroupPhy = null;
         }
         playerprefcontrols = input;
         if (input == 2)
@@ -224,8 +226,8 @@ public class PlayerController2D : MonoBehaviour
 
             }
 
-            // Only the first instance of a layout registers its CanvasGroup and fader.
-            // ControlsFadeIn then points at whichever layout registered last.
+            // The shown layout registers its CanvasGroup and fader, so ControlsFadeIn points at
+            // it.
             if (SingletonRefrencee.Instance.CanvasGroupJoy == null)
             {
                 SingletonRefrencee.Instance.CanvasGroupJoy = joystickInstance.GetComponent<CanvasGroup>();
@@ -619,6 +621,10 @@ public class PlayerController2D : MonoBehaviour
             }
             if (Input.touchCount > 0)
             {
+                // A touch that ended last frame is gone and later touches move down the array, so
+                // each role's touch is found again by its fingerId.
+                if (index != -1) { index = System.Array.FindIndex(Input.touches, t => t.fingerId == myTouches[index].fingerId); }
+                if (index2 != -1) { index2 = System.Array.FindIndex(Input.touches, t => t.fingerId == myTouches[index2].fingerId); }
                 myTouches = Input.touches;
                 for (int i = 0; i < Input.touchCount; i++)
                 {

@@ -163,6 +163,23 @@ public class LevelTests
         Assert.True(l.Player.transform.position.y > 0.5f);
         Host.Run(1);
 
+        // A steering finger put down after the jump finger steers on when the jump finger lifts.
+        Host.Touches(Finger(right, TouchPhase.Began, 1));
+        Host.Step();
+        Host.Touches(Finger(right, TouchPhase.Stationary, 1), Finger(left, TouchPhase.Began, 2));
+        Host.Step();
+        Host.Touches(Finger(right, TouchPhase.Ended, 1), Finger(left - new Vector3(100, 0), TouchPhase.Moved, 2));
+        Host.Step();
+        Assert.Equal(-1f, l.Motor.normalizedXMovement);
+        Host.Touches(Finger(left, TouchPhase.Moved, 2));
+        Host.Step();
+        Assert.Equal(1f, l.Motor.normalizedXMovement);
+        Host.Touches(Finger(left, TouchPhase.Ended, 2));
+        Host.Step();
+        Assert.Equal(0f, l.Motor.normalizedXMovement);
+        Host.Touches();
+        Host.Run(1);
+
         // Scheme 2: the joystick's axes.
         l.Controller.ControlsSwitcher(2);
         float x = l.Player.transform.position.x;
@@ -263,6 +280,13 @@ public class LevelTests
         Assert.Equal(1f, controls.alpha);
         Assert.True(controls.interactable);
         Assert.False(l.Tracker.TimerRadial.activeSelf);
+
+        // After a switch to the buttons, teleport takes the buttons out of play instead.
+        l.Controller.ControlsSwitcher(3);
+        CanvasGroup buttons = l.Controller.Canvas.transform.GetChild(0).GetComponent<CanvasGroup>();
+        l.Tracker.PowerUpTeleport();
+        Host.Run(0.5f);
+        Assert.False(buttons.interactable);
     }
 
     [Fact]
