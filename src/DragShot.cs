@@ -145,6 +145,11 @@ public class DragShot : MonoBehaviour
                         SingletonRefrencee.Instance.Residue.Emit(50);
                     }
                 }
+                else if (!CamAnim.enabled)
+                {
+                    // A drag too short to shoot may still have stopped the camera animation.
+                    tempCo = StartCoroutine(CameraAnimatorReactivate());
+                }
 
                 SingletonRefrencee.Instance.PlatformerMotor2D.visualChildAnimation.state.TimeScale = 1f;
 
