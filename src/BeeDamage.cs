@@ -89,7 +89,7 @@ public class BeeDamage : MonoBehaviour
 
         //initialize random chaeg
         float randomCHAEG = Random.Range(0.75f, 1.1f);
-        transform.localScale = new Vector3(randomCHAEG, randomCHAEG, randomCHAEG);
+        transform.localScale = transform.localScale * randomCHAEG;
 
         if (deathCloud.activeSelf) deathCloud.SetActive(false);
     }

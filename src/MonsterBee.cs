@@ -18,6 +18,7 @@ public class MonsterBee : MonoBehaviour
 
     [HideInInspector]
     public bool sting;
+    private Coroutine stingCo;
 
     [HideInInspector]
     public ParticleSystem Stinger;
@@ -41,9 +42,9 @@ public class MonsterBee : MonoBehaviour
 
         BeeAnimator = GetComponent<Animator>();
 
-        // This loop ends after its first wait because sting starts false. Update starts a new loop
-        // each time sting turns on.
-        StartCoroutine(StingAttackIE());
+        // This loop ends after its first wait unless sting is on by then. Update stops the loop
+        // and starts a new one each time sting turns on.
+        stingCo = StartCoroutine(StingAttackIE());
 
         Stinger = transform.GetChild(0).GetComponent<ParticleSystem>();
 
@@ -72,7 +73,8 @@ public class MonsterBee : MonoBehaviour
                 {
                     sting = true;
 
-                    StartCoroutine(StingAttackIE());
+                    StopCoroutine(stingCo);
+                    stingCo = StartCoroutine(StingAttackIE());
                 }
 
                 // The bee closes in while more than 3 units away or more than 2 units apart
@@ -139,7 +141,7 @@ public class MonsterBee : MonoBehaviour
                 }
             }
 
-            StartCoroutine(StingAttackIE());
+            stingCo = StartCoroutine(StingAttackIE());
 
         }
 

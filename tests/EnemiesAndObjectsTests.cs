@@ -137,6 +137,19 @@ public class EnemiesAndObjectsTests
         Assert.Empty(Debug.Errors);
     }
 
+    [Fact]
+    public void A_bee_is_bigger_in_later_levels()
+    {
+        var sizes = new List<float>();
+        foreach (string level in new[] { "L1", "L2" })
+        {
+            BeeDamage bee = null;
+            Load(level, () => { UnityEngine.Random.InitState(5); bee = Scenes.Bee(new Vector3(20, 0, 0)); });
+            sizes.Add(bee.transform.localScale.x);
+        }
+        Assert.Equal(1.25f / 1.15f, sizes[1] / sizes[0], 3);
+    }
+
     static IEnumerable<MonsterCrystalTorque> Crystals()
     {
         return UnityEngine.Object.FindObjectsOfType<MonsterCrystalTorque>();
@@ -242,6 +255,18 @@ public class EnemiesAndObjectsTests
         Host.Run(2.6f);
         Assert.Equal(2, sting.Stinger.Emitted);
         Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void A_bee_that_starts_near_the_player_stings_once_a_cycle()
+    {
+        BeeDamage bee = null;
+        Load("L1", () => bee = Scenes.Bee(new Vector3(5, 0, 0)));
+        var sting = bee.GetComponent<MonsterBee>();
+        Host.Run(2.6f);
+        Assert.Equal(1, sting.Stinger.Emitted);
+        Host.Run(2.5f);
+        Assert.Equal(2, sting.Stinger.Emitted);
     }
 
     [Fact]
