@@ -129,6 +129,7 @@ public class BeeDamage : MonoBehaviour
         if (tempCo != null)
         {
             StopCoroutine(tempCo);
+            barIsOn = false;
         }
 
 
@@ -139,7 +140,7 @@ public class BeeDamage : MonoBehaviour
 
 
         //check is i am dead
-        if (health <= 0)
+        if (health <= 0 && !isDed)
         {
             healthBarSprite.sprite = null;
             isDed = true;

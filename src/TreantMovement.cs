@@ -204,12 +204,15 @@ public class TreantMovement : MonoBehaviour
                 }
             }
         }
-        // Stops any pending hide so the bar is not hidden mid-show; the new timer restarts only
-        // when the bar is off.
+        // Stops any pending hide so the bar is not hidden mid-show; the bar is shown again below
+        // and a new timer hides it.
         if (tempCo != null)
+        {
             StopCoroutine(tempCo);
+            barIsOn = false;
+        }
         // Waits before the effects and death check; a second hit in this window can also reach
-        // zero, so death can be started more than once.
+        // zero, but only the first to see it starts death.
         yield return SingletonRefrencee.Instance.delay0point1s;
         StartCoroutine(SingletonRefrencee.Instance.OnCollEnterEvents.CrystalSpray(transform.position));
         TextAnim.Play("damageTextShow");
@@ -220,7 +223,7 @@ public class TreantMovement : MonoBehaviour
             barIsOn = true;
             tempCo = StartCoroutine(BarDelay());
         }
-        if (health <= 0)
+        if (health <= 0 && isDed == false)
         {
             // Clearing the sprite hides the bar even if the hide animation never runs.
             healthBarSprite.sprite = null;

@@ -138,6 +138,42 @@ public class EnemiesAndObjectsTests
     }
 
     [Fact]
+    public void Two_quick_hits_that_kill_count_one_kill_and_a_hit_while_the_bar_shows_hides_it_again_later()
+    {
+        TreantMovement treant = null, dying = null;
+        BeeDamage bee = null;
+        Load("L1", () =>
+        {
+            treant = Scenes.Treant("Spider", 20, new Vector3(4, 0, 0));
+            dying = Scenes.Treant("FOX", 20, new Vector3(5, 0, 0));
+            dying.health = 4;
+            bee = Scenes.Bee(new Vector3(20, 0, 0));
+        });
+        foreach (GameObject monster in new[] { treant.gameObject, bee.gameObject })
+        {
+            Hit(monster);
+            Host.Run(0.5f);
+            Hit(monster);
+            Host.Run(2.5f);
+            circle.gameObject.SendMessage("OnTriggerExit2D", monster.GetComponent<CircleCollider2D>());
+        }
+        Assert.Contains("healthbarhide", treant.healthBarSprite.GetComponent<Animation>().Played);
+        Assert.Contains("healthbarhide", bee.healthBarSprite.GetComponent<Animation>().Played);
+
+        bee.health = 4;
+        Hit(dying.gameObject);
+        Hit(dying.gameObject);
+        Host.Run(0.5f);
+        Hit(bee.gameObject);
+        Hit(bee.gameObject);
+        Host.Run(0.5f);
+        Assert.Equal(2, hub.MonsterKills);
+        Assert.Equal(7, hub.bonusCounter);
+        Assert.Equal(2, SingletonRefrencee.Instance.MonstersKilled.Count);
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
     public void A_bee_is_bigger_in_later_levels()
     {
         var sizes = new List<float>();
