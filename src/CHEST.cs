@@ -41,7 +41,7 @@ public class CHEST : MonoBehaviour {
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.transform.name == "Player")
+        if (other.transform.name == "Player" && enabled)
         {
             // The player must stay inside the trigger for the whole wait. Leaving stops this run,
             // and entering again restarts it from the beginning.
@@ -60,7 +60,7 @@ public class CHEST : MonoBehaviour {
                 StopCoroutine(TEMPCO);
                 LoadAnim.Play("TreasureLoad");
                 LoadAnim["TreasureLoad"].time = LoadAnim["TreasureLoad"].time;
-                LoadAnim["TreasureLoad"].speed = 1;
+                LoadAnim["TreasureLoad"].speed = -1;
                 LoadAnim.Play("TreasureLoad");
             }
         }
@@ -69,6 +69,7 @@ public class CHEST : MonoBehaviour {
 
     IEnumerator OpenBox()
     {
+        LoadAnim["TreasureLoad"].speed = 1;
         LoadAnim.Play("TreasureLoad");
         // The chest opens only if this wait finishes without the player exiting.
         yield return SingletonRefrencee.Instance.delay4s;
