@@ -89,7 +89,7 @@ public class BeeDamage : MonoBehaviour
 
         //initialize random chaeg
         float randomCHAEG = Random.Range(0.75f, 1.1f);
-        transform.localScale = new Vector3(randomCHAEG, randomCHAEG, randomCHAEG);
+        transform.localScale = transform.localScale * randomCHAEG;
 
         if (deathCloud.activeSelf) deathCloud.SetActive(false);
     }
@@ -129,6 +129,7 @@ public class BeeDamage : MonoBehaviour
         if (tempCo != null)
         {
             StopCoroutine(tempCo);
+            barIsOn = false;
         }
 
 
@@ -139,7 +140,7 @@ public class BeeDamage : MonoBehaviour
 
 
         //check is i am dead
-        if (health <= 0)
+        if (health <= 0 && !isDed)
         {
             healthBarSprite.sprite = null;
             isDed = true;

@@ -137,6 +137,55 @@ public class EnemiesAndObjectsTests
         Assert.Empty(Debug.Errors);
     }
 
+    [Fact]
+    public void Two_quick_hits_that_kill_count_one_kill_and_a_hit_while_the_bar_shows_hides_it_again_later()
+    {
+        TreantMovement treant = null, dying = null;
+        BeeDamage bee = null;
+        Load("L1", () =>
+        {
+            treant = Scenes.Treant("Spider", 20, new Vector3(4, 0, 0));
+            dying = Scenes.Treant("FOX", 20, new Vector3(5, 0, 0));
+            dying.health = 4;
+            bee = Scenes.Bee(new Vector3(20, 0, 0));
+        });
+        foreach (GameObject monster in new[] { treant.gameObject, bee.gameObject })
+        {
+            Hit(monster);
+            Host.Run(0.5f);
+            Hit(monster);
+            Host.Run(2.5f);
+            circle.gameObject.SendMessage("OnTriggerExit2D", monster.GetComponent<CircleCollider2D>());
+        }
+        Assert.Contains("healthbarhide", treant.healthBarSprite.GetComponent<Animation>().Played);
+        Assert.Contains("healthbarhide", bee.healthBarSprite.GetComponent<Animation>().Played);
+
+        bee.health = 4;
+        Hit(dying.gameObject);
+        Hit(dying.gameObject);
+        Host.Run(0.5f);
+        Hit(bee.gameObject);
+        Hit(bee.gameObject);
+        Host.Run(0.5f);
+        Assert.Equal(2, hub.MonsterKills);
+        Assert.Equal(7, hub.bonusCounter);
+        Assert.Equal(2, SingletonRefrencee.Instance.MonstersKilled.Count);
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void A_bee_is_bigger_in_later_levels()
+    {
+        var sizes = new List<float>();
+        foreach (string level in new[] { "L1", "L2" })
+        {
+            BeeDamage bee = null;
+            Load(level, () => { UnityEngine.Random.InitState(5); bee = Scenes.Bee(new Vector3(20, 0, 0)); });
+            sizes.Add(bee.transform.localScale.x);
+        }
+        Assert.Equal(1.25f / 1.15f, sizes[1] / sizes[0], 3);
+    }
+
     static IEnumerable<MonsterCrystalTorque> Crystals()
     {
         return UnityEngine.Object.FindObjectsOfType<MonsterCrystalTorque>();
@@ -242,6 +291,18 @@ public class EnemiesAndObjectsTests
         Host.Run(2.6f);
         Assert.Equal(2, sting.Stinger.Emitted);
         Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void A_bee_that_starts_near_the_player_stings_once_a_cycle()
+    {
+        BeeDamage bee = null;
+        Load("L1", () => bee = Scenes.Bee(new Vector3(5, 0, 0)));
+        var sting = bee.GetComponent<MonsterBee>();
+        Host.Run(2.6f);
+        Assert.Equal(1, sting.Stinger.Emitted);
+        Host.Run(2.5f);
+        Assert.Equal(2, sting.Stinger.Emitted);
     }
 
     [Fact]
