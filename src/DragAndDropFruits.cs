@@ -86,7 +86,7 @@ public class DragAndDropFruits : MonoBehaviour
                 // The name must contain ';' or indexing [1] throws. The text before it is the save
                 // tag, and the text after starts the stored value. For "A;B" at (1.23, -0.47)
                 // turned 45.6 degrees, this stores "B;1.2/-0.5,46".
-                string FruitData = gameObject.name.Split(';')[1] + ";" + (float)System.Math.Round(transform.localPosition.x, 1) + "/" + (float)System.Math.Round(transform.localPosition.y, 1) + "," + Mathf.RoundToInt(transform.localRotation.eulerAngles.z);
+                string FruitData = gameObject.name.Split(';')[1] + ";" + ((float)System.Math.Round(transform.localPosition.x, 1)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + ((float)System.Math.Round(transform.localPosition.y, 1)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + Mathf.RoundToInt(transform.localRotation.eulerAngles.z);
                 DesiPlayerPrefs.Instance.es2data.Add(gameObject.name.Split(';')[0], FruitData);
                 ES2.Save(FruitData, "P1.aob?tag=" + gameObject.name.Split(';')[0]);
             }

@@ -229,9 +229,9 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             {
                 string fruit = DesiPlayerPrefs.Instance.es2data.Load<string>("F" + i);
                 string fruitname = fruit.Split(";"[0])[0];
-                float xPOS = float.Parse(fruit.Split('/')[0].Split(';')[1]);
-                float yPOS = float.Parse(fruit.Split('/')[1].Split(',')[0]);
-                float zROT = float.Parse(fruit.Split(',')[1]);
+                float xPOS = float.Parse(fruit.Split('/')[0].Split(';')[1], System.Globalization.CultureInfo.InvariantCulture);
+                float yPOS = float.Parse(fruit.Split('/')[1].Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
+                float zROT = float.Parse(fruit.Split(',')[1], System.Globalization.CultureInfo.InvariantCulture);
                 string frarr = "F" + i + ";" + fruitname;
                 int set = DropFruit(fruitname, "F" + i, xPOS, yPOS, zROT, false);
                 if (set == -1)
@@ -1219,7 +1219,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             // The saved fruit format is "name;x/y,z", for example "MG;1.5/-0.3,120". Start splits
             // on ';', '/' and ',' in that layout, so the name must contain none of those
             // characters.
-            DesiPlayerPrefs.Instance.es2data.Add("F" + avar, fruitName + ";" + xPOS + "/" + yPOS + "," + zROT);
+            DesiPlayerPrefs.Instance.es2data.Add("F" + avar, fruitName + ";" + xPOS.ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + yPOS.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + zROT.ToString(System.Globalization.CultureInfo.InvariantCulture));
             HomeScreenFuel.GemsTMP2.text = DesiPlayerPrefs.Instance.P1Items["Gems"];
             HomeScreenFuel.GemsQuanityTxtUGUI.text = DesiPlayerPrefs.Instance.P1Items["Gems"];
             DesiPlayerPrefs.Instance.hungerzero = false;

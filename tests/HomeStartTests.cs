@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
@@ -207,6 +208,40 @@ public class HomeStartTests
         Assert.Equal("PR;1/-0.5,1", prefs.es2data.Load<string>("F2"));
         Assert.Equal("PR;1/-0.5,1", ES2.Load<string>("P1.aob?tag=F2"));
         Assert.False(PlayerPrefs.HasKey("F2;PR"));
+    }
+
+    [Fact]
+    public void Under_a_comma_decimal_locale_a_bought_fruit_and_a_moved_one_come_back_in_their_places()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var touch = HomeWithPet();
+            var prefs = DesiPlayerPrefs.Instance;
+            Host.Do(() => touch.FruitPurchase("PR"));
+            Host.Do(() => touch.FruitPurchase("PR"));
+            Host.Run(0.6f);
+            GameObject moved = touch.FruitsLaidDown[1].transform.parent.gameObject;
+            Host.Mouse(prefs.HomeScreenFuel.Camera.WorldToScreenPoint(moved.transform.position));
+            moved.SendMessage("OnMouseDown");
+            Host.Mouse(prefs.HomeScreenFuel.Camera.WorldToScreenPoint(new Vector3(1f, -0.5f, 0f)));
+            moved.SendMessage("OnMouseDrag");
+            moved.SendMessage("OnMouseUp");
+            Assert.StartsWith("PR;1/-0.5,", ES2.Load<string>("P1.aob?tag=F2"));
+            Vector3 bought = touch.FruitsLaidDown[0].transform.parent.localPosition;
+            prefs.es2dataProfiles.Add("NextHunger", int.MaxValue);
+            prefs.SaveES2ProfilesData();
+
+            Host.Reset(Application.persistentDataPath);
+            touch = HomeWithPet();
+            Vector3[] back = touch.FruitsLaidDown.Select(f => f.transform.parent.localPosition).ToArray();
+            Assert.True(back.Length == 2 && back[0] == bought && back[1] == new Vector3(1f, -0.5f, 0f));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
