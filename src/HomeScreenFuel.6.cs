@@ -704,6 +704,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             PROGRESSS2.SetText(LanguageManager.Instance.LMan.getString("L1"));
 
             Transform ring1 = ringHolder.Find("ring1").transform;
+            ring1.Find("BUTTON1").GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
             ring1.Find("BUTTON1").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => PreElimPrompt("L1"));
 
             PROGRESSS2 = ring1.Find("CHAP").GetComponent<TextMeshPro>();
@@ -819,6 +820,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 
             // ring1 is reused for the level 1 side chapter ring.
             ring1 = ringHolder.Find("ring1 (1)").transform;
+            ring1.Find("BUTTON2").GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
             ring1.Find("BUTTON2").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => PreElimPrompt("L1a"));
             PROGRESSS2 = ring1.Find("CHAP").GetComponent<TextMeshPro>();
             PROGRESSS2.SetText(LanguageManager.Instance.LMan.getString("CHAP2"));
@@ -925,6 +927,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 
             // ring1 now refers to the level 1 mini quest ring.
             ring1 = ringHolder.Find("ring1 (2)").transform;
+            ring1.Find("BUTTON3").GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
             ring1.Find("BUTTON3").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => PreElimPrompt("MINIL1"));
             ring1.Find("lvlgraphic").GetComponent<SpriteRenderer>().sprite = ChapterImages[18];
             // The level 1 mini quest medal lights path 1 and clears sidebar slot 0. It also opens

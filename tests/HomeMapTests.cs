@@ -76,6 +76,16 @@ public class HomeMapTests
         Assert.False(DesiPlayerPrefs.Instance.es2dataProfiles.TagExists("PREMIUM"));
         Assert.False(ES2.LoadAll("01021995.aob").TagExists("PREMIUM"));
         Assert.Contains(home.LvlClick, DesiPlayerPrefs.Instance.UnifiedAudioSource.OneShots);
+
+        // Rebuilt, the map keeps one listener on each of level 1's buttons: a tap prompts once.
+        home.SendMessage("InitSeasonSelect", true);
+        Host.Step();
+        foreach (string ring in new[] { "ring1", "ring1 (1)", "ring1 (2)" })
+        {
+            int clicks = DesiPlayerPrefs.Instance.UnifiedAudioSource.OneShots.Count(c => c == home.LvlClick);
+            Tap(home, 1, ring);
+            Assert.Equal(clicks + 1, DesiPlayerPrefs.Instance.UnifiedAudioSource.OneShots.Count(c => c == home.LvlClick));
+        }
     }
 
     [Fact]
