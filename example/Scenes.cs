@@ -200,7 +200,8 @@ public static partial class Scenes
 
         // The shop, scrolled by its ScrollRect (on once the store opens), and the store button: the
         // coin-priced items are clones of one tile, each with its name, price label (tagged PRICES),
-        // purchased mark and discount banner.
+        // purchased mark and discount banner, laid after the fixed content the shop keeps (the tile
+        // and two more in the items grid, two in the flags).
         home.ScrollRectShop = new GameObject("ShopScroll").AddComponent<ScrollRect>();
         home.ScrollRectShop.enabled = false;
         home.ScrollRectShop.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
@@ -212,6 +213,11 @@ public static partial class Scenes
         pet.Container2Obj1 = Child(Child(shop, "Items").transform, "Item");
         pet.Container3 = Child(shop, "Fruits");
         pet.Container4 = Child(shop, "Flags");
+        foreach (Transform fixedContent in new[] { pet.Container2Obj1.transform.parent, pet.Container4.transform })
+        {
+            Child(fixedContent, "Title");
+            Child(fixedContent, "Background");
+        }
         Transform tile = pet.Container2Obj1.transform;
         Child<Button>(tile, "CLICKER");
         Child<SpriteRenderer>(tile, "image");

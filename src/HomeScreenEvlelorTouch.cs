@@ -823,15 +823,18 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             Transform CoinUI = Container2Obj1.transform.parent;
             int ICount = CoinUI.childCount;
             // Destroy takes effect at the end of the frame, so the child indices stay valid for
-            // the whole loop.
+            // the whole loop. The clones are switched off at once, so the price labels gathered
+            // below are the new tiles' only.
             for (int i = 3; i <= ICount - 1; i++)
             {
+                CoinUI.GetChild(i).gameObject.SetActive(false);
                 Destroy(CoinUI.GetChild(i).gameObject);
             }
             CoinUI = Container4.transform;
             ICount = CoinUI.childCount;
             for (int i = 2; i <= ICount - 1; i++)
             {
+                CoinUI.GetChild(i).gameObject.SetActive(false);
                 Destroy(CoinUI.GetChild(i).gameObject);
             }
         }

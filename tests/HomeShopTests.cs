@@ -80,6 +80,10 @@ public class HomeShopTests
         var home = Home();
         var pet = home.HomeScreenEvlelorTouch;
         var prefs = DesiPlayerPrefs.Instance;
+        // The shop rebuilt (as a profile switch does) shows and sells on its new tiles.
+        Host.Do(() => pet.ShopSetter(true));
+        Host.Step();
+        Host.Do(pet.Setprices);
         Button tile = PriceLabel("PROD3").parent.Find("CLICKER").GetComponent<Button>();
         tile.Click();
         Assert.True(home.NotEnoughCoins.activeSelf && !home.ShopConfirm.activeSelf);
