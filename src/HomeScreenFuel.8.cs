@@ -149,6 +149,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     public void SignUpWithTwitter()
     {
         FullScreenLoaderShow();
+        twitterShareAsked=false;
         TwitterManager.loginSucceededEvent -= loginSucceeded;
         TwitterManager.loginFailedEvent -= loginFailed;
         TwitterManager.loginSucceededEvent += loginSucceeded;
@@ -162,12 +163,13 @@ public partial class HomeScreenFuel : MonoBehaviour
         TwitterAndroid.showLoginDialog();
     }
     /// <summary>
-    /// A successful Twitter login also posts the last screenshot, when one was taken, then requests
-    /// account details with the email included; the reply arrives in requestDidFinishEvent.
+    /// A successful Twitter login also posts the screenshot, when the login came from its tweet
+    /// button, then requests account details with the email included; the reply arrives in
+    /// requestDidFinishEvent.
     /// </summary>
     void loginSucceeded(string username)
     {
-        if(File.Exists(Application.persistentDataPath + "/screenshot.png")) ScreenshotShareTwitter();
+        if(twitterShareAsked) ScreenshotShareTwitter();
         var dict = new Dictionary<string,string>();
         dict.Add( "skip_status", "true" );
         dict.Add( "include_email", "true" );
@@ -704,6 +706,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         if(!TwitterAndroid.isLoggedIn())
         {
+            twitterShareAsked=true;
             TwitterManager.loginSucceededEvent -= loginSucceeded;
             TwitterManager.loginFailedEvent -= loginFailed;
             TwitterManager.loginSucceededEvent += loginSucceeded;

@@ -228,6 +228,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     public AudioSource PitchShiftedAudios;
     public Animation ShareScreenshotAnim;
     public Button CameraShareBTN;
+    bool twitterShareAsked;
     public AudioClip CamClickSound;
     public Image SSSIMAGE;
     public GameObject[] Sharables;

@@ -208,14 +208,15 @@ public class HomeAccountsTests
         Assert.Equal("http://graph.facebook.com/100000000000001/picture?width=120&height=120", PlayerPrefs.GetString("ProfilePicURL"));
         Assert.Equal("fb@example.com", ES2.LoadAll("01021995.aob").Load<string>("email"));
 
-        // Twitter: after the login, the account's details lead to the sign-in (the login also
-        // tweets the last screenshot).
+        // Twitter: after the login, the account's details lead to the sign-in; a screenshot taken
+        // earlier is not tweeted.
         home.GetComponent<ScreenshotShare>().Screenshot();
         Host.Run(0.2f);
         Host.Do(home.SignUpWithTwitter);
         Host.Run(2f);
         Assert.Equal("twitter.com", prefs.user.ProviderId);
         Assert.Same(prefs.auth.CurrentUser, prefs.user);
+        Assert.Equal(0, PlayerPrefs.GetInt("TWITSHARECAM"));
     }
 
     [Fact]
