@@ -152,7 +152,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 if (inputAudioSource == null)
                 {
                     tempvol = 0f;
-                    break;
+                    yield break;
                 }
             }
             UnityEngine.Object.Destroy(inputAudioSource.gameObject);

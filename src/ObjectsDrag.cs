@@ -80,11 +80,10 @@ public class ObjectsDrag : MonoBehaviour
 
     void OnMouseUp()
     {
+        transform.localScale = NormalScale;
+        SpriteRenderer.sortingOrder = -1;
         if (!EventSystem.current.IsPointerOverGameObject())
         {
-            transform.localScale = NormalScale;
-            SpriteRenderer.sortingOrder = -1;
-
             if (!DesiPlayerPrefs.Instance.es2data.TagExists("SFX"))
             {
                 DesiPlayerPrefs.Instance.UnifiedAudioSource.PlayOneShot(Duck_2, .8f);

@@ -32,6 +32,7 @@ public class ScreenshotShare : MonoBehaviour
 
         // Mipmaps are on, but only the top level is encoded.
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
        
         destination = Path.Combine(Application.persistentDataPath ,"screenshot.png");
         
