@@ -538,8 +538,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 {
                     Debug.LogError("SignInWithEmailAndPasswordAsync was canceled.");
                     CANNOTCONTACTSERVER("MIDDLE");
-                    disableEscapebutton = false;
-                    ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
+                    FullScreenLoaderPhase3();
                     return;
                 }
                 if (task.IsFaulted)
@@ -556,14 +555,12 @@ public partial class HomeScreenFuel : MonoBehaviour
                     else if (task.Exception.ToString().Contains("password is invalid"))
                     {
                         WRONGPASSOWRD();
-                        disableEscapebutton = false;
-                        ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
+                        FullScreenLoaderPhase3();
                     }
                     else
                     {
                         CANNOTCONTACTSERVER("MIDDLE");
-                        disableEscapebutton = false;
-                        ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
+                        FullScreenLoaderPhase3();
                     }
                     return;
                 }
@@ -761,16 +758,14 @@ public partial class HomeScreenFuel : MonoBehaviour
             if (task44.IsCanceled)
             {
                 Debug.LogError("SignInWithCredentialAsync was canceled.");
-                ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
-                disableEscapebutton = false;
+                FullScreenLoaderPhase3();
                 CANNOTCONTACTSERVER("MIDDLE");
                 return;
             }
             if (task44.IsFaulted)
             {
                 Debug.LogError("SignInWithCredentialAsync encountered an error: " + task44.Exception);
-                ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
-                disableEscapebutton = false;
+                FullScreenLoaderPhase3();
                 CANNOTCONTACTSERVER("MIDDLE");
                 return;
             }

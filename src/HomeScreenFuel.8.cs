@@ -256,8 +256,7 @@ public partial class HomeScreenFuel : MonoBehaviour
               // Escape works again.
               if (task.IsCanceled || task.IsFaulted) {
                 Debug.LogError("CreateUserWithEmailAndPasswordAsync encountered an error: " + task.Exception);
-                ImageLoading2.GetComponent<Animation>().Play("LoggingInFadeOut");
-                disableEscapebutton=false;
+                FullScreenLoaderPhase3();
                 CANNOTCONTACTSERVER("MIDDLE");
                 return;
               }
