@@ -621,9 +621,9 @@ public partial class HomeScreenFuel : MonoBehaviour
 			ES2.Delete(input + "cpy");
 		}
 		for (int i = 0; i < DesiPlayerPrefs.Instance.es2data.Load<int>(input + "STARLength"); i++) {
-			xxy = input + "STAR" + i;
-			if (DesiPlayerPrefs.Instance.es2data.TagExists(xxy)) {
-				ES2.Delete(xxy);
+			starTag = input + "STAR" + i;
+			if (DesiPlayerPrefs.Instance.es2data.TagExists(starTag)) {
+				ES2.Delete(starTag);
 			}
 		}
 		ES2.Delete(input + "Fatalities");

@@ -493,12 +493,12 @@ public partial class HomeScreenFuel : MonoBehaviour {
         }
         else
         {
-            // tempPidxxx must still hold the edited profile's key here. It and editablePtemp are
+            // editablePid must still hold the edited profile's key here. It and editablePtemp are
             // cleared only after a successful save.
-            DesiPlayerPrefs.Instance.es2dataProfiles.Add(tempPidxxx, ENTERTEXT3.text.Trim());
+            DesiPlayerPrefs.Instance.es2dataProfiles.Add(editablePid, ENTERTEXT3.text.Trim());
             DesiPlayerPrefs.Instance.SaveES2ProfilesData();
 
-            tempPidxxx = null;
+            editablePid = null;
             editablePtemp = null;
             CreatedProfileName3.SetText(ENTERTEXT3.text.Trim());
             EditSuccessAnim.Play("EditSuccessful");

@@ -150,7 +150,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 		}
 		peecheJaChukaHai = 2;
 		ProfilesSlideAnim.Play("Profile3");
-		tempPidxxx = Pid;
+		editablePid = Pid;
 		editablePtemp = txt;
 		ActivateDeactivateButton();
 	}

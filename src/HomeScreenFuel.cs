@@ -58,7 +58,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     string secretKey = "YOUR_SECRET_KEY";
     public string addScoreURL = "http://game-scores.example/scores.php?";
     public RectTransform[] ScaleChange;
-    string xxy;
+    string starTag;
     public bool useOfArrow;
     [HideInInspector] public bool homeBool = true;
     public bool HomeScreenRightNow = false;
@@ -122,7 +122,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     public Transform PopupContent;
     public GameObject NOACCTEXT, WRONGPASSOWRDTXT;
     public GameObject SIGNOUTTXT, ProfileListTemplate, CloseButton;
-    string PidToLoadOrCancel, tempPidxxx, editablePtemp;
+    string PidToLoadOrCancel, editablePid, editablePtemp;
     public TextMeshProUGUI AlreadyExistsEdit;
     public TextMeshProUGUI AlreadyExistsCreate;
     public Animation ProfilesSlideAnim;
