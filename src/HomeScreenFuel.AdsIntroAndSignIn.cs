@@ -442,9 +442,9 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         LOGINPARENTANIMATOR.SetTrigger("SIGNUP");
     }
-    public void SignUpWithEmailBTN(int xyw)
+    public void SignUpWithEmailBTN(int choice)
     {
-        if (xyw == 1)
+        if (choice == 1)
         {
             signuporsignin = "signup";
         }
@@ -753,25 +753,25 @@ public partial class HomeScreenFuel : MonoBehaviour
         Credential credential = GoogleAuthProvider.GetCredential(PlayGamesPlatform.Instance.GetIdToken(), null);
         yield return delayEndOfFrame;
         yield return delayEndOfFrame;
-        DesiPlayerPrefs.Instance.auth.SignInWithCredentialAsync(credential).ContinueWith(task44 =>
+        DesiPlayerPrefs.Instance.auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
         {
-            if (task44.IsCanceled)
+            if (task.IsCanceled)
             {
                 Debug.LogError("SignInWithCredentialAsync was canceled.");
                 FullScreenLoaderPhase3();
                 CANNOTCONTACTSERVER("MIDDLE");
                 return;
             }
-            if (task44.IsFaulted)
+            if (task.IsFaulted)
             {
-                Debug.LogError("SignInWithCredentialAsync encountered an error: " + task44.Exception);
+                Debug.LogError("SignInWithCredentialAsync encountered an error: " + task.Exception);
                 FullScreenLoaderPhase3();
                 CANNOTCONTACTSERVER("MIDDLE");
                 return;
             }
-            if (task44.IsCompleted)
+            if (task.IsCompleted)
             {
-                DesiPlayerPrefs.Instance.user = task44.Result;
+                DesiPlayerPrefs.Instance.user = task.Result;
                 // The email comes from the Play Games local user, which the configuration above
                 // asked to include.
                 DesiPlayerPrefs.Instance.AuthStateChangedDesiLoggedIn(((PlayGamesLocalUser)Social.localUser).Email);

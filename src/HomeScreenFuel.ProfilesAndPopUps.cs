@@ -165,7 +165,7 @@ public partial class HomeScreenFuel : MonoBehaviour {
     {
         // The language is read on the calling thread before the async call, and it picks the toast
         // text below.
-        string langbitch = PlayerPrefs.GetString("Language");
+        string language = PlayerPrefs.GetString("Language");
         TextAsset _temp1 = (TextAsset)Resources.Load("invites/" + LanguageManager.Instance.currentLang, typeof(TextAsset));
         Invite invite = new Invite
         {
@@ -208,43 +208,43 @@ public partial class HomeScreenFuel : MonoBehaviour {
                     // more. Languages not listed here show no toast.
                     if(PlayerPrefs.GetInt("Invite") < 5)
                     {
-                        if(langbitch == "English")
+                        if(language == "English")
                         {
                             ShowToastUnityAndroid.ShowToast("Please invite " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " more friends.");
                         }
-                        else if(langbitch == "French")
+                        else if(language == "French")
                         {
                             ShowToastUnityAndroid.ShowToast("Invitez " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " autres amis.");
                         }
-                        else if(langbitch == "German")
+                        else if(language == "German")
                         {
                             ShowToastUnityAndroid.ShowToast("Bitte laden Sie " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " weitere Freunde ein.");
                         }
-                        else if(langbitch == "Italian")
+                        else if(language == "Italian")
                         {
                             ShowToastUnityAndroid.ShowToast("Si prega di invitare altri " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " amici.");
                         }
-                        else if(langbitch == "Japanese")
+                        else if(language == "Japanese")
                         {
                             ShowToastUnityAndroid.ShowToast("もう" + (5 - PlayerPrefs.GetInt("Invite")).ToString() + "人の友達を招待してください。");
                         }
-                        else if(langbitch == "Korean")
+                        else if(language == "Korean")
                         {
                             ShowToastUnityAndroid.ShowToast("친구 " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " 명을 더 초대하십시오.");
                         }
-                        else if(langbitch == "Portuguese")
+                        else if(language == "Portuguese")
                         {
                             ShowToastUnityAndroid.ShowToast("Convide mais " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " amigos.");
                         }
-                        else if(langbitch == "Russian")
+                        else if(language == "Russian")
                         {
                             ShowToastUnityAndroid.ShowToast("Пригласите еще " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " друзей.");
                         }
-                        else if(langbitch == "Spanish")
+                        else if(language == "Spanish")
                         {
                             ShowToastUnityAndroid.ShowToast("Por favor invitar a " + (5 - PlayerPrefs.GetInt("Invite")).ToString() + " amigos más.");
                         }
-                        else if(langbitch == "Chinese")
+                        else if(language == "Chinese")
                         {
                             ShowToastUnityAndroid.ShowToast("请再邀请" + (5 - PlayerPrefs.GetInt("Invite")).ToString() + "位朋友。");
                         }
