@@ -48,7 +48,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 									int oprice = DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[i]);
 									float percoff = ((float)DesiPlayerPrefs.Instance.IntParseFast(snapshot.Child(taskResult).Child("DISCOUNT").Value.ToString())) / 100;
 									float discount = percoff * oprice;
-									int newprice = (int)Mathf.RoundToInt(oprice - discount);
+									int newprice = Mathf.RoundToInt(oprice - discount);
 									DesiPlayerPrefs.Instance.Prices[i] = newprice.ToString();
 								}
 							}
@@ -58,7 +58,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 								int oprice = DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[product]);
 								float percoff = ((float)DesiPlayerPrefs.Instance.IntParseFast(snapshot.Child(taskResult).Child("DISCOUNT").Value.ToString())) / 100;
 								float discount = percoff * oprice;
-								float newprice = (int)Mathf.RoundToInt(oprice - discount);
+								float newprice = Mathf.RoundToInt(oprice - discount);
 								DesiPlayerPrefs.Instance.Prices[product] = Mathf.RoundToInt(newprice).ToString();
 							}
 							this.HomeScreenEvlelorTouch.Setprices();
@@ -701,7 +701,7 @@ private IEnumerator Repos2 () {
 
 			DesiPlayerPrefs.Instance.ShowInterstitial();
 		}
-		FirebaseAnalytics.LogEvent("STORE_CLICK", "Store_Click", (string)null);
+		FirebaseAnalytics.LogEvent("STORE_CLICK", "Store_Click", null);
 		PlayerPrefs.DeleteKey("StoreNoti");
 		ScrollRectShop.enabled = true;
 		StoreNoti.transform.parent.gameObject.SetActive(false);

@@ -116,7 +116,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 			listProfilesScrollRecttCont.anchoredPosition = new Vector2(0, 0);
 		}
 		PopUpProfilesWindow.Play("LevelSelectPopUp");
-		FirebaseAnalytics.LogEvent("PROFILESWINDOWSHOW", "ProfileWindowClick", (string)null);
+		FirebaseAnalytics.LogEvent("PROFILESWINDOWSHOW", "ProfileWindowClick", null);
 	}
 
 	public void CloseProfilesWindow()
@@ -184,7 +184,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 	/// </summary>
 	public void DeleteProfile()
 	{
-		FirebaseAnalytics.LogEvent("DELETE_PROFILE", "Delete_Profile", (string)null);
+		FirebaseAnalytics.LogEvent("DELETE_PROFILE", "Delete_Profile", null);
 		DesiPlayerPrefs.Instance.es2dataProfiles.loadedData.Remove(PidToLoadOrCancel);
 		DesiPlayerPrefs.Instance.es2dataProfiles.loadedData.Remove(PidToLoadOrCancel + "Items");
 		DesiPlayerPrefs.Instance.es2dataProfiles.loadedData.Remove(PidToLoadOrCancel + "Wearables");
