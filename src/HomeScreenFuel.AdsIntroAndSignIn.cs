@@ -98,8 +98,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         if (Advertisement.IsReady("rewardedVideo"))
         {
-            var options = new ShowOptions { resultCallback = HandleShowResultTENEvlelorCoins };
-            Advertisement.Show("rewardedVideo", options);
+            Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = HandleShowResultTENEvlelorCoins });
         }
         else
         {
@@ -199,8 +198,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             // tag is absent.
             if (!DesiPlayerPrefs.Instance.es2data.TagExists("MUSIC"))
             {
-                object[] temptheme = Resources.LoadAll("Sounds/L1Theme", typeof(AudioClip));
-                tempas.clip = (AudioClip)temptheme[0];
+                tempas.clip = (AudioClip)Resources.LoadAll("Sounds/L1Theme", typeof(AudioClip))[0];
                 yield return delay0point05s;
                 tempas.enabled = true;
             }
@@ -775,8 +773,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 // The email comes from the Play Games local user, which the configuration above
                 // asked to include.
                 DesiPlayerPrefs.Instance.AuthStateChangedDesiLoggedIn(((PlayGamesLocalUser)Social.localUser).Email);
-                string displayimageurl = PlayGamesPlatform.Instance.GetUserImageUrl();
-                PlayerPrefs.SetString("ProfilePicURL", displayimageurl);
+                PlayerPrefs.SetString("ProfilePicURL", PlayGamesPlatform.Instance.GetUserImageUrl());
             }
         }, TaskScheduler.FromCurrentSynchronizationContext());
     }

@@ -287,9 +287,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     public void ShowGifts(int quantitymultiplier)
     {
         // Each of the two gift sprites has an equal chance of being shown.
-        float rdmint = UnityEngine.Random.Range(0, 1f);
-
-        if (rdmint < 0.5f)
+        if (UnityEngine.Random.Range(0, 1f) < 0.5f)
         {
             // LoadAsync's asset is read at once, with no wait. It may be null until the request
             // finishes.
