@@ -7,22 +7,22 @@ public partial class HomeScreenFuel : MonoBehaviour
 {
 #region SKIN
 	/// <summary>
-	/// Toggles the shop item's "wearing" marker on rr, applies the matching change to the character
-	/// through HomeScreenEvlelorTouch, then clears the "wearing" marker on every item that cannot be
-	/// worn with it. Items are looked up by name under parent, so each item's transform must be
-	/// named exactly like its product code and hold a child named "wearing" with a SpriteRenderer;
-	/// a missing item is skipped, but a missing "wearing" child throws. An unknown code only
-	/// toggles rr. Save happens last so it captures every change above.
+	/// Toggles the shop item's "wearing" marker, wearingMark, applies the matching change to the
+	/// character through HomeScreenEvlelorTouch, then clears the "wearing" marker on every item that
+	/// cannot be worn with it. Items are looked up by name under parent, so each item's transform must
+	/// be named exactly like its product code and hold a child named "wearing" with a SpriteRenderer; a
+	/// missing item is skipped, but a missing "wearing" child throws. An unknown code only toggles
+	/// wearingMark. Save happens last so it captures every change above.
 	/// </summary>
-	private void Wearer(SpriteRenderer rr, string PRODUCTCODE, bool saveFile)
+	private void Wearer(SpriteRenderer wearingMark, string PRODUCTCODE, bool saveFile)
 	{
-		if (!rr.enabled)
+		if (!wearingMark.enabled)
 		{
-			rr.enabled = true;
+			wearingMark.enabled = true;
 		}
 		else
 		{
-			rr.enabled = false;
+			wearingMark.enabled = false;
 		}
 
 		// PROD1 and PROD5 share the Head slot, values 1 and 2, so each clears the other's marker.

@@ -477,8 +477,8 @@ public partial class HomeScreenFuel : MonoBehaviour
         {
             // Key numbers start at 1 and PROD is indexed from 0. For example, key "7" gives index
             // 6, so PROD must have at least as many entries as the largest key.
-            int tt = DesiPlayerPrefs.Instance.IntParseFast(StuffKeys[i]) - 1;
-            string tempstringnamething = "PROD" + StuffKeys[i];
+            int prodIndex = DesiPlayerPrefs.Instance.IntParseFast(StuffKeys[i]) - 1;
+            string productCode = "PROD" + StuffKeys[i];
             GameObject InstProd1Inventory;
             // The first item reuses the template object itself. Each later item is a clone placed
             // 1.416 units right of the one before it, so three items sit at x, x+1.416 and
@@ -505,33 +505,33 @@ public partial class HomeScreenFuel : MonoBehaviour
 
             tmptext.font = LanguageManager.Instance.FontInUse;
             tmptext.SetText(LanguageManager.Instance.LMan.getString("PNAME" + StuffKeys[i]));
-            InstProd1Inventory.name = tempstringnamething;
+            InstProd1Inventory.name = productCode;
 
-            Button tb = InstProd1Inventory.transform.Find("CLICKER").GetComponent<Button>();
+            Button clickButton = InstProd1Inventory.transform.Find("CLICKER").GetComponent<Button>();
 
             // The template and its clones keep their listeners between calls, so old handlers are
             // cleared first and one click never calls Wearer twice.
-            tb.onClick.RemoveAllListeners();
+            clickButton.onClick.RemoveAllListeners();
 
-            SpriteRenderer rr = InstProd1Inventory.transform.Find("wearing").GetComponent<SpriteRenderer>();
-            // The handler captures rr and tempstringnamething, which are declared inside the loop,
-            // so each button keeps its own item.
-            tb.onClick.AddListener(delegate { Wearer(rr, tempstringnamething, true); });
-            Transform tt2 = InstProd1Inventory.transform.Find("image");
-            tt2.GetComponent<SpriteRenderer>().sprite = HomeScreenEvlelorTouch.PROD[tt];
+            SpriteRenderer wearingMark = InstProd1Inventory.transform.Find("wearing").GetComponent<SpriteRenderer>();
+            // The handler captures wearingMark and productCode, which are declared inside the
+            // loop, so each button keeps its own item.
+            clickButton.onClick.AddListener(delegate { Wearer(wearingMark, productCode, true); });
+            Transform image = InstProd1Inventory.transform.Find("image");
+            image.GetComponent<SpriteRenderer>().sprite = HomeScreenEvlelorTouch.PROD[prodIndex];
             // Indices 30 to 35 get a smaller scale than the other items.
-            if (tt >= 30 && tt < 36)
+            if (prodIndex >= 30 && prodIndex < 36)
             {
-                tt2.localScale = new Vector3(0.19f, 0.19f, 1);
+                image.localScale = new Vector3(0.19f, 0.19f, 1);
             }
             else {
-                tt2.localScale = new Vector3(0.3f, 0.3f, 1);
+                image.localScale = new Vector3(0.3f, 0.3f, 1);
             }
             // The scroll on every odd slot is flipped vertically, so neighbouring slots alternate.
             if (i % 2 != 0)
             {
-                Transform gf = InstProd1Inventory.transform.Find("scroll").transform;
-                gf.localScale = new Vector3(gf.localScale.x, -1 * gf.localScale.y, 1);
+                Transform scroll = InstProd1Inventory.transform.Find("scroll").transform;
+                scroll.localScale = new Vector3(scroll.localScale.x, -1 * scroll.localScale.y, 1);
             }
         }
         // After the loop, setPosX points one slot past the last real item. The placeholder and
@@ -542,13 +542,13 @@ public partial class HomeScreenFuel : MonoBehaviour
         if (StuffKeys.Count < 3)
         {
             GameObject InstProd1Inventory = null;
-            int intt = Prod1Inventory.transform.childCount;
+            int templateChildCount = Prod1Inventory.transform.childCount;
             for (int i = 0; i < 3 - StuffKeys.Count; i++)
             {
                 if (i == 0)
                 {
                     InstProd1Inventory = Instantiate(Prod1Inventory, new Vector3(0, 0, 0), Quaternion.identity);
-                    for (int j = 1; j < intt; j++) { Destroy(InstProd1Inventory.transform.GetChild(j).gameObject); }
+                    for (int j = 1; j < templateChildCount; j++) { Destroy(InstProd1Inventory.transform.GetChild(j).gameObject); }
                     InstProd1Inventory.transform.SetParent(parent);
                     InstProd1Inventory.transform.localScale = new Vector3(1, 1, 1);
                     // The first placeholder is placed at the template's own x. Later placeholders
@@ -564,7 +564,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                     if (StuffKeys.Count == 1)
                         continue;
                     InstProd1Inventory = Instantiate(Prod1Inventory, new Vector3(0, 0, 0), Quaternion.identity);
-                    for (int j = 1; j < intt; j++) { Destroy(InstProd1Inventory.transform.GetChild(j).gameObject); }
+                    for (int j = 1; j < templateChildCount; j++) { Destroy(InstProd1Inventory.transform.GetChild(j).gameObject); }
                     InstProd1Inventory.transform.SetParent(parent);
                     InstProd1Inventory.transform.localScale = new Vector3(1, 1, 1);
                     InstProd1Inventory.transform.localPosition = new Vector3(setPosX, Prod1Inventory.transform.localPosition.y, 1);
@@ -574,8 +574,8 @@ public partial class HomeScreenFuel : MonoBehaviour
                 // index.
                 if (i % 2 != 0)
                 {
-                    Transform gf = InstProd1Inventory.transform.Find("scroll").transform;
-                    gf.localScale = new Vector3(gf.localScale.x, -1 * gf.localScale.y, 1);
+                    Transform scroll = InstProd1Inventory.transform.Find("scroll").transform;
+                    scroll.localScale = new Vector3(scroll.localScale.x, -1 * scroll.localScale.y, 1);
                 }
             }
             // With no items the template is hidden, and only the empty placeholder and DOTTED stay
