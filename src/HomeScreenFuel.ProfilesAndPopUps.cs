@@ -30,8 +30,8 @@ public partial class HomeScreenFuel : MonoBehaviour {
     /// </summary>
     private void BuildProfilesList()
     {
-        int IL = ProfileListTemplate.transform.parent.childCount;
-        for (int i = 1; i < IL; ++i)
+        int childCount = ProfileListTemplate.transform.parent.childCount;
+        for (int i = 1; i < childCount; ++i)
         {
             Destroy(ProfileListTemplate.transform.parent.GetChild(i).gameObject);
         }
@@ -44,48 +44,48 @@ public partial class HomeScreenFuel : MonoBehaviour {
             // Pid is a fresh local on each pass, so every listener lambda below keeps its own
             // profile id instead of sharing the loop variable.
             string Pid = "P" + i;
-            GameObject _temp = Instantiate(ProfileListTemplate, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
-            _temp.transform.SetParent(ProfileListTemplate.transform.parent);
-            _temp.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-            _temp.SetActive(true);
+            GameObject row = Instantiate(ProfileListTemplate, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+            row.transform.SetParent(ProfileListTemplate.transform.parent);
+            row.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            row.SetActive(true);
 
-            Transform _t = _temp.transform.Find("delete");
-            Transform _t2 = _temp.transform.Find("edit");
-            Transform _t3 = _temp.transform.Find("profile");
-            Transform _t4 = _temp.transform.Find("current");
+            Transform _t = row.transform.Find("delete");
+            Transform editButton = row.transform.Find("edit");
+            Transform profileButton = row.transform.Find("profile");
+            Transform currentButton = row.transform.Find("current");
             
             // Row 1 is the active profile. It shows the "current" marker instead of the "profile"
             // switch button, cannot be deleted, and its edit button is moved into the gap the
             // delete button leaves.
             if(i == 1)
             {
-                _t3.gameObject.SetActive(false);
-                _t4.gameObject.SetActive(true);
+                profileButton.gameObject.SetActive(false);
+                currentButton.gameObject.SetActive(true);
                 _t.gameObject.SetActive(false);
-                _t2.localPosition = new Vector3(1.047f, 0.0f, 0.0f);
+                editButton.localPosition = new Vector3(1.047f, 0.0f, 0.0f);
             }
             
             _t.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => {DeleteItemClicked(Pid);});
             
             // The name is read once here, so the edit listener receives the name as it was when
             // the list was built. The list must be rebuilt after any rename.
-            string Ptemp = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>(Pid);
-            _t2.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => { EditItemClicked(Pid, Ptemp); });
+            string profileName = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>(Pid);
+            editButton.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => { EditItemClicked(Pid, profileName); });
             
-            _t = _temp.transform.Find("profilename");
-            _t.GetComponent<TextMeshProUGUI>().SetText((i.ToString() + ". " + Ptemp));
+            _t = row.transform.Find("profilename");
+            _t.GetComponent<TextMeshProUGUI>().SetText((i.ToString() + ". " + profileName));
  
             // Tapping the current profile opens the "already current" popup. Any other row asks
             // for confirmation before switching.
             if (i == 1)
             {
                 _t.GetComponent<Button>().onClick.AddListener(() => { AlreadyCurrent(); });
-                _t4.GetComponent<Button>().onClick.AddListener(() => { AlreadyCurrent(); });
+                currentButton.GetComponent<Button>().onClick.AddListener(() => { AlreadyCurrent(); });
             }
             else
             {
                 _t.GetComponent<Button>().onClick.AddListener(() => { ConfirmSwitch(Pid); });
-                _t3.GetComponent<Button>().onClick.AddListener(() => { ConfirmSwitch(Pid); });
+                profileButton.GetComponent<Button>().onClick.AddListener(() => { ConfirmSwitch(Pid); });
             }
         }
         // The template is hidden only after all clones exist, because each clone copies its active
@@ -150,9 +150,9 @@ public partial class HomeScreenFuel : MonoBehaviour {
     {
         // Only the first space-separated word is kept, so "Ann Lee" becomes "Ann". If name is
         // null, Split throws.
-        string nameb = name.Split(' ')[0];
-        DesiPlayerPrefs.Instance.es2dataProfiles.Add("P1", nameb);
-        ProfileHS.text = nameb;
+        string firstName = name.Split(' ')[0];
+        DesiPlayerPrefs.Instance.es2dataProfiles.Add("P1", firstName);
+        ProfileHS.text = firstName;
         DesiPlayerPrefs.Instance.SaveES2ProfilesData();
     }
 
@@ -166,14 +166,14 @@ public partial class HomeScreenFuel : MonoBehaviour {
         // The language is read on the calling thread before the async call, and it picks the toast
         // text below.
         string language = PlayerPrefs.GetString("Language");
-        TextAsset _temp1 = (TextAsset)Resources.Load("invites/" + LanguageManager.Instance.currentLang, typeof(TextAsset));
+        TextAsset emailTemplate = (TextAsset)Resources.Load("invites/" + LanguageManager.Instance.currentLang, typeof(TextAsset));
         Invite invite = new Invite
         {
             DescriptionText = LanguageManager.Instance.LMan.getString("INVITEMESSAGE2"),
             TitleText = LanguageManager.Instance.LMan.getString("AOB"),
             CallToActionText = "Download it for FREE",
             MessageText = LanguageManager.Instance.LMan.getString("INVITEMESSAGE2"),
-            EmailContentHtml = _temp1.text,
+            EmailContentHtml = emailTemplate.text,
             EmailSubjectText = LanguageManager.Instance.LMan.getString("INVITEMESSAGE3")
         };
 
@@ -479,8 +479,8 @@ public partial class HomeScreenFuel : MonoBehaviour {
         bool flag = false;
         for (int i = 1; i <= numchildProfiles; ++i)
         {
-            string _temp = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i);
-            if (_temp.ToLower() == ENTERTEXT3.text.Trim().ToLower())
+            string storedName = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i);
+            if (storedName.ToLower() == ENTERTEXT3.text.Trim().ToLower())
             {
                 flag = true;
                 break;
@@ -544,8 +544,8 @@ public partial class HomeScreenFuel : MonoBehaviour {
         {
             for (int i = 1; i <= numchildProfiles; ++i)
             {
-                string _temp = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i);
-                if (_temp.ToLower() == ENTERTEXT.text.Trim().ToLower())
+                string storedName = DesiPlayerPrefs.Instance.es2dataProfiles.Load<string>("P" + i);
+                if (storedName.ToLower() == ENTERTEXT.text.Trim().ToLower())
                 {
                     flag = true;
                     break;
