@@ -22,12 +22,12 @@ public partial class HomeScreenFuel : MonoBehaviour
             }
         }
 
-        Transform prefab;
+        Transform level1Panel;
 
 
         // The parent of the first circle graphic is the level 1 panel. The level 1 block after the
         // loop uses it, and LevelCircleGraphic[0] must already point into it.
-        prefab = LevelCircleGraphic[0].transform.parent;
+        level1Panel = LevelCircleGraphic[0].transform.parent;
 
         if (reinit)
         {
@@ -85,20 +85,20 @@ public partial class HomeScreenFuel : MonoBehaviour
             // mini quest. It is 0 to 9 when each medal is 1 to 3, and it is mapped to a crown code
             // further down.
             tempCrownVal = 0;
-            GameObject prefab2 = Instantiate(LevelPrefabDynamic, new Vector3(0, 0, 0), Quaternion.identity);
-            prefab2.transform.SetParent(_container);
+            GameObject levelClone = Instantiate(LevelPrefabDynamic, new Vector3(0, 0, 0), Quaternion.identity);
+            levelClone.transform.SetParent(_container);
             // The parent changes first and the scale is set afterwards, so the 0.74 is a local
             // scale relative to _container.
-            prefab2.transform.localScale = new Vector3(0.74f, 0.74f, 1.0f);
+            levelClone.transform.localScale = new Vector3(0.74f, 0.74f, 1.0f);
             // This name is the key the reinit branch uses to find and destroy the clone.
-            prefab2.name = i.ToString();
+            levelClone.name = i.ToString();
 
-            Transform prefab1 = prefab2.transform.GetChild(0);
+            Transform panel = levelClone.transform.GetChild(0);
 
-            Transform lvl = prefab1.Find("lvl");
+            Transform lvl = panel.Find("lvl");
             // Slot i - 1 belongs to level i, so LevelCircleGraphic needs at least 9 entries. Slot
             // 0 is the level 1 panel.
-            LevelCircleGraphic[i - 1] = prefab1.Find("ButtonGraphic1").gameObject;
+            LevelCircleGraphic[i - 1] = panel.Find("ButtonGraphic1").gameObject;
 
             // This is a fresh local on every pass, so each button lambda below captures its own
             // level key. The loop variable i is shared by all passes, so a lambda that captured it
@@ -107,7 +107,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             // The three rings are found by the child names in the prefab: "ring1" is the main
             // chapter, "ring1 (1)" the side chapter and "ring1 (2)" the mini quest. Renaming them
             // in the prefab breaks these lookups.
-            Transform ringHolder = prefab1.transform.Find("GameObject");
+            Transform ringHolder = panel.transform.Find("GameObject");
 
             Transform ring1 = ringHolder.Find("ring1 (2)").transform;
             // The mini quest key is "MINI" followed by the level, for example "MINIL3".
@@ -164,7 +164,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 
             // lvlImages starts at level 2, so slot i - 2 is used and the array needs at least 8
             // entries.
-            prefab1.Find("lvl").GetComponent<SpriteRenderer>().sprite = lvlImages[i - 2];
+            panel.Find("lvl").GetComponent<SpriteRenderer>().sprite = lvlImages[i - 2];
             // LCKDONE was set at the end of the previous pass if level i-1's mini quest has a
             // medal. In that case this level's main chapter is unlocked. The flag is cleared so it
             // unlocks only the next level.
@@ -545,7 +545,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 {
                     // The Animation component is added at run time and the clip is registered
                     // under the same name used for Play.
-                    PegasusAnim = prefab1.Find("Pegasus").GetChild(0).gameObject.AddComponent<Animation>();
+                    PegasusAnim = panel.Find("Pegasus").GetChild(0).gameObject.AddComponent<Animation>();
                     PegasusAnim.AddClip(PegasusAnimClip, "PegasusAnimClip");
                     // When coins were gained, the animation is started from a coroutine instead of
                     // right away.
@@ -594,17 +594,17 @@ public partial class HomeScreenFuel : MonoBehaviour
                 {
                     // Destroy is deferred to the end of the frame, so the Find of "Pegasus" below
                     // still resolves this frame.
-                    Destroy(prefab1.Find("Pegasus").gameObject);
+                    Destroy(panel.Find("Pegasus").gameObject);
                 }
             }
             else
             {
-                Destroy(prefab1.Find("Pegasus").gameObject);
+                Destroy(panel.Find("Pegasus").gameObject);
             }
 
-            SpriteRenderer PegasusCrown = prefab1.Find("Pegasus").GetChild(0).gameObject.GetComponent<SpriteRenderer>();
+            SpriteRenderer PegasusCrown = panel.Find("Pegasus").GetChild(0).gameObject.GetComponent<SpriteRenderer>();
 
-            Animator ChildofBricksAnim = prefab1.GetComponent<Animator>();
+            Animator ChildofBricksAnim = panel.GetComponent<Animator>();
 
             UnityEngine.UI.Button tB1 = lvl.GetComponent<UnityEngine.UI.Button>();
             // Each lambda captures its own panel's Animator, because the variable is declared
@@ -618,13 +618,13 @@ public partial class HomeScreenFuel : MonoBehaviour
             if (tempCrownVal == 1) //Gold
             {
                 PegasusCrown.sprite = CrownSprites[0];
-                SpriteRenderer ZepplinSample = LevelCircleGraphic[i - 1].GetComponent<SpriteRenderer>();
-                ZepplinSample.sprite = GoldenCircles[0];
-                ZepplinSample.color = new Color(1, 1, 1);
+                SpriteRenderer circleRenderer = LevelCircleGraphic[i - 1].GetComponent<SpriteRenderer>();
+                circleRenderer.sprite = GoldenCircles[0];
+                circleRenderer.color = new Color(1, 1, 1);
                 PegasusCrown.color = new Color(1, 1, 1, 1);
                 ChildofBricksAnim.SetLayerWeight(1, 0);
                 ChildofBricksAnim.SetLayerWeight(2, 1);
-                ScrollSnapImageAnimFix Fk = prefab1.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 0.0f;
                 Fk.coloredWt = 1f;
@@ -633,13 +633,13 @@ public partial class HomeScreenFuel : MonoBehaviour
             else if (tempCrownVal == 2)//silver
             {
                 PegasusCrown.sprite = CrownSprites[1];
-                SpriteRenderer ZepplinSample = LevelCircleGraphic[i - 1].GetComponent<SpriteRenderer>();
-                ZepplinSample.sprite = GoldenCircles[1];
-                ZepplinSample.color = new Color(1, 1, 1);
+                SpriteRenderer circleRenderer = LevelCircleGraphic[i - 1].GetComponent<SpriteRenderer>();
+                circleRenderer.sprite = GoldenCircles[1];
+                circleRenderer.color = new Color(1, 1, 1);
                 PegasusCrown.color = new Color(1, 1, 1, 1);
                 ChildofBricksAnim.SetLayerWeight(1, 0);
                 ChildofBricksAnim.SetLayerWeight(2, 1);
-                ScrollSnapImageAnimFix Fk = prefab1.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 0.0f;
                 Fk.coloredWt = 1f;
@@ -648,13 +648,13 @@ public partial class HomeScreenFuel : MonoBehaviour
             else if (tempCrownVal == 3)//bronze
             {
                 PegasusCrown.sprite = CrownSprites[2];
-                SpriteRenderer ZepplinSample = LevelCircleGraphic[i - 1].GetComponent<SpriteRenderer>();
-                ZepplinSample.sprite = GoldenCircles[2];
-                ZepplinSample.color = new Color(1, 1, 1);
+                SpriteRenderer circleRenderer = LevelCircleGraphic[i - 1].GetComponent<SpriteRenderer>();
+                circleRenderer.sprite = GoldenCircles[2];
+                circleRenderer.color = new Color(1, 1, 1);
                 PegasusCrown.color = new Color(1, 1, 1, 1);
                 ChildofBricksAnim.SetLayerWeight(1, 0);
                 ChildofBricksAnim.SetLayerWeight(2, 1);
-                ScrollSnapImageAnimFix Fk = prefab1.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 0.0f;
                 Fk.coloredWt = 1f;
@@ -665,14 +665,14 @@ public partial class HomeScreenFuel : MonoBehaviour
                 ChildofBricksAnim.SetLayerWeight(1, 1);
                 ChildofBricksAnim.SetLayerWeight(2, 0);
 
-                ScrollSnapImageAnimFix Fk = prefab1.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 1f;
                 Fk.coloredWt = 0f;
                 Fk.enabled = true;
             }
             /////for lvlnames
-            TextMeshPro LevelNameText = prefab1.Find("LEVELNAME").Find("TEXT").gameObject.GetComponent<TextMeshPro>();
+            TextMeshPro LevelNameText = panel.Find("LEVELNAME").Find("TEXT").gameObject.GetComponent<TextMeshPro>();
             // The same localized name is written to the panel title and to the inset over the
             // rings.
             LevelNameText.SetText(LanguageManager.Instance.LMan.getString("L" + i));
@@ -687,28 +687,28 @@ public partial class HomeScreenFuel : MonoBehaviour
             // Level 1 uses the scene panel, so nothing here is created or destroyed. Widgets are
             // shown or hidden instead, which the reinit branch undoes at the top of the method.
             tempCrownVal = 0;
-            Transform prefab2 = prefab.transform;
+            Transform panel = level1Panel.transform;
 
-            UnityEngine.UI.Button tB1 = prefab.transform.Find("lvl").GetComponent<UnityEngine.UI.Button>();
+            UnityEngine.UI.Button tB1 = level1Panel.transform.Find("lvl").GetComponent<UnityEngine.UI.Button>();
             // Listeners are removed first because this button belongs to the persistent panel and
             // gets a new zoom listener further down on every build.
             tB1.onClick.RemoveAllListeners();
-            Transform ringHolder = prefab2.transform.Find("GameObject");
+            Transform ringHolder = panel.transform.Find("GameObject");
 
             // The first chapter is always open.
             L1LOCK1.SetActive(false);
-            TextMeshPro PROGRESSS2 = prefab2.transform.Find("LEVELNAME").Find("TEXT").gameObject.GetComponent<TextMeshPro>();
-            PROGRESSS2.SetText(LanguageManager.Instance.LMan.getString("L1"));
+            TextMeshPro labelText = panel.transform.Find("LEVELNAME").Find("TEXT").gameObject.GetComponent<TextMeshPro>();
+            labelText.SetText(LanguageManager.Instance.LMan.getString("L1"));
 
-            PROGRESSS2 = ringHolder.Find("LEVELNAMEINSET").Find("TEXT").gameObject.GetComponent<TextMeshPro>();
-            PROGRESSS2.SetText(LanguageManager.Instance.LMan.getString("L1"));
+            labelText = ringHolder.Find("LEVELNAMEINSET").Find("TEXT").gameObject.GetComponent<TextMeshPro>();
+            labelText.SetText(LanguageManager.Instance.LMan.getString("L1"));
 
             Transform ring1 = ringHolder.Find("ring1").transform;
             ring1.Find("BUTTON1").GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
             ring1.Find("BUTTON1").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => PreElimPrompt("L1"));
 
-            PROGRESSS2 = ring1.Find("CHAP").GetComponent<TextMeshPro>();
-            PROGRESSS2.SetText(LanguageManager.Instance.LMan.getString("CHAP1"));
+            labelText = ring1.Find("CHAP").GetComponent<TextMeshPro>();
+            labelText.SetText(LanguageManager.Instance.LMan.getString("CHAP1"));
             ring1.Find("lvlgraphic").GetComponent<SpriteRenderer>().sprite = ChapterImages[0];
 
             // Level 1's main chapter medal drives its stars and unlocks the side chapter
@@ -822,9 +822,9 @@ public partial class HomeScreenFuel : MonoBehaviour
             ring1 = ringHolder.Find("ring1 (1)").transform;
             ring1.Find("BUTTON2").GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
             ring1.Find("BUTTON2").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => PreElimPrompt("L1a"));
-            PROGRESSS2 = ring1.Find("CHAP").GetComponent<TextMeshPro>();
-            PROGRESSS2.SetText(LanguageManager.Instance.LMan.getString("CHAP2"));
-            PROGRESSS2.gameObject.tag = "Text";
+            labelText = ring1.Find("CHAP").GetComponent<TextMeshPro>();
+            labelText.SetText(LanguageManager.Instance.LMan.getString("CHAP2"));
+            labelText.gameObject.tag = "Text";
             ring1.Find("lvlgraphic").GetComponent<SpriteRenderer>().sprite = ChapterImages[1];
 
             // The side chapter medal unlocks the mini quest ring (L1LOCK3).
@@ -1081,7 +1081,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             {
                 if (1 == Celebration)
                 {
-                    PegasusAnim = prefab2.transform.Find("Pegasus").GetChild(0).gameObject.AddComponent<Animation>();
+                    PegasusAnim = panel.transform.Find("Pegasus").GetChild(0).gameObject.AddComponent<Animation>();
                     PegasusAnim.AddClip(PegasusAnimClip, "PegasusAnimClip");
                     if (PlayerPrefs.HasKey("EvlelorCoinsGained"))
                     {
@@ -1127,9 +1127,9 @@ public partial class HomeScreenFuel : MonoBehaviour
                 PEGASUSCELEBL1.SetActive(false);
             }
 
-            SpriteRenderer PegasusCrown = prefab2.transform.Find("Pegasus").GetChild(0).gameObject.GetComponent<SpriteRenderer>();
+            SpriteRenderer PegasusCrown = panel.transform.Find("Pegasus").GetChild(0).gameObject.GetComponent<SpriteRenderer>();
 
-            Animator ChildofBricksAnim = prefab2.GetComponent<Animator>();
+            Animator ChildofBricksAnim = panel.GetComponent<Animator>();
 
             // The listeners were cleared above, so this panel has exactly one zoom listener after
             // each build.
@@ -1141,13 +1141,13 @@ public partial class HomeScreenFuel : MonoBehaviour
             if (tempCrownVal == 1)
             {
                 PegasusCrown.sprite = CrownSprites[0];
-                SpriteRenderer ZepplinSample = LevelCircleGraphic[0].GetComponent<SpriteRenderer>();
-                ZepplinSample.sprite = GoldenCircles[0];
-                ZepplinSample.color = new Color(1, 1, 1);
+                SpriteRenderer circleRenderer = LevelCircleGraphic[0].GetComponent<SpriteRenderer>();
+                circleRenderer.sprite = GoldenCircles[0];
+                circleRenderer.color = new Color(1, 1, 1);
                 PegasusCrown.color = new Color(1, 1, 1, 1);
                 ChildofBricksAnim.SetLayerWeight(1, 0);
                 ChildofBricksAnim.SetLayerWeight(2, 1);
-                ScrollSnapImageAnimFix Fk = prefab2.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 0f;
                 Fk.coloredWt = 1f;
@@ -1156,13 +1156,13 @@ public partial class HomeScreenFuel : MonoBehaviour
             else if (tempCrownVal == 2)
             {
                 PegasusCrown.sprite = CrownSprites[1];
-                SpriteRenderer ZepplinSample = LevelCircleGraphic[0].GetComponent<SpriteRenderer>();
-                ZepplinSample.sprite = GoldenCircles[1];
-                ZepplinSample.color = new Color(1, 1, 1);
+                SpriteRenderer circleRenderer = LevelCircleGraphic[0].GetComponent<SpriteRenderer>();
+                circleRenderer.sprite = GoldenCircles[1];
+                circleRenderer.color = new Color(1, 1, 1);
                 PegasusCrown.color = new Color(1, 1, 1, 1);
                 ChildofBricksAnim.SetLayerWeight(1, 0);
                 ChildofBricksAnim.SetLayerWeight(2, 1);
-                ScrollSnapImageAnimFix Fk = prefab2.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 0.0f;
                 Fk.coloredWt = 1f;
@@ -1171,13 +1171,13 @@ public partial class HomeScreenFuel : MonoBehaviour
             else if (tempCrownVal == 3)
             {
                 PegasusCrown.sprite = CrownSprites[2];
-                SpriteRenderer ZepplinSample = LevelCircleGraphic[0].GetComponent<SpriteRenderer>();
-                ZepplinSample.sprite = GoldenCircles[2];
-                ZepplinSample.color = new Color(1, 1, 1);
+                SpriteRenderer circleRenderer = LevelCircleGraphic[0].GetComponent<SpriteRenderer>();
+                circleRenderer.sprite = GoldenCircles[2];
+                circleRenderer.color = new Color(1, 1, 1);
                 PegasusCrown.color = new Color(1, 1, 1, 1);
                 ChildofBricksAnim.SetLayerWeight(1, 0);
                 ChildofBricksAnim.SetLayerWeight(2, 1);
-                ScrollSnapImageAnimFix Fk = prefab2.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 0.0f;
                 Fk.coloredWt = 1f;
@@ -1188,7 +1188,7 @@ public partial class HomeScreenFuel : MonoBehaviour
                 ChildofBricksAnim.SetLayerWeight(1, 1);
                 ChildofBricksAnim.SetLayerWeight(2, 0);
 
-                ScrollSnapImageAnimFix Fk = prefab2.GetComponent<ScrollSnapImageAnimFix>();
+                ScrollSnapImageAnimFix Fk = panel.GetComponent<ScrollSnapImageAnimFix>();
                 Fk.thisAnimator = ChildofBricksAnim;
                 Fk.brownWt = 1f;
                 Fk.coloredWt = 0f;
