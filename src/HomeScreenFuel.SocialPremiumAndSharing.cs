@@ -506,9 +506,9 @@ public partial class HomeScreenFuel : MonoBehaviour
             ScrollSnapRect._scrollRectComponent.enabled=false;
             ScrollSnapRect.enabled=false;
             PinchZoom.enabled=false;
-            if(tempZoom2fix!=null)
+            if(pinchReenableCoro!=null)
             {
-                StopCoroutine(tempZoom2fix);
+                StopCoroutine(pinchReenableCoro);
             }
             
             
@@ -527,7 +527,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             ScrollSnapRect._scrollRectComponent.enabled=true;
             // Pinch zoom comes back 0.5 s after zooming out, so it does not fight the zoom-out
             // animation.
-            tempZoom2fix=StartCoroutine(LVLZoomLimiter2());
+            pinchReenableCoro=StartCoroutine(LVLZoomLimiter2());
            }
         
     }
@@ -542,7 +542,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     {
         yield return delay0point5s;
         PinchZoom.enabled=true;
-        tempZoom2fix=null;
+        pinchReenableCoro=null;
     }
 
 
@@ -579,9 +579,9 @@ public partial class HomeScreenFuel : MonoBehaviour
     IEnumerator TakeScreenShotCoro()
     {
         Home.SetActive(false);
-        ScreenshotShare SSS=GetComponent<ScreenshotShare>();
+        ScreenshotShare screenshotShare=GetComponent<ScreenshotShare>();
         yield return delay0point4s;
-        SSS.Screenshot();
+        screenshotShare.Screenshot();
         // ReadAllBytes throws if the screenshot file has not been written within this 0.2 s.
         yield return delay0point2s;
         byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + "/screenshot.png");
@@ -762,7 +762,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 
     public void ScreenshotGenericShare()
     {
-        ScreenshotShare SS=GetComponent<ScreenshotShare>();
+        ScreenshotShare screenshotShare=GetComponent<ScreenshotShare>();
         // The count is raised before sharing, so it is always at least 1 and the generic share
         // buttons hide after the first tap, with no reward.
         PlayerPrefs.SetInt("GENSHARECAM",PlayerPrefs.GetInt("GENSHARECAM")+1);
@@ -771,7 +771,7 @@ public partial class HomeScreenFuel : MonoBehaviour
             Sharables[4].SetActive(false);
             Sharables[5].SetActive(false);
         }
-        SS.ShareScreenshot();
+        screenshotShare.ShareScreenshot();
     }
 
     

@@ -224,7 +224,7 @@ public partial class HomeScreenFuel : MonoBehaviour
     Animator qw;
     PinchZoom PinchZoom;
     public AudioClip Wind;
-    Coroutine tempZoom2fix;
+    Coroutine pinchReenableCoro;
     public AudioSource PitchShiftedAudios;
     public Animation ShareScreenshotAnim;
     public Button CameraShareBTN;
