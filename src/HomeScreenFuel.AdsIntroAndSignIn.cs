@@ -193,14 +193,14 @@ public partial class HomeScreenFuel : MonoBehaviour
                 }
             }
             HomeScreenEvlelorTouch.EvlelorHSAnimation.enabled = true;
-            AudioSource tempas = GetComponent<AudioSource>();
+            AudioSource musicSource = GetComponent<AudioSource>();
             // The MUSIC and SFX tags mark a sound as turned off, so the clips load only when the
             // tag is absent.
             if (!DesiPlayerPrefs.Instance.es2data.TagExists("MUSIC"))
             {
-                tempas.clip = (AudioClip)Resources.LoadAll("Sounds/L1Theme", typeof(AudioClip))[0];
+                musicSource.clip = (AudioClip)Resources.LoadAll("Sounds/L1Theme", typeof(AudioClip))[0];
                 yield return delay0point05s;
-                tempas.enabled = true;
+                musicSource.enabled = true;
             }
             if (!DesiPlayerPrefs.Instance.es2data.TagExists("SFX"))
             {

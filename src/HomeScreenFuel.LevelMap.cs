@@ -606,10 +606,10 @@ public partial class HomeScreenFuel : MonoBehaviour
 
             Animator ChildofBricksAnim = panel.GetComponent<Animator>();
 
-            UnityEngine.UI.Button tB1 = lvl.GetComponent<UnityEngine.UI.Button>();
+            UnityEngine.UI.Button levelButton = lvl.GetComponent<UnityEngine.UI.Button>();
             // Each lambda captures its own panel's Animator, because the variable is declared
             // inside the loop.
-            tB1.onClick.AddListener(() => PanelZoomAnim(ChildofBricksAnim));
+            levelButton.onClick.AddListener(() => PanelZoomAnim(ChildofBricksAnim));
 
 
             // For any crown, the circle shows the matching golden sprite and animator layer 2
@@ -689,10 +689,10 @@ public partial class HomeScreenFuel : MonoBehaviour
             tempCrownVal = 0;
             Transform panel = level1Panel.transform;
 
-            UnityEngine.UI.Button tB1 = level1Panel.transform.Find("lvl").GetComponent<UnityEngine.UI.Button>();
+            UnityEngine.UI.Button levelButton = level1Panel.transform.Find("lvl").GetComponent<UnityEngine.UI.Button>();
             // Listeners are removed first because this button belongs to the persistent panel and
             // gets a new zoom listener further down on every build.
-            tB1.onClick.RemoveAllListeners();
+            levelButton.onClick.RemoveAllListeners();
             Transform ringHolder = panel.transform.Find("GameObject");
 
             // The first chapter is always open.
@@ -1133,7 +1133,7 @@ public partial class HomeScreenFuel : MonoBehaviour
 
             // The listeners were cleared above, so this panel has exactly one zoom listener after
             // each build.
-            tB1.onClick.AddListener(() => PanelZoomAnim(ChildofBricksAnim));
+            levelButton.onClick.AddListener(() => PanelZoomAnim(ChildofBricksAnim));
 
 
             // The crown, the circle sprite and the layer weights follow the same rules as the

@@ -97,10 +97,10 @@ public partial class HomeScreenFuel : MonoBehaviour {
     {
         // A null result means the name was empty or already taken. In that case nothing is rebuilt
         // or animated.
-        string createit = CreateProfileMain(ENTERTEXT2,false);
-        if(createit != null)
+        string createdName = CreateProfileMain(ENTERTEXT2,false);
+        if(createdName != null)
         {
-            CreatedProfileName2.SetText(createit);
+            CreatedProfileName2.SetText(createdName);
             ProCreatedAnim2.Play("ProfileCreated");
             BuildProfilesList();
             Vector2 _anPOs = default(Vector2);
