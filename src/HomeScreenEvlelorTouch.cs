@@ -54,7 +54,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
     private Touch[] myTouches;
     private Vector2 fp; //First touch position
     private Vector2 lp; //Last touch position
-    private int index;
+    private int petFingerId;
     private float touchTime; //Time the finger has rested on the pet
 
     public List<SpriteRenderer> FruitsLaidDown = new List<SpriteRenderer>();
@@ -232,7 +232,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
                 float xPOS = float.Parse(fruit.Split('/')[0].Split(';')[1], System.Globalization.CultureInfo.InvariantCulture);
                 float yPOS = float.Parse(fruit.Split('/')[1].Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
                 float zROT = float.Parse(fruit.Split(',')[1], System.Globalization.CultureInfo.InvariantCulture);
-                string frarr = "F" + i + ";" + fruitname;
+                string fruitKey = "F" + i + ";" + fruitname;
                 int set = DropFruit(fruitname, "F" + i, xPOS, yPOS, zROT, false);
                 if (set == -1)
                 {
@@ -240,9 +240,9 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
                     {
                         DesiPlayerPrefs.Instance.es2data.loadedData.Remove("F" + k);
                     }
-                    if (PlayerPrefs.HasKey(frarr))
+                    if (PlayerPrefs.HasKey(fruitKey))
                     {
-                        PlayerPrefs.DeleteKey(frarr);
+                        PlayerPrefs.DeleteKey(fruitKey);
                     }
                     // When a fruit is cut off, every later slot is dropped and TotalF is
                     // truncated. Setting i past totalF ends the loop.
@@ -334,12 +334,12 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             {
                 if (onPet)
                 {
-                    index = myTouches[i].fingerId;
+                    petFingerId = myTouches[i].fingerId;
                     touchTime = 0f;
                     tap = true;
                 }
             }
-            else if (tap && myTouches[i].fingerId == index)
+            else if (tap && myTouches[i].fingerId == petFingerId)
             {
                 touchTime += Time.deltaTime;
                 if (!onPet)
@@ -468,13 +468,13 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             // Each price label is named after its product code, for example "PROD12", and that
             // name is the key into Prices and PricesOriginal.
             PricesGOArray[i].GetComponent<TextMeshPro>().text = DesiPlayerPrefs.Instance.Prices[PricesGOArray[i].name];
-            int SampleNumber = DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.Prices[PricesGOArray[i].name]) - DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name]);
+            int priceDifference = DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.Prices[PricesGOArray[i].name]) - DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name]);
             // A banner is written only when the remote price is below the default. For example,
             // 250 against 500 gives -50%. The float prints with 7 significant digits, as on the
             // engine's runtime, so 425 against 500 gives -15%.
-            if (SampleNumber < 0)
+            if (priceDifference < 0)
             {
-                PricesGOArray[i].transform.parent.Find("banner").GetChild(0).GetComponent<TextMeshPro>().text = ((((float)SampleNumber) / (float)DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name])) * 100f).ToString("G7") + "%";
+                PricesGOArray[i].transform.parent.Find("banner").GetChild(0).GetComponent<TextMeshPro>().text = ((((float)priceDifference) / (float)DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name])) * 100f).ToString("G7") + "%";
             }
         }
     }
