@@ -179,8 +179,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
 
                 }
             }
-            string latestandroidversion = string.Empty;
-            latestandroidversion = w.text.Split(new string[] { "//AndroidLATESTVERSIONStart" }, StringSplitOptions.RemoveEmptyEntries)[1].Split(new string[] { "//AndroidLATESTVERSIONEnd" }, StringSplitOptions.RemoveEmptyEntries)[0].Trim();
+            string latestandroidversion = w.text.Split(new string[] { "//AndroidLATESTVERSIONStart" }, StringSplitOptions.RemoveEmptyEntries)[1].Split(new string[] { "//AndroidLATESTVERSIONEnd" }, StringSplitOptions.RemoveEmptyEntries)[0].Trim();
             // The update prompt appears at most once, because ShowUpdateDialog sets UpdateNotify
             // only when a newer version is found.
             if(!PlayerPrefs.HasKey("UpdateNotify")){
@@ -228,7 +227,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             for (int i = 1; i <= totalF; i++)
             {
                 string fruit = DesiPlayerPrefs.Instance.es2data.Load<string>("F" + i);
-                string fruitname = fruit.Split(";"[0])[0];
+                string fruitname = fruit.Split(';')[0];
                 float xPOS = float.Parse(fruit.Split('/')[0].Split(';')[1], System.Globalization.CultureInfo.InvariantCulture);
                 float yPOS = float.Parse(fruit.Split('/')[1].Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
                 float zROT = float.Parse(fruit.Split(',')[1], System.Globalization.CultureInfo.InvariantCulture);
@@ -305,7 +304,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
         {
             HomeScreenFuel.StoreNoti.transform.parent.gameObject.SetActive(true);
             // The integer Random.Range excludes its upper bound, so this gives 1..4.
-            int RandNoti = Mathf.RoundToInt(UnityEngine.Random.Range(1, 5));
+            int RandNoti = UnityEngine.Random.Range(1, 5);
             PlayerPrefs.SetInt("StoreNoti", RandNoti);
             HomeScreenFuel.StoreNoti.SetText(RandNoti.ToString());
         }
@@ -474,7 +473,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
             // engine's runtime, so 425 against 500 gives -15%.
             if (priceDifference < 0)
             {
-                PricesGOArray[i].transform.parent.Find("banner").GetChild(0).GetComponent<TextMeshPro>().text = ((((float)priceDifference) / (float)DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name])) * 100f).ToString("G7") + "%";
+                PricesGOArray[i].transform.parent.Find("banner").GetChild(0).GetComponent<TextMeshPro>().text = (((float)priceDifference / DesiPlayerPrefs.Instance.IntParseFast(DesiPlayerPrefs.Instance.PricesOriginal[PricesGOArray[i].name])) * 100f).ToString("G7") + "%";
             }
         }
     }
@@ -869,7 +868,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
         // units between rows. Tile i takes sprite PROD[i].
         for (int i = 1; i < 16; i++)
         {
-            GameObject spawnc2 = (GameObject)Instantiate(Container2Obj1, new Vector3(0f, 0f), Quaternion.identity);
+            GameObject spawnc2 = Instantiate(Container2Obj1, new Vector3(0f, 0f), Quaternion.identity);
             spawnc2.transform.SetParent(Container2Obj1.transform.parent);
             spawnc2.transform.localScale = new Vector3(1f, 1f, 1f);
             if (i == 1)
@@ -912,7 +911,7 @@ public class HomeScreenEvlelorTouch : MonoBehaviour
         // come from PROD[16..29].
         for (int i = 1; i < 15; i++)
         {
-            GameObject spawnc2 = (GameObject)Instantiate(Container2Obj1, new Vector3(0f, 0f), Quaternion.identity);
+            GameObject spawnc2 = Instantiate(Container2Obj1, new Vector3(0f, 0f), Quaternion.identity);
             spawnc2.transform.SetParent(Container4.transform);
             spawnc2.transform.localScale = new Vector3(1f, 1f, 1f);
             if (i % 2 != 0)
