@@ -34,7 +34,7 @@ public class SettingsMenu : MonoBehaviour
     public GameObject Leaves6;
     public GameObject CanvasCredits;
     public Image AOBLogo;
-    Coroutine tempCoro;
+    Coroutine aboutCloseCoro;
     Vector3 DotNewLoc;
     bool AnimateNow;
     public TextMeshProUGUI VersionNumber;
@@ -172,7 +172,7 @@ public class SettingsMenu : MonoBehaviour
     {
         // Cancels a pending close from AboutBackClick, so reopening within its delay is not undone
         // by it.
-        if (tempCoro != null) StopCoroutine(tempCoro);
+        if (aboutCloseCoro != null) StopCoroutine(aboutCloseCoro);
 
         Leaves6.SetActive(true);
         // Leaves6 is shown one frame before CanvasCredits.
@@ -187,7 +187,7 @@ public class SettingsMenu : MonoBehaviour
         HomeScreenFuel.aboutBool = false;
 
         // Kept so AboutScreenOpen can stop this close if the page is reopened first.
-        tempCoro = StartCoroutine(AboutScreenClose());
+        aboutCloseCoro = StartCoroutine(AboutScreenClose());
     }
 
     IEnumerator AboutScreenClose()
@@ -220,15 +220,14 @@ public class SettingsMenu : MonoBehaviour
         {
             DOTMUSIC.GetComponent<Image>().sprite = DOTS[0];
             DesiPlayerPrefs.Instance.es2data.loadedData.Remove("MUSIC");
-            AudioSource tempAudio = DesiPlayerPrefs.Instance.HomeScreenFuel.GetComponent<AudioSource>();
-            if (tempAudio.clip == null)
+            AudioSource music = DesiPlayerPrefs.Instance.HomeScreenFuel.GetComponent<AudioSource>();
+            if (music.clip == null)
             {
                 // Sounds/L1Theme must hold at least one AudioClip; the first one returned becomes
                 // the music clip.
-                UnityEngine.Object[] tempConstellation = Resources.LoadAll("Sounds/L1Theme", typeof(AudioClip));
-                tempAudio.clip = (AudioClip)tempConstellation[0];
+                music.clip = (AudioClip)Resources.LoadAll("Sounds/L1Theme", typeof(AudioClip))[0];
             }
-            tempAudio.enabled = true;
+            music.enabled = true;
         }
         // Saved on every toggle so the choice survives a restart.
         DesiPlayerPrefs.Instance.SaveES2Data();
