@@ -124,10 +124,10 @@ public class Fading : MonoBehaviour
             Anim.Play("LoadingEvlelorRev");
 
             // Every object tagged "DECORATIVE" is hidden on each non-"EMPTY" load.
-            GameObject[] DECOFILELD = GameObject.FindGameObjectsWithTag("DECORATIVE");
-            for (int i = 0; i < DECOFILELD.Length; i++)
+            GameObject[] decorativeObjects = GameObject.FindGameObjectsWithTag("DECORATIVE");
+            for (int i = 0; i < decorativeObjects.Length; i++)
             {
-                DECOFILELD[i].SetActive(false);
+                decorativeObjects[i].SetActive(false);
             }
         } // Not using empty Scene a.k.a. Blank Screen
     }
