@@ -47,8 +47,7 @@ public class DragAndDropFruits : MonoBehaviour
             temp.x = Input.mousePosition.x;
             temp.y = Input.mousePosition.y;
             temp.z = screenPoint.z;
-            Vector3 curPosition = Camera.ScreenToWorldPoint(temp) + offset;
-            transform.position = curPosition;
+            transform.position = Camera.ScreenToWorldPoint(temp) + offset;
             // Adds 0.6 degrees per drag callback, so a held fruit keeps spinning.
             float RotZ = transform.localRotation.eulerAngles.z + 0.6f;
             temp.x = 0f;

@@ -62,9 +62,7 @@ public class ObjectsDrag : MonoBehaviour
             temp.y = Input.mousePosition.y;
             temp.z = screenPoint.z;
 
-            Vector3 newpositon = Camera.ScreenToWorldPoint(temp) + offset;
-
-            transform.position = newpositon;
+            transform.position = Camera.ScreenToWorldPoint(temp) + offset;
 
             // Spins 0.6° per drag frame around Z, and resets X and Y rotation to zero.
             var Rotz = transform.localRotation.eulerAngles.z + .6f;
