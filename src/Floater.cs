@@ -22,21 +22,21 @@ public class Floater : MonoBehaviour
     public Vector2 buoyancyCentreOffset;
     public Vector2 uplift;
 
-    private Rigidbody2D solnetec;
+    private Rigidbody2D rb2D;
     public bool buyoantAction = true;
     public bool horizontalMovement;
     public bool verticalMovement;
 
     void Awake()
     {
-        solnetec = GetComponent<Rigidbody2D>();
+        rb2D = GetComponent<Rigidbody2D>();
         phase = UnityEngine.Random.Range(0f, 1f);
     }
 
     void FixedUpdate()
     {
 
-        if (solnetec.isKinematic == false)
+        if (rb2D.isKinematic == false)
         {
             actionpointy = transform.position.y + 1f;
             // With WaterLevel 2.5, floatHeight 2 and y 0.5, the action point is 1.5, so the factor
@@ -45,14 +45,14 @@ public class Floater : MonoBehaviour
             ForceFactor = 1f - ((actionpointy - WaterLevel) / floatHeight);
             if (ForceFactor > 0f)
             {
-                uplift = -Physics2D.gravity * (ForceFactor - solnetec.velocity.y * bounceDamp);
-                solnetec.AddForceAtPosition(uplift, new Vector2(transform.position.x, actionpointy));
+                uplift = -Physics2D.gravity * (ForceFactor - rb2D.velocity.y * bounceDamp);
+                rb2D.AddForceAtPosition(uplift, new Vector2(transform.position.x, actionpointy));
             }
 
         }
         else
         {
-            solnetec.isKinematic = false;
+            rb2D.isKinematic = false;
             if (buyoantAction)
             {
                 StartCoroutine(phaseFloat());

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class OnAllParticles : MonoBehaviour
 {
-	private ParticleSystem ha;
+	private ParticleSystem particles;
 	
 	private void Awake()
 	{
-		this.ha = base.GetComponent<ParticleSystem>();
+		this.particles = base.GetComponent<ParticleSystem>();
 	}
 	
 	/// <summary>
@@ -15,11 +15,11 @@ public class OnAllParticles : MonoBehaviour
 	/// </summary>
 	private void OnBecameInvisible()
 	{
-		this.ha.Pause();
+		this.particles.Pause();
 	}
 	
 	private void OnBecameVisible()
 	{
-		this.ha.Play();
+		this.particles.Play();
 	}
 }

@@ -6,12 +6,12 @@ public class TILESCROLL : MonoBehaviour
     public float offsety;
     public float offsetx;
 
-    private Renderer ss;
+    private Renderer rend;
     private Vector2 temp;
 
     void Awake()
     {
-        ss = GetComponent<MeshRenderer>();
+        rend = GetComponent<MeshRenderer>();
         temp.y = 0;
     }
     void Update()
@@ -20,6 +20,6 @@ public class TILESCROLL : MonoBehaviour
         // -0.18 and 10 s the offset x is 1.8.
         offsetx = Time.time * scrollSpeedx;
         temp.x = -offsetx;
-        ss.materials[0].mainTextureOffset = temp;
+        rend.materials[0].mainTextureOffset = temp;
     }
 }

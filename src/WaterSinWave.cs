@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class WaterSinWave : MonoBehaviour {
 
-	private Renderer ss;
+	private Renderer rend;
 	public float offsetx, phase;
 	public float scrollSpeedx = 0.18f;
 	
 	void Awake() {
-		ss = GetComponent<MeshRenderer>();
+		rend = GetComponent<MeshRenderer>();
 	}
 
 	void Update () {
@@ -15,7 +15,7 @@ public class WaterSinWave : MonoBehaviour {
 		// The phase shifts this plane's scroll, so several planes can scroll out of step.
 		offsetx = Time.time * scrollSpeedx + phase;
 
-		ss.materials[0].mainTextureOffset = new Vector2 (offsetx,0);
+		rend.materials[0].mainTextureOffset = new Vector2 (offsetx,0);
 
 	}
 
