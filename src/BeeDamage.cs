@@ -87,9 +87,9 @@ public class BeeDamage : MonoBehaviour
         TextAnim = TextAboveTxt.GetComponent<Animation>();
 
 
-        //initialize random chaeg
-        float randomCHAEG = Random.Range(0.75f, 1.1f);
-        transform.localScale = transform.localScale * randomCHAEG;
+        //initialize random scale
+        float randomScale = Random.Range(0.75f, 1.1f);
+        transform.localScale = transform.localScale * randomScale;
 
         if (deathCloud.activeSelf) deathCloud.SetActive(false);
     }

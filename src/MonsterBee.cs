@@ -33,7 +33,7 @@ public class MonsterBee : MonoBehaviour
     /// Chase radius. It is raised to 1000 once the bee first reaches close range, so after that it
     /// never stops chasing.
     /// </summary>
-    private int dystopian = 8;
+    private int chaseRadius = 8;
 
     // Use this for initialization
     void Start()
@@ -62,7 +62,7 @@ public class MonsterBee : MonoBehaviour
         {
             dist = Vector3.Distance(transform.position, SingletonRefrencee.Instance.Player.transform.position);
 
-            if (dist < dystopian)
+            if (dist < chaseRadius)
             {
                 var targetRotation = Quaternion.LookRotation(SingletonRefrencee.Instance.Player.transform.position - transform.position);
                 transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * damp);
@@ -89,9 +89,9 @@ public class MonsterBee : MonoBehaviour
                 }
                 else
                 {
-                    if(dystopian==8)
+                    if(chaseRadius==8)
                     {
-                        dystopian = 1000;
+                        chaseRadius = 1000;
                     }
 
                     // Orbits the player's Y axis at 50°/s, plus rand degrees added per frame that

@@ -78,35 +78,35 @@ public class MonsterCrystalTorque : MonoBehaviour
     IEnumerator ScaleOutFast()
     {
         // A single WaitForSeconds is reused for every step.
-        var x = new WaitForSeconds(.025f);
+        var stepDelay = new WaitForSeconds(.025f);
 
         //Scale it out
         transform.localScale = transform.localScale * .9f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .8f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .7f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .6f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .5f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .4f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .3f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .2f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * .1f;
-        yield return x;
+        yield return stepDelay;
 
         transform.localScale = transform.localScale * 0;
         gameObject.SetActive(false);

@@ -135,41 +135,41 @@ public class SingletonRefrencee
                 Monsters[x].transform.position = MonstersPos[x];
                 // Every Monster-tagged object must have at least one child, or GetChild(0) throws.
                 // A TreantMovement may sit on the first child or on the root, and both are reset.
-                TreantMovement temp = Monsters[x].transform.GetChild(0).GetComponent<TreantMovement>();
-                if (temp != null)
+                TreantMovement treant = Monsters[x].transform.GetChild(0).GetComponent<TreantMovement>();
+                if (treant != null)
                 {
                     // Treants with a Squirkle (bosses) keep their current health.
-                    if (temp.Squirkle == null)
+                    if (treant.Squirkle == null)
                     {
-                        temp.health = temp.originalHealth;
-                        temp.barIsOn = false;
-                        temp.healthBarSprite.enabled = true;
-                        temp.healthBarSprite.sprite = SingletonRefrencee.Instance.OnCollEnterEvents.barSprites[0];
+                        treant.health = treant.originalHealth;
+                        treant.barIsOn = false;
+                        treant.healthBarSprite.enabled = true;
+                        treant.healthBarSprite.sprite = SingletonRefrencee.Instance.OnCollEnterEvents.barSprites[0];
                     }
                 }
-                temp = Monsters[x].GetComponent<TreantMovement>();
+                treant = Monsters[x].GetComponent<TreantMovement>();
 
-                if (temp != null)
+                if (treant != null)
                 {
-                    if (temp.Squirkle == null)
+                    if (treant.Squirkle == null)
                     {
-                        temp.health = temp.originalHealth;
-                        temp.barIsOn = false;
-                        temp.healthBarSprite.enabled = true;
-                        temp.healthBarSprite.sprite = SingletonRefrencee.Instance.OnCollEnterEvents.barSprites[0];
+                        treant.health = treant.originalHealth;
+                        treant.barIsOn = false;
+                        treant.healthBarSprite.enabled = true;
+                        treant.healthBarSprite.sprite = SingletonRefrencee.Instance.OnCollEnterEvents.barSprites[0];
                     }
                 }
                 else
                 {
                     // A root without TreantMovement is checked for BeeDamage. Bees get no bar
                     // sprite, while treants get barSprites[0].
-                    BeeDamage temp2 = Monsters[x].GetComponent<BeeDamage>();
-                    if (temp2 != null)
+                    BeeDamage bee = Monsters[x].GetComponent<BeeDamage>();
+                    if (bee != null)
                     {
-                        temp2.health = temp2.originalHealth;
-                        temp2.barIsOn = false;
-                        temp2.healthBarSprite.enabled = true;
-                        temp2.healthBarSprite.sprite = null;
+                        bee.health = bee.originalHealth;
+                        bee.barIsOn = false;
+                        bee.healthBarSprite.enabled = true;
+                        bee.healthBarSprite.sprite = null;
                     }
                 }
             }

@@ -96,12 +96,12 @@ public class TreantMovement : MonoBehaviour
         }
 
 
-        Transform tExr = transform.Find("ExplosionRings3");
-        if(tExr != null)
+        Transform explosionRings = transform.Find("ExplosionRings3");
+        if(explosionRings != null)
         {
             // GetChild throws rather than returning null when ExplosionRings3 has no children.
-            if(tExr.GetChild(0) != null)
-                Chingaari2 = tExr.GetChild(0).GetComponent<ParticleSystem>();
+            if(explosionRings.GetChild(0) != null)
+                Chingaari2 = explosionRings.GetChild(0).GetComponent<ParticleSystem>();
             if (transform.Find("GhostRedLighnting") != null)
                 Chimgaari3 = transform.Find("GhostRedLighnting").GetComponent<ParticleSystem>();
             if (transform.Find("Particle System") != null)
