@@ -287,16 +287,16 @@ public class CameraTracksPlayer : MonoBehaviour
             ES2.Save("1", "P1.aob" + "?tag=PowUpG");
         }
 
-        bool kicbk = false;
+        bool tooClose = false;
         // Placement is refused if any existing checkpoint is closer than 2 units to the hero.
         for (var i = 0; i < SingletonRefrencee.Instance.OnCollEnterEvents.PositionOfAllCheckpoints.Count; i++)
             if (Vector3.Distance(SingletonRefrencee.Instance.OnCollEnterEvents.PositionOfAllCheckpoints[i], Player.transform.position) < 2)
             {
-                kicbk = true;
+                tooClose = true;
             }
         // When refused, no use is taken. The too-close smudge shows once and hides again after
         // delay3s.
-        if (kicbk)
+        if (tooClose)
         {
             if (!TOOCLOSESmudge.activeSelf)
             {
@@ -334,34 +334,34 @@ public class CameraTracksPlayer : MonoBehaviour
         if (SingletonRefrencee.Instance.PlatformerMotor2D._velocity.magnitude == 0)
         {
             // Coordinates are rounded to two decimals. For example, x 12.3456 is stored as 12.35.
-            float sex = Mathf.Round(Player.transform.position.x * 100f) / 100f;
-            float sey = Mathf.Round(Player.transform.position.y * 100f) / 100f;
-            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.OnCollEnterEvents.cpxString, sex);
-            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.OnCollEnterEvents.cpyString, sey);
+            float checkpointX = Mathf.Round(Player.transform.position.x * 100f) / 100f;
+            float checkpointY = Mathf.Round(Player.transform.position.y * 100f) / 100f;
+            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.OnCollEnterEvents.cpxString, checkpointX);
+            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.OnCollEnterEvents.cpyString, checkpointY);
 
             SingletonRefrencee.Instance.OnCollEnterEvents.PositionOfAllCheckpoints.Add(Player.transform.position);
 
             yield return SingletonRefrencee.Instance.delayEndOfFrame;
             // This per-scene tag counts custom checkpoint placements. The first placement in a
             // scene writes 1 and uses slot 1.
-            string tempo = "NoOCCp" + SingletonRefrencee.Instance.SceneName;
-            int tempint = 0;
-            if (DesiPlayerPrefs.Instance.es2data.TagExists(tempo))
+            string countTag = "NoOCCp" + SingletonRefrencee.Instance.SceneName;
+            int slot = 0;
+            if (DesiPlayerPrefs.Instance.es2data.TagExists(countTag))
             {
-                tempint = DesiPlayerPrefs.Instance.es2data.Load<int>(tempo) + 1;
-                DesiPlayerPrefs.Instance.es2data.Add(tempo, tempint);
+                slot = DesiPlayerPrefs.Instance.es2data.Load<int>(countTag) + 1;
+                DesiPlayerPrefs.Instance.es2data.Add(countTag, slot);
             }
             else
             {
-                DesiPlayerPrefs.Instance.es2data.Add(tempo, 1);
-                tempint = 1;
+                DesiPlayerPrefs.Instance.es2data.Add(countTag, 1);
+                slot = 1;
             }
-            // Slot keys are the scene name, "CUS", tempint, then "cpx" or "cpy". The stored y is
+            // Slot keys are the scene name, "CUS", slot, then "cpx" or "cpy". The stored y is
             // raised by 0.1 above the rounded position.
-            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.SceneName + "CUS" + tempint + "cpx", sex);
-            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.SceneName + "CUS" + tempint + "cpy", sey + 0.1f);
+            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.SceneName + "CUS" + slot + "cpx", checkpointX);
+            DesiPlayerPrefs.Instance.es2data.Add(SingletonRefrencee.Instance.SceneName + "CUS" + slot + "cpy", checkpointY + 0.1f);
             yield return SingletonRefrencee.Instance.delayEndOfFrame;
-            SingletonRefrencee.Instance.OnCollEnterEvents.CrystalSpawn = SimplePool.Spawn(SingletonRefrencee.Instance.OnCollEnterEvents.CustomCheckPointGO, new Vector3(sex, sey, 0), Quaternion.identity);
+            SingletonRefrencee.Instance.OnCollEnterEvents.CrystalSpawn = SimplePool.Spawn(SingletonRefrencee.Instance.OnCollEnterEvents.CustomCheckPointGO, new Vector3(checkpointX, checkpointY, 0), Quaternion.identity);
             SingletonRefrencee.Instance.OnCollEnterEvents.CrystalSpawn.SetActive(true);
         }
         CheckpointTxtGO.SetActive(true);
@@ -827,8 +827,8 @@ public class CameraTracksPlayer : MonoBehaviour
         PlayerController2D = SingletonRefrencee.Instance.PlayerController2D;
         StartCoroutine(PlayerLoadDelayIE());
         PauseAnimCache = PAUSEMENU.GetComponent<Animator>();
-        // temp is the viewport point the camera keeps the hero on: (0.5, 0.48).
-        temp.y = yPOSCamera; temp.x = 0.5f;
+        // viewportAnchor is the viewport point the camera keeps the hero on: (0.5, 0.48).
+        viewportAnchor.y = yPOSCamera; viewportAnchor.x = 0.5f;
         CoinsText1.text = DesiPlayerPrefs.Instance.P1Items["EvlelorCoins"];
         UpdateYouHave();
         PricesPowerUps[0].SetText(DesiPlayerPrefs.Instance.Prices["PROD37"]);
@@ -859,11 +859,11 @@ public class CameraTracksPlayer : MonoBehaviour
         yield return new WaitForSeconds(playerLoadDelay);
         yield return SingletonRefrencee.Instance.delay1s;
         playerRoundWhite.transform.parent = SingletonRefrencee.Instance.Player.transform;
-        Vector3 TempVecthjkl = new Vector3(0.11f, -0.18f, -1);
-        playerRoundWhite.transform.localPosition = TempVecthjkl;
+        Vector3 roundWhiteVector = new Vector3(0.11f, -0.18f, -1);
+        playerRoundWhite.transform.localPosition = roundWhiteVector;
         // z keeps -1 from the position above, so the scale becomes (0.7, 0.7, -1).
-        TempVecthjkl.x = 0.7f; TempVecthjkl.y = 0.7f;
-        playerRoundWhite.transform.localScale = TempVecthjkl;
+        roundWhiteVector.x = 0.7f; roundWhiteVector.y = 0.7f;
+        playerRoundWhite.transform.localScale = roundWhiteVector;
         playerRoundWhite.SetActive(true);
         SkeletonAnimation.skeleton.A = 1;
         yield return SingletonRefrencee.Instance.delay0point7s;
@@ -1074,7 +1074,7 @@ public class CameraTracksPlayer : MonoBehaviour
 
     public bool once;
 
-    private Vector3 temp, temp2;
+    private Vector3 viewportAnchor, temp2;
     public GameObject PauseButton;
     private Spine.Unity.SkeletonAnimation SkeletonAnimation;
 
@@ -1119,11 +1119,11 @@ public class CameraTracksPlayer : MonoBehaviour
             if (Player && tracking)
             {
                 point = Camera.WorldToViewportPoint(Player.transform.position);
-                temp.z = point.z;
+                viewportAnchor.z = point.z;
                 // delta is the world offset from the point at viewport (0.5, 0.48), taken at the
                 // hero's depth, to the hero. Adding it to the camera position moves that point
                 // onto the hero, so the hero sits centred and 48% up the screen.
-                delta = (Player.transform.position - Camera.ViewportToWorldPoint(temp));
+                delta = (Player.transform.position - Camera.ViewportToWorldPoint(viewportAnchor));
                 if (Player.transform.position.x > leftBound && Player.transform.position.x < rightBound)
                 {
                     // An upperLimitY of 0 means there is no limit, so a limit of exactly 0 can
