@@ -10,7 +10,7 @@ public class DragShot : MonoBehaviour
     Vector3 currentScreenPoint;
 	Vector3 currentPosition;
 	float angle;
-	Quaternion q;
+	Quaternion arrowRotation;
 	public Vector3 shot;
 	Vector3 directionVector;
 	float distToScale;
@@ -370,8 +370,8 @@ public class DragShot : MonoBehaviour
             // direction. Direction (1, 0) gives 90, so the angle is -90, which turns up (0, 1)
             // into (1, 0).
             angle = Mathf.Atan2(directionVector.x, directionVector.y) * -57.295778f; // Here we substitute 'Rad2Degrees = 360 / (PI * 2)' with '-57.295778'
-            q = Quaternion.AngleAxis(angle, Vector3.forward);
-            SingletonRefrencee.Instance.PlayerController2D.Arrow.transform.rotation = q;
+            arrowRotation = Quaternion.AngleAxis(angle, Vector3.forward);
+            SingletonRefrencee.Instance.PlayerController2D.Arrow.transform.rotation = arrowRotation;
             distToScale = Vector3.Distance(transform.position, currentPosition);
             // Zooms out 4 per unit up to +16 at distance 4. A savedFOV of 30 at 2.5 becomes 40.
             if (distToScale <= 4f)

@@ -59,13 +59,13 @@ public class PlayerController2D : MonoBehaviour
     Rigidbody2D PlankRB2D;
     Rigidbody2D fence;
     [HideInInspector]
-    int tempInt2; 
+    int instanceID; 
     public GameObject Arrow;
 
     [HideInInspector]
     public Animator ArrowChildAnimator;
     [HideInInspector]
-    int tempInstanceID = -1;
+    int cachedInstanceID = -1;
 
     [HideInInspector]
     public Animator ghostanim;
@@ -105,14 +105,14 @@ public class PlayerController2D : MonoBehaviour
             if (inputGO.layer == 10)
             {
                 // Components are cached by instance ID and refetched only when the target changes.
-                // tempInstanceID is shared by enemies, planks and fences, so switching to a
+                // cachedInstanceID is shared by enemies, planks and fences, so switching to a
                 // different object always refetches.
-                tempInt2 = inputGO.GetInstanceID();
-                if (tempInt2 != tempInstanceID)
+                instanceID = inputGO.GetInstanceID();
+                if (instanceID != cachedInstanceID)
                 {
                     BeeDamage = inputGO.GetComponent<BeeDamage>();
                     ghostanim = inputGO.GetComponent<Animator>();
-                    tempInstanceID = tempInt2;
+                    cachedInstanceID = instanceID;
                 }
 
                 ghostanim.Play("ClawAttack");
@@ -120,11 +120,11 @@ public class PlayerController2D : MonoBehaviour
             }
             else if (inputGO.layer == 28 || inputGO.layer == 30 || inputGO.layer == 20)
             {
-                tempInt2 = inputGO.GetInstanceID();
-                if (tempInt2 != tempInstanceID)
+                instanceID = inputGO.GetInstanceID();
+                if (instanceID != cachedInstanceID)
                 {
                     TreantMovement = inputGO.GetComponent<TreantMovement>();
-                    tempInstanceID = tempInt2;
+                    cachedInstanceID = instanceID;
                 }
                 if (tempCo3 != null)
                 {
@@ -643,8 +643,8 @@ public class PlayerController2D : MonoBehaviour
                                 // one object.
                                 if (hits.Length>0 && hits[0].transform.CompareTag("PLANK"))
                                 {
-                                    tempInt2 = hits[0].transform.gameObject.GetInstanceID();
-                                    if (tempInt2 != tempInstanceID)
+                                    instanceID = hits[0].transform.gameObject.GetInstanceID();
+                                    if (instanceID != cachedInstanceID)
                                     {
                                         PlankRB2D = hits[0].transform.GetComponent<Rigidbody2D>();
                                         tempPlankRotationFix = hits[0].transform.GetComponent<PlankRotationFix>();
@@ -660,7 +660,7 @@ public class PlayerController2D : MonoBehaviour
                                         {
                                             tempPlankRotationFix.TapGuideDeactivate();
                                         }
-                                        tempInstanceID = tempInt2;
+                                        cachedInstanceID = instanceID;
                                     }
                                     if (DesiPlayerPrefs.Instance.es2data.TagExists("SFX") == false)
                                     {
@@ -674,11 +674,11 @@ public class PlayerController2D : MonoBehaviour
                                 }
                                 else if (hits.Length>0 && hits[0].transform.CompareTag("FENCE"))
                                 {
-                                    tempInt2 = hits[0].transform.gameObject.GetInstanceID();
-                                    if (tempInt2 != tempInstanceID)
+                                    instanceID = hits[0].transform.gameObject.GetInstanceID();
+                                    if (instanceID != cachedInstanceID)
                                     {
                                         fence = hits[0].transform.GetComponent<Rigidbody2D>();
-                                        tempInstanceID = tempInt2;
+                                        cachedInstanceID = instanceID;
                                     }
                                     if (DesiPlayerPrefs.Instance.es2data.TagExists("SFX") == false)
                                     {
