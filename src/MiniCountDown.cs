@@ -175,7 +175,7 @@ public class MiniCountDown : MonoBehaviour
       
         // Gives one coin per started 100 fruits, capped at 40. 250 fruits give 3, 0 give 0, and
         // 4001 give 40.
-        int achievedCoins = Mathf.Clamp(Mathf.CeilToInt((float)(SingletonRefrencee.Instance.TotalFruitsCollected / 100f)), 0, 40);
+        int achievedCoins = Mathf.Clamp(Mathf.CeilToInt(SingletonRefrencee.Instance.TotalFruitsCollected / 100f), 0, 40);
 
         DesiPlayerPrefs.Instance.P1Items["EvlelorCoins"] = (EvlelorCoins + achievedCoins).ToString();
 
@@ -278,20 +278,20 @@ public class MiniCountDown : MonoBehaviour
 
         threeTwoOneGoAnim = threeTwoOneGo.GetComponent<Animation>();
 
-        string GetCurrentLanguge = PlayerPrefs.GetString("Language");
+        string currentLanguage = PlayerPrefs.GetString("Language");
 
         POPUPLEVELPROMPTAnim = POPUPLEVELPROMPT.GetComponent<Animation>();
 
         //TimesUp
-        TimesUpSpriteRenderer.sprite = Resources.LoadAsync<Sprite>("Images/Shared/localization/timesup/" + GetCurrentLanguge).asset as Sprite;
+        TimesUpSpriteRenderer.sprite = Resources.LoadAsync<Sprite>("Images/Shared/localization/timesup/" + currentLanguage).asset as Sprite;
 
-        if(GetCurrentLanguge == "Spanish")
+        if(currentLanguage == "Spanish")
         {
-            GetCurrentLanguge = "Portuguese";
+            currentLanguage = "Portuguese";
         }
 
         //EAT
-        EatSpriteRenderer.sprite = Resources.LoadAsync<Sprite>("Images/Shared/localization/eat/" + GetCurrentLanguge).asset as Sprite;
+        EatSpriteRenderer.sprite = Resources.LoadAsync<Sprite>("Images/Shared/localization/eat/" + currentLanguage).asset as Sprite;
         POPUPLEVELPROMPTAnim.gameObject.SetActive(true);
     }
 
@@ -300,17 +300,17 @@ public class MiniCountDown : MonoBehaviour
     /// Takes the round length in minutes. For example, 3 shows "3:00" and counts from 180 seconds.
     /// The player stays disabled until StartDelay re-enables it.
     /// </summary>
-    public void StartwithDelay(int TotalSecondsinput)
+    public void StartwithDelay(int minutes)
     {
         SingletonRefrencee.Instance.PlayerController2D.enabled = false;
 
         POPUPLEVELPROMPTAnim.Play("FruitsStartPopUpRev");
 
-        CountDownTxt.text = string.Format("{0}{1}", TotalSecondsinput, ":00");
+        CountDownTxt.text = string.Format("{0}{1}", minutes, ":00");
 
-        TotalSeconds = TotalSecondsinput *60;
+        TotalSeconds = minutes *60;
 
-        ChosenDuration = TotalSecondsinput;
+        ChosenDuration = minutes;
 
 
         StartCoroutine(StartDelay());
