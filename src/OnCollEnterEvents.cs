@@ -225,7 +225,7 @@ public class OnCollEnterEvents : MonoBehaviour
     /// </summary>
     public void LoadAfterSingleton()
     {
-        EnergyDissipateRate = (float)SingletonRefrencee.Instance.AttackVal / (float)(SingletonRefrencee.Instance.AttackVal * 10);
+        EnergyDissipateRate = (float)SingletonRefrencee.Instance.AttackVal / (SingletonRefrencee.Instance.AttackVal * 10);
         BonusTextMultiplier.SetText("x" + SingletonRefrencee.Instance.AttackVal);
         DilTextComponent.SetText(SkillPoints.ToString());
     }

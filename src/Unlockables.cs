@@ -638,11 +638,11 @@ public class Unlockables : MonoBehaviour {
 	public void CloseSkillUIMenu()
 	{
 		SingletonRefrencee.Instance.CameraTracksPlayer.DilClickerBTN.SetActive (true);
-		StartCoroutine (DelayBitch());
+		StartCoroutine (SkillTreeWindowCloseDelay());
 		SkillInfoUIAnim.Play("SkillInfoUIRev");
 	}
 
-	IEnumerator DelayBitch(){
+	IEnumerator SkillTreeWindowCloseDelay(){
 		yield return SingletonRefrencee.Instance.delayEndOfFrame;
 		SkillTreeWindowOpen = false;
 	}
@@ -698,7 +698,7 @@ public class Unlockables : MonoBehaviour {
 				SingletonRefrencee.Instance.OnCollEnterEvents.BonusTextMultiplier.SetText ("x" + SingletonRefrencee.Instance.AttackVal);
 				// For any non-zero level this works out to 0.1. For example, AttackVal 3 gives 3 /
 				// 30.
-				SingletonRefrencee.Instance.OnCollEnterEvents.EnergyDissipateRate = (float) SingletonRefrencee.Instance.AttackVal / (float) (SingletonRefrencee.Instance.AttackVal * 10);
+				SingletonRefrencee.Instance.OnCollEnterEvents.EnergyDissipateRate = (float) SingletonRefrencee.Instance.AttackVal / (SingletonRefrencee.Instance.AttackVal * 10);
 				SkillInfoUIAnim.Play("damageTransition");
 				SetOneBranchColor("AttackVal");
 			} else if (playerprefsKey == "AttractorVal") {
@@ -745,12 +745,12 @@ public class Unlockables : MonoBehaviour {
 			dictionary ["SkillPoints"] = DesiPlayerPrefs.Instance.P1Items ["SkillPoints"];
 			// Each pair gets a leading "; " and the first two characters are then removed. For
 			// example, {A:1, B:2} becomes "A:1; B:2", the same form the parser above reads.
-			string das = dictionary.Aggregate(new StringBuilder(),
+			string p1ItemsString = dictionary.Aggregate(new StringBuilder(),
 				(a, b) => a.Append("; ").Append(b.Key).Append(":").Append(b.Value),
 				a => a.Remove(0, 2).ToString());
 
-			ES2.Save (das, "01021995.aob?tag=P1Items&encrypt=true&password=YOUR_SAVE_PASSWORD");
-			DesiPlayerPrefs.Instance.es2dataProfiles.Add ("P1Items", das);
+			ES2.Save (p1ItemsString, "01021995.aob?tag=P1Items&encrypt=true&password=YOUR_SAVE_PASSWORD");
+			DesiPlayerPrefs.Instance.es2dataProfiles.Add ("P1Items", p1ItemsString);
 
 			// Counts every successful purchase.
 			PlayerPrefs.SetInt ("TotalActions", PlayerPrefs.GetInt ("TotalActions") + 1);
