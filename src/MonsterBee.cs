@@ -11,7 +11,7 @@ public class MonsterBee : MonoBehaviour
     private float rand;
 
     private int damp = 5;
-    private Vector3 temp;
+    private Vector3 playerPosition;
 
 
     private float dist;
@@ -81,11 +81,11 @@ public class MonsterBee : MonoBehaviour
                 // vertically. Speed is |dist - 2.7|, so at 7.7 units it moves 5 units/s.
                 if ((dist > 3f)|| Math.Abs(transform.position.y - SingletonRefrencee.Instance.Player.transform.position.y) >2f)
                 {
-                    temp.x = SingletonRefrencee.Instance.Player.transform.position.x;
-                    temp.y = SingletonRefrencee.Instance.Player.transform.position.y;
-                    temp.z = SingletonRefrencee.Instance.Player.transform.position.z;
+                    playerPosition.x = SingletonRefrencee.Instance.Player.transform.position.x;
+                    playerPosition.y = SingletonRefrencee.Instance.Player.transform.position.y;
+                    playerPosition.z = SingletonRefrencee.Instance.Player.transform.position.z;
 
-                    transform.position = Vector3.MoveTowards(transform.position, temp, Time.deltaTime * Math.Abs((dist - 2.7f)));
+                    transform.position = Vector3.MoveTowards(transform.position, playerPosition, Time.deltaTime * Math.Abs((dist - 2.7f)));
                 }
                 else
                 {

@@ -7,19 +7,19 @@ public class TILESCROLL : MonoBehaviour
     public float offsetx;
 
     private Renderer rend;
-    private Vector2 temp;
+    private Vector2 textureOffset;
 
     void Awake()
     {
         rend = GetComponent<MeshRenderer>();
-        temp.y = 0;
+        textureOffset.y = 0;
     }
     void Update()
     {
         // Offset is derived from absolute time, so the scroll never drifts or accumulates; at
         // -0.18 and 10 s the offset x is 1.8.
         offsetx = Time.time * scrollSpeedx;
-        temp.x = -offsetx;
-        rend.materials[0].mainTextureOffset = temp;
+        textureOffset.x = -offsetx;
+        rend.materials[0].mainTextureOffset = textureOffset;
     }
 }
