@@ -11,7 +11,7 @@ public class MonsterBee : MonoBehaviour
     private float rand;
 
     private int damp = 5;
-    private Vector3 temp;
+    private Vector3 playerPosition;
 
 
     private float dist;
@@ -33,7 +33,7 @@ public class MonsterBee : MonoBehaviour
     /// Chase radius. It is raised to 1000 once the bee first reaches close range, so after that it
     /// never stops chasing.
     /// </summary>
-    private int dystopian = 8;
+    private int chaseRadius = 8;
 
     // Use this for initialization
     void Start()
@@ -62,7 +62,7 @@ public class MonsterBee : MonoBehaviour
         {
             dist = Vector3.Distance(transform.position, SingletonRefrencee.Instance.Player.transform.position);
 
-            if (dist < dystopian)
+            if (dist < chaseRadius)
             {
                 var targetRotation = Quaternion.LookRotation(SingletonRefrencee.Instance.Player.transform.position - transform.position);
                 transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * damp);
@@ -81,17 +81,17 @@ public class MonsterBee : MonoBehaviour
                 // vertically. Speed is |dist - 2.7|, so at 7.7 units it moves 5 units/s.
                 if ((dist > 3f)|| Math.Abs(transform.position.y - SingletonRefrencee.Instance.Player.transform.position.y) >2f)
                 {
-                    temp.x = SingletonRefrencee.Instance.Player.transform.position.x;
-                    temp.y = SingletonRefrencee.Instance.Player.transform.position.y;
-                    temp.z = SingletonRefrencee.Instance.Player.transform.position.z;
+                    playerPosition.x = SingletonRefrencee.Instance.Player.transform.position.x;
+                    playerPosition.y = SingletonRefrencee.Instance.Player.transform.position.y;
+                    playerPosition.z = SingletonRefrencee.Instance.Player.transform.position.z;
 
-                    transform.position = Vector3.MoveTowards(transform.position, temp, Time.deltaTime * Math.Abs((dist - 2.7f)));
+                    transform.position = Vector3.MoveTowards(transform.position, playerPosition, Time.deltaTime * Math.Abs((dist - 2.7f)));
                 }
                 else
                 {
-                    if(dystopian==8)
+                    if(chaseRadius==8)
                     {
-                        dystopian = 1000;
+                        chaseRadius = 1000;
                     }
 
                     // Orbits the player's Y axis at 50°/s, plus rand degrees added per frame that

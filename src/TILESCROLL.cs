@@ -6,20 +6,20 @@ public class TILESCROLL : MonoBehaviour
     public float offsety;
     public float offsetx;
 
-    private Renderer ss;
-    private Vector2 temp;
+    private Renderer rend;
+    private Vector2 textureOffset;
 
     void Awake()
     {
-        ss = GetComponent<MeshRenderer>();
-        temp.y = 0;
+        rend = GetComponent<MeshRenderer>();
+        textureOffset.y = 0;
     }
     void Update()
     {
         // Offset is derived from absolute time, so the scroll never drifts or accumulates; at
         // -0.18 and 10 s the offset x is 1.8.
         offsetx = Time.time * scrollSpeedx;
-        temp.x = -offsetx;
-        ss.materials[0].mainTextureOffset = temp;
+        textureOffset.x = -offsetx;
+        rend.materials[0].mainTextureOffset = textureOffset;
     }
 }
