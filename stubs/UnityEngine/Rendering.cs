@@ -47,7 +47,7 @@ namespace UnityEngine
             WriteInt(s, data.Length);
             byte[] head = System.Text.Encoding.ASCII.GetBytes(type);
             s.Write(head, 0, 4); s.Write(data, 0, data.Length);
-            WriteInt(s, (int)System.IO.Hashing.Crc32Compat.Compute(head.Concat(data).ToArray()));
+            WriteInt(s, (int)System.IO.Hashing.Crc32.HashToUInt32(head.Concat(data).ToArray()));
         }
         // Reads the size from a PNG header; the pixels are not needed by anything here.
         public bool LoadImage(byte[] data)
@@ -172,26 +172,6 @@ namespace UnityEngine
             Vector3 near = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
             Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane + 1f));
             return new Ray(near, far - near);
-        }
-    }
-}
-
-namespace System.IO.Hashing
-{
-    // CRC-32 for the PNG chunks Texture2D writes.
-    internal static class Crc32Compat
-    {
-        static readonly uint[] table = Enumerable.Range(0, 256).Select(n =>
-        {
-            uint c = (uint)n;
-            for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-            return c;
-        }).ToArray();
-        internal static uint Compute(byte[] data)
-        {
-            uint c = 0xFFFFFFFFu;
-            foreach (byte b in data) c = table[(c ^ b) & 0xFF] ^ (c >> 8);
-            return c ^ 0xFFFFFFFFu;
         }
     }
 }
