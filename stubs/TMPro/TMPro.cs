@@ -27,16 +27,16 @@ namespace TMPro
         public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        string value = "";
+        string textValue = "";
         // Setting the text stands for the player typing it and leaving the field: during a frame,
         // onValueChanged (when the text changes), then onEndEdit.
         public string text
         {
-            get { return value; }
+            get { return textValue; }
             set
             {
-                bool changed = this.value != value;
-                this.value = value;
+                bool changed = textValue != value;
+                textValue = value;
                 World.OnMainThread(() =>
                 {
                     if (changed) onValueChanged.Invoke(value);
