@@ -18,7 +18,6 @@ public class SettingsAndFinishTests
     public SettingsAndFinishTests()
     {
         Host.Reset();
-        FirebaseAnalytics.Events.Clear();
     }
 
     // The home screen's Settings button opens the settings canvas of the home scene.

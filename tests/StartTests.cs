@@ -14,7 +14,6 @@ public class StartTests
     public StartTests()
     {
         Host.Reset();
-        FirebaseAnalytics.Events.Clear();
     }
 
     [Fact]
@@ -67,7 +66,7 @@ public class StartTests
         Host.RegisterScene("L1", () => new GameObject("Bush") { tag = "DECORATIVE" });
         Scenes.Start();
         var fading = Fading.Instance;
-        Assert.Contains(FirebaseAnalytics.Events, e => e.Name == "SceneLoaded" && (string)e.ParameterName == "SeasonSelect");
+        Assert.Contains(FirebaseAnalytics.Events, e => e.Name == "SceneLoaded" && e.ParameterName == "SeasonSelect");
 
         fading.BeginFadeIn("Home");
         Assert.True(fading.HomeRenderer.gameObject.activeSelf && !fading.AdventureRenderer.gameObject.activeSelf);
