@@ -28,7 +28,8 @@ public class HomeMapTests
         return DesiPlayerPrefs.Instance.HomeScreenFuel;
     }
 
-    static Transform Level(HomeScreenFuel home, int n)
+    // The panel of level n on the level map.
+    internal static Transform Level(HomeScreenFuel home, int n)
     {
         return home._container.Find(n.ToString()).GetChild(0);
     }

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static HomeMapTests;
 
 // The home screen's coins and gems with the rewarded videos, the shop (items, gems, fruit, coupon
 // codes), the pet eating and getting hungry, and the inventory with the pet's outfit.
@@ -30,11 +31,6 @@ public class HomeShopTests
     static string Saved(string item, string list = "Items")
     {
         return ES2.LoadAll("01021995.aob").Load<string>("P1" + list).Split("; ").Select(p => p.Split(':')).Single(p => p[0] == item)[1];
-    }
-
-    static Transform Level(HomeScreenFuel home, int n)
-    {
-        return home._container.Find(n.ToString()).GetChild(0);
     }
 
     static Transform PriceLabel(string product)

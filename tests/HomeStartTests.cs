@@ -7,6 +7,7 @@ using StandIn;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static HomeMapTests;
 
 // The home screen's start (HomeScreenFuel, HomeScreenEvlelorTouch), feeding the pet a dragged fruit
 // (DragAndDropFruits) and sharing a screenshot (ScreenshotShare).
@@ -15,11 +16,6 @@ public class HomeStartTests
     public HomeStartTests()
     {
         Host.Reset();
-    }
-
-    static Transform Level(HomeScreenFuel home, int n)
-    {
-        return home._container.Find(n.ToString()).GetChild(0);
     }
 
     static string Price(string product)
